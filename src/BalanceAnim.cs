@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BalanceAnim : MonoBehaviour {
+
+
+
+    public void OnAnimEnds()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -88,7 +88,7 @@ public class Loader : MonoBehaviour
     {
         string data = string.Empty;
         string versionUrl =
-            "http://203.0.113.10:8051/gameserver/gameHistoryREST/getversion";
+            GameSettings.Instance.Server("http://203.0.113.10:8051/gameserver/gameHistoryREST/getversion");
         WWW www = new WWW(versionUrl);
         while (!www.isDone)
         {

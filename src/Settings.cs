@@ -4,5 +4,5 @@ using UnityEngine.UI;
 public class Settings : MonoBehaviour
 {
 
-   
+    public void EnablePanel(bool enable) { }
 }

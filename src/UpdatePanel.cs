@@ -19,7 +19,7 @@ public class UpdatePanel : MonoBehaviour
     public Slider slider;
 
 
-    internal string domainURL = @"http://203.0.113.2/downloads/game/";
+    internal string domainURL = GameSettings.Instance.Download(@"http://203.0.113.2/downloads/game/");
     public string appName
     {
         get { return GameSettings.Instance.buildName; }

@@ -7,7 +7,6 @@ using System.Linq;
 using UnityEngine;
 using Sfs2X.Requests;
 using UnityEngine.EventSystems;
-using OnBarcode.Barcode;
 using GameUtil;
 
 namespace Aptitude

@@ -75,11 +75,11 @@ namespace Aptitude {
                 return lip;
             }
         }
-        string defaultHost = "203.0.113.10";
+        string defaultHost = GameSettings.Instance.Server("203.0.113.10");
         string defaultZone = "PelriFen";
                                                    
         int defaultTcpPort = 9941;
-        internal string baseURL = "http://203.0.113.10:8051/pelrifen/";
+        internal string baseURL = GameSettings.Instance.Server("http://203.0.113.10:8051/pelrifen/");
         /// <summary>
         /// Drops every listener of the old client before replacing it, so events from a stale
         /// client never reach these handlers.

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Player
+{
+    public static class DCPrefab
+    {
+        public static void Register()
+        {
+        }
+    }
+}

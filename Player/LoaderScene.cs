@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Player
+{
+    public static class LoaderScene
+    {
+        public static void Build()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Player
+{
+    public static class TCPrefab
+    {
+        public static void Register()
+        {
+        }
+    }
+}

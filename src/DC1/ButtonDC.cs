@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DC1
+{
+    public class ButtonDC : MonoBehaviour
+    {
+        public List<int> betHistory = new List<int>();
+    }
+}

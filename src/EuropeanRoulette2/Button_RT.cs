@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace EuropeanRoulette2
+{
+    public class Button_RT : MonoBehaviour
+    {
+        public void Undo() { }
+    }
+}

@@ -1,0 +1,4 @@
+namespace UI
+{
+    public enum InfoPanelState { RULES, PAYSLIP, HISTORY, UNCLAIM, RESULT, REPORT, SUMMARY }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace UI
+{
+    public class Report : MonoBehaviour
+    {
+        public void OnReportPressed() { }
+    }
+}

@@ -1,3 +1,4 @@
+using AssetBundles;
 using UnityEngine;
 
 namespace Player
@@ -6,6 +7,10 @@ namespace Player
     {
         public static void Register()
         {
+            AssetBundleManager.Register("dc1", "GameDC", Host.Prefab("GameDC", root =>
+            {
+                root.AddComponent<DC1.GameDC>();
+            }));
         }
     }
 }

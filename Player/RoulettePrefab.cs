@@ -1,3 +1,4 @@
+using AssetBundles;
 using UnityEngine;
 
 namespace Player
@@ -6,6 +7,10 @@ namespace Player
     {
         public static void Register()
         {
+            AssetBundleManager.Register("rt1", "GameR1", Host.Prefab("GameR1", root =>
+            {
+                root.AddComponent<EuropeanRoulette2.GameR>();
+            }));
         }
     }
 }

@@ -1,3 +1,4 @@
+using AssetBundles;
 using UnityEngine;
 
 namespace Player
@@ -6,6 +7,10 @@ namespace Player
     {
         public static void Register()
         {
+            AssetBundleManager.Register("stw1", "GameS2W", Host.Prefab("GameS2W", root =>
+            {
+                root.AddComponent<STW1.GameSpinPrint>();
+            }));
         }
     }
 }

@@ -1,3 +1,4 @@
+using AssetBundles;
 using UnityEngine;
 
 namespace Player
@@ -6,6 +7,10 @@ namespace Player
     {
         public static void Register()
         {
+            AssetBundleManager.Register("tc1", "GameTC", Host.Prefab("GameTC", root =>
+            {
+                root.AddComponent<TC1.Game>();
+            }));
         }
     }
 }

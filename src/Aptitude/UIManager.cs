@@ -32,6 +32,17 @@ namespace Aptitude
         public PrinterComponents.PrintJob printJob;
 
         public BaseGame currentGame;
+        public GameObject gameInstance;
+
+        // The bundle and asset of each game's prefab, as Loader names them.
+        static readonly Dictionary<GameType, string[]> gameAssets = new Dictionary<GameType, string[]>
+        {
+            { GameType.STW1, new[] { "stw1", "GameS2W" } }, { GameType.TC1, new[] { "tc1", "GameTC" } },
+            { GameType.DC1, new[] { "dc1", "GameDC" } }, { GameType.JJ1, new[] { "jj1", "GameJJ" } },
+            { GameType.SC1, new[] { "sc1", "GameSC" } }, { GameType.FC1, new[] { "fc1", "GameFC" } },
+            { GameType.RT1, new[] { "rt1", "GameR1" } }, { GameType.RT2, new[] { "rt1", "GameR1" } },
+            { GameType.DC_AB1, new[] { "dc_ab1", "GameDC_AB" } },
+        };
 
         void Awake()
         {
@@ -47,9 +58,36 @@ namespace Aptitude
         public void UpdateStatusMsg(string msg) { }
         public void SaveUserDetails() { }
         public void UpdateSelectedDeviceType(DeviceConfig config) { }
-        public void SwitchGame(GameType type, string roomName) { }
-        public void UnloadGameInstance() { }
-        public void UnloadGameScene() { }
+        public void SwitchGame(GameType type, string roomName)
+        {
+            gameType = type;
+            if (!gameAssets.ContainsKey(type)) return;
+            AssetLoader.Instance.onDownloadSuccess = OnGameLoaded;
+            StartCoroutine(AssetLoader.Instance.DownloadAsset(gameAssets[type][0], gameAssets[type][1]));
+        }
+
+        void OnGameLoaded(GameObject game)
+        {
+            UnloadGameInstance();
+            gameInstance = game;
+            currentGame = game.GetComponent<BaseGame>();
+            if (lobbyPanel) lobbyPanel.gameObject.SetActive(false);
+            GameController.Instance.AddListener();
+            GameController.Instance.SendSpawnRequest();
+        }
+
+        public void UnloadGameInstance()
+        {
+            if (gameInstance) Destroy(gameInstance);
+            gameInstance = null;
+            currentGame = null;
+        }
+
+        public void UnloadGameScene()
+        {
+            UnloadGameInstance();
+            if (lobbyPanel) lobbyPanel.gameObject.SetActive(true);
+        }
         public void ClearGame() { }
         public void StopGame() { }
         public void ClaimTicket(string ticketId) { }

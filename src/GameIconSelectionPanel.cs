@@ -65,6 +65,7 @@ public class GameIconSelectionPanel : MonoBehaviour {
         {
             printerGame = false;
         }
+        Aptitude.UIManager.Instance.printerGame = printerGame;
     }
 
 
@@ -95,6 +96,7 @@ public class GameIconSelectionPanel : MonoBehaviour {
                 timeIndex = i;
             }
         }
+        Aptitude.UIManager.Instance.gameTimerIndex = timeIndex;
     }
 
    

@@ -1,9 +1,4 @@
-using UnityEngine;
-
-public class ReportNormal : MonoBehaviour
+// The report tab of the normal-play dialog: the same report over its two calendars.
+public class ReportNormal : UI.Report
 {
-    public CalendarController gameHistory0;
-    public CalendarController gameHistory1;
-
-    public void OnReportPressed() { }
 }

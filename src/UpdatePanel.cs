@@ -39,7 +39,7 @@ public class UpdatePanel : MonoBehaviour
     public void Upgrade()
     {
         UnityEngine.Debug.Log(string.Empty + System.Environment.GetEnvironmentVariable("TEMP"));
-        pathToDownload = System.Environment.GetEnvironmentVariable("TEMP") + "\\" + Application.productName + ".exe";
+        pathToDownload = Path.Combine(System.Environment.GetEnvironmentVariable("TEMP"), Application.productName + ".exe");
         StartCoroutine(DownloadAndSave());
     }
     public void Close()

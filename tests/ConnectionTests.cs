@@ -1,4 +1,8 @@
+using System;
 using Aptitude;
+using LitJson;
+using Sfs2X.Entities.Data;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -19,12 +23,98 @@ namespace Tests
         }
 
         [Fact]
+        public void WrongPasswordGivesLoginError201()
+        {
+            Play.Lobby();
+            string code = null;
+            SFSConnect.Instance.onLoginError += (m, c) => code = c;
+            SFSConnect.Instance.SendLoginRequest("connuser", "wrong");
+            Play.Until(() => code != null, "login error");
+            Assert.Equal("201", code);
+        }
+
+        [Fact]
         public void JoinOpensTheGameScreen()
         {
             Play.Lobby();
             Play.Login("player1", "pass1");
             var game = Play.Join("TC1");
             Assert.IsType<TC1.Game>(game);
+        }
+
+        // A row of ten two-digit seats sent as one betarr, as the group buttons send it.
+        [Fact]
+        public void GroupBetMovesBalanceAndInplay()
+        {
+            Play.Lobby();
+            Play.Login("connuser");
+            Play.Join("TC1");
+            var room = TestServer.Instance.Rooms["TC1"];
+            Play.Until(() => room.Phase == GameServer.Phase.Betting && (room.EndAt - DateTime.Now).TotalSeconds > 5, "betting open", 600);
+            int before = GameController.Instance.playerBalance, inplay = -1;
+            SFSConnect.Instance.onExtensionResponse += (cmd, dt) => { if (cmd == "betarr") inplay = dt.GetInt("inplay"); };
+            var seats = new SFSArray();
+            for (int i = 0; i < 10; i++)
+            {
+                var seat = new SFSObject();
+                seat.PutText("seat", "1" + i);
+                seat.PutInt("bet", 2);
+                seats.AddSFSObject(seat);
+            }
+            var d = new SFSObject();
+            d.PutSFSArray("seats", seats);
+            d.PutText("group", "R1");
+            SFSConnect.Instance.SendExtensionRequest("betarr", d);
+            Play.Until(() => inplay >= 0, "betarr reply");
+            Assert.Equal(20, inplay);
+            Assert.Equal(before - 20, GameController.Instance.playerBalance);
+        }
+
+        [Fact]
+        public void UnknownPathOrUserGivesAnEmptyPage()
+        {
+            _ = TestServer.Instance;
+            Play.Fresh();
+            foreach (string path in new[] { "noSuchPage/index?username=connuser", "gameHistoryREST/index?username=nobody&gameName=TC1&gametype=0&fromDate=0&toDate=0&offset=0" })
+            {
+                var www = new WWW("http://127.0.0.1:8051/pelrifen/" + path);
+                Play.Until(() => www.isDone, path);
+                var page = JsonMapper.ToObject(www.text);
+                Assert.Equal(0, (int)page["totalCount"]);
+                Assert.Equal(0, page["data"].Count);
+            }
+        }
+
+        [Fact]
+        public void DroppedConnectionClosesTheGameAndReconnects()
+        {
+            Play.Lobby();
+            Play.Login("connuser");
+            Play.Join("TC1");
+            TestServer.Instance.Drop("connuser");
+            Play.Until(() => Host.ScreenTexts().Contains("RECONNECTING..."), "the reconnecting screen");
+            Assert.Null(UIManager.Instance.currentGame);
+            Play.Until(() => SFSConnect.IsConnected && UIManager.Instance.loginPanel.gameObject.activeSelf, "the reconnect", 30);
+        }
+
+        // The lag monitor pings at login; the pong comes 5.5 s later, while the game's timer runs.
+        [Fact]
+        public void LagOverFiveSecondsInAGameShowsNetworkError()
+        {
+            var server = TestServer.Instance;
+            server.Settings.PongDelayMs = 5500;
+            try
+            {
+                Play.Lobby();
+                Play.Login("connuser");
+                Play.Join("TC1");
+                Play.Until(() => Host.ScreenTexts().Contains("NETWORK ERROR"), "the network error screen", 600);
+                Assert.Null(UIManager.Instance.currentGame);
+            }
+            finally
+            {
+                server.Settings.PongDelayMs = 0;
+            }
         }
     }
 }

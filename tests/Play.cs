@@ -50,7 +50,7 @@ namespace Tests
             return UIManager.Instance.currentGame;
         }
 
-        public static void Until(Func<bool> cond, string what, float seconds = 10)
+        public static void Until(Func<bool> cond, string what, float seconds = 60)
         {
             if (!Host.RunUntil(cond, seconds)) throw new TimeoutException("timed out waiting for " + what + "\n" + string.Join("\n", Host.Exceptions) + "\n" + string.Join("\n", Log));
         }

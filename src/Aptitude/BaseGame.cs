@@ -25,6 +25,11 @@ namespace Aptitude
         public virtual void UpdateRandomBetResponse(ISFSArray bets, int balance, int inplay) { }
         public virtual void UpdateBetErrorResponse() { }
         public virtual void UpdateBetNotSavedResponse(int balance) { }
-        public virtual void UpdateBetSavedResponse(GameHistory g, int balance, string ticketID, string nextSpinHis) { }
+        // Every game: the saved ticket goes into the history and, with printing on, to the printer.
+        public virtual void UpdateBetSavedResponse(GameHistory g, int balance, string ticketID, string nextSpinHis)
+        {
+            GameController.Instance.gameHistory.Add(g);
+            if (UIManager.Instance.printTicket) UIManager.Instance.printJob.CreateData(g, PrinterComponents.PrintType.NEW);
+        }
     }
 }

@@ -30,6 +30,17 @@ namespace Aptitude
         public PasswordChangePanel passwordChangePanel;
         public HeaderPanel header;
         public PrinterComponents.PrintJob printJob;
+        public InfoPanel infoPanel;
+        public InfoPanelNormal infoPanelNormal;
+
+        // The screens that ChangeState and EnablePanel show.
+        public GameObject retryConnectionPanel;
+        public GameObject networkErrorPanel;
+        public GameObject reconnectingPanel;
+        public GameObject stoppedPanel;
+
+        // The room of the game that SwitchGame opened last (the info dialogs ask for its reports).
+        public string roomName = string.Empty;
 
         public BaseGame currentGame;
         public GameObject gameInstance;
@@ -47,20 +58,80 @@ namespace Aptitude
         void Awake()
         {
             Instance = this;
+            firstSettingsPlayerName = PlayerPrefs.GetString("firstSettingsPlayerName", string.Empty);
+            firstOpenSettings = PlayerPrefs.GetInt("firstOpenSettings", 0) == 1;
         }
 
-        public void ChangeState(LobbyState state) { }
-        public void EnablePanel(PanelType panel, bool enable) { }
-        public void EnableLoginUI(bool enable) { }
+        public void ChangeState(LobbyState state)
+        {
+            if (state == LobbyState.LOGIN || state == LobbyState.LOBBY) frontPanel.SetActive(true);
+            loginPanel.gameObject.SetActive(state == LobbyState.LOGIN);
+            lobbyPanel.gameObject.SetActive(state == LobbyState.LOBBY);
+            header.gameObject.SetActive(state == LobbyState.LOBBY);
+            if (state != LobbyState.LOBBY)
+            {
+                settingsPanel.EnablePanel(false);
+                passwordChangePanel.gameObject.SetActive(false);
+            }
+            networkErrorPanel.SetActive(state == LobbyState.NETWORK_ERROR);
+            reconnectingPanel.SetActive(state == LobbyState.RECONNECTING);
+            stoppedPanel.SetActive(state == LobbyState.STOPPED);
+        }
+
+        public void EnablePanel(PanelType panel, bool enable)
+        {
+            if (panel == PanelType.RetryConnection) retryConnectionPanel.SetActive(enable);
+            if (panel == PanelType.NetworkError) networkErrorPanel.SetActive(enable);
+        }
+
+        // A (new) connection: the player logs in again.
+        public void EnableLoginUI(bool enable)
+        {
+            if (enable) ChangeState(LobbyState.LOGIN);
+            loginPanel.EnableInputFields(enable);
+        }
         public void ShowPopup(PopupManager.PopupType type, string msg) { popupManager.ShowPopup(type, msg); }
-        public void UpdateUserName(string userName) { }
-        public void UpdateBalance(int balance) { }
-        public void UpdateStatusMsg(string msg) { }
-        public void SaveUserDetails() { }
-        public void UpdateSelectedDeviceType(DeviceConfig config) { }
+        public void UpdateUserName(string userName) { header.userNameTxt.text = userName; }
+        public void UpdateBalance(int balance) { header.balanceTxt.text = balance.ToString(); }
+
+        // The status line.
+        public void UpdateStatusMsg(string msg) { InstructionPanel.instance.Txt.text = msg; }
+
+        public void SaveUserDetails()
+        {
+            PlayerPrefs.SetString("firstSettingsPlayerName", firstSettingsPlayerName);
+            PlayerPrefs.SetInt("firstOpenSettings", firstOpenSettings ? 1 : 0);
+            PlayerPrefs.Save();
+        }
+
+        // The user's device type from the server ("P" = ticket printer) is the default print choice.
+        public void UpdateSelectedDeviceType(DeviceConfig config)
+        {
+            printerGame = config.deviceType == "P";
+            deviceType = printerGame ? GameDeviceType.PRINT : GameDeviceType.NORMAL;
+        }
+
+        // The header's info button: the printer or the normal info dialog of the current game.
+        public void OnInfoPressed()
+        {
+            if (printerGame) infoPanel.EnablePanel(true, roomName, null);
+            else infoPanelNormal.EnablePanel(true, roomName, null);
+        }
+
+        // A game's exit control.
+        public void LeaveGame() { SFSConnect.Instance.LeaveRoom(); }
+
+        // The network error screen's retry: a live session is logged out, a dropped one reconnects.
+        public void Retry()
+        {
+            if (SFSConnect.IsConnected) SFSConnect.Instance.SendLogoutRequest();
+            else GameController.Instance.Reconnect();
+        }
+
         public void SwitchGame(GameType type, string roomName)
         {
             gameType = type;
+            this.roomName = roomName;
             if (!gameAssets.ContainsKey(type)) return;
             AssetLoader.Instance.onDownloadSuccess = OnGameLoaded;
             StartCoroutine(AssetLoader.Instance.DownloadAsset(gameAssets[type][0], gameAssets[type][1]));
@@ -72,6 +143,8 @@ namespace Aptitude
             gameInstance = game;
             currentGame = game.GetComponent<BaseGame>();
             if (lobbyPanel) lobbyPanel.gameObject.SetActive(false);
+            frontPanel.SetActive(false);
+            GameController.Instance.lagProcessed = false;
             GameController.Instance.AddListener();
             GameController.Instance.SendSpawnRequest();
         }
@@ -87,25 +160,94 @@ namespace Aptitude
         {
             UnloadGameInstance();
             if (lobbyPanel) lobbyPanel.gameObject.SetActive(true);
+            UpdateBalance(GameController.Instance.playerBalance);
         }
-        public void ClearGame() { }
-        public void StopGame() { }
-        public void ClaimTicket(string ticketId) { }
 
-        public void UpdateAdjustPointsResponse(int adjustPoints) { }
-        public void UpdateTransferPointsResponse(int transferPoints) { }
-        public void UpdateClaimTicketResponse(string ticketID, int balance) { }
-        public void UpdateAutoClaimResponse(bool autoClaim) { }
-        public void UpdateClaimTodayTicketResponse(int balance) { }
-        public void UpdateNotClaimedResponse(string cmd, ISFSObject dt) { }
-        public void UpdateDeleteResponse(string ticketID, int balance) { }
+        public void ClearGame()
+        {
+            UnloadGameInstance();
+            UpdateStatusMsg(string.Empty);
+        }
+
+        public void StopGame()
+        {
+            gameTimeR = 0;
+            if (currentGame) currentGame.StopAllCoroutines();
+        }
+        // Claim by ticket id (ClaimPopUp).
+        public void ClaimTicket(string ticketId)
+        {
+            long id;
+            long.TryParse(ticketId, out id);
+            SFSObject data = new SFSObject();
+            data.PutUtfString("cmd", "claim_ticket");
+            data.PutLong("ticket_id", id);
+            SFSConnect.Instance.SendExtensionRequest("PRINTER_CLAIM_TICKET", data);
+        }
+
+        public void UpdateAdjustPointsResponse(int adjustPoints)
+        {
+            GameController.Instance.playerBalance += adjustPoints;
+            UpdateBalance(GameController.Instance.playerBalance);
+            ShowPopup(PopupManager.PopupType.MESSAGE, "POINTS ADJUSTED: " + adjustPoints);
+        }
+
+        public void UpdateTransferPointsResponse(int transferPoints)
+        {
+            GameController.Instance.playerBalance += transferPoints;
+            UpdateBalance(GameController.Instance.playerBalance);
+            ShowPopup(PopupManager.PopupType.MESSAGE, "POINTS TRANSFERRED: " + transferPoints);
+        }
+
+        // Ticket id 0: the server refused the claim. Otherwise the balance, the claim slip, the open dialog.
+        public void UpdateClaimTicketResponse(string ticketID, int balance)
+        {
+            if (ticketID == "0")
+            {
+                UpdateStatusMsg(Constants.INVALID_CLAIM);
+                if (infoPanel && infoPanel.gameObject.activeSelf) infoPanel.infoTextMsg.text = Constants.INVALID_CLAIM;
+                return;
+            }
+            UpdateBalance(balance);
+            if (claimPrint)
+                foreach (GameHistory gh in GameController.Instance.gameHistory)
+                    if (gh.ticketId.ToString() == ticketID) printJob.CreateData(gh, PrinterComponents.PrintType.CLAIM);
+            if (infoPanel && infoPanel.gameObject.activeSelf) infoPanel.RefreshInfoPanel(false);
+        }
+
+        public void UpdateAutoClaimResponse(bool autoClaim) { this.autoClaim = autoClaim; }
+
+        public void UpdateClaimTodayTicketResponse(int balance)
+        {
+            UpdateBalance(balance);
+            if (infoPanel && infoPanel.gameObject.activeSelf) infoPanel.RefreshInfoPanel(false);
+        }
+
+        public void UpdateNotClaimedResponse(string cmd, ISFSObject dt) { Debug.Log(cmd); }
+
+        // Ticket id 0: the server refused to cancel. Otherwise the refund, the cancel slip, the open dialog.
+        public void UpdateDeleteResponse(string ticketID, int balance)
+        {
+            if (ticketID == "0")
+            {
+                UpdateStatusMsg(Constants.TICKET_CANCEL_FAILED);
+                if (infoPanel && infoPanel.gameObject.activeSelf) infoPanel.infoTextMsg.text = Constants.TICKET_CANCEL_FAILED;
+                return;
+            }
+            UpdateBalance(balance);
+            if (cancelPrint)
+                foreach (GameHistory gh in GameController.Instance.gameHistory)
+                    if (gh.ticketId.ToString() == ticketID) printJob.CreateData(gh, PrinterComponents.PrintType.CANCEL);
+            if (infoPanel && infoPanel.gameObject.activeSelf) infoPanel.RefreshInfoPanel(false);
+        }
 
         public void UpdateInitResponse(string playerName, int playerBalance, int totalBetAmount, string spinNumber, int countDown, string rules, int singleBetLimit, int doubleBetLimit, int tripleBetLimit, bool powerSpinMode, int powerSpinValue, List<SpinHistory> spinHistory, bool gameStarted, PreviousSpinDetails pb, string spinID, string nextSpin, bool autoClaimStatus, int gameTime, string cardData)
         {
+            gameTimeR = countDown;
             if (currentGame) currentGame.UpdateInitResponse(playerName, playerBalance, totalBetAmount, spinNumber, countDown, rules, singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinMode, powerSpinValue, spinHistory, gameStarted, pb, spinID, nextSpin, autoClaimStatus, gameTime, cardData);
         }
 
-        public void UpdateCurrentTimeResponse(int sec) { if (currentGame) currentGame.UpdateCurrentTimeResponse(sec); }
+        public void UpdateCurrentTimeResponse(int sec) { gameTimeR = sec; if (currentGame) currentGame.UpdateCurrentTimeResponse(sec); }
         public void UpdateGameTimer(int lag, bool reduce) { if (currentGame) currentGame.UpdateGameTimer(lag, reduce); }
         public void UpdateStopBettingResponse() { if (currentGame) currentGame.UpdateStopBettingResponse(); }
 
@@ -114,7 +256,7 @@ namespace Aptitude
             if (currentGame) currentGame.UpdateLuckyResponse(tc, hasWin, totalAmount, win, winData, luckyNos, playerBalance, luckyGameID, powerSpinMode, powerSpinValue);
         }
 
-        public void UpdateResetResponse(ResetData data, string spinID) { if (currentGame) currentGame.UpdateResetResponse(data, spinID); }
+        public void UpdateResetResponse(ResetData data, string spinID) { gameTimeR = data.countDown; if (currentGame) currentGame.UpdateResetResponse(data, spinID); }
         public void UpdateBettingResponse(ISFSObject dt, int balance, int inplay) { if (currentGame) currentGame.UpdateBettingResponse(dt, balance, inplay); }
         public void UpdateBetResponse(int balance, int inplay) { if (currentGame) currentGame.UpdateBetResponse(balance, inplay); }
         public void UpdateBetArrResponse(ISFSArray bets, int inplay, int balance) { if (currentGame) currentGame.UpdateBetArrResponse(bets, inplay, balance); }

@@ -78,6 +78,12 @@ namespace GameServer
             StopHttp();
         }
 
+        // Closes a logged-in user's connection, as a dropped link does (tests).
+        public void Drop(string userName)
+        {
+            lock (Store.Lock) foreach (var s in sessions.ToArray()) if (s.Record?.Name == userName) s.Client.Close();
+        }
+
         // ---- helpers: SFSObject from key/value pairs (int Int, long Long, float/double Float, bool Bool, string Text)
         public static SFSObject Obj(params object[] kv)
         {

@@ -1,0 +1,160 @@
+using System;
+using System.Linq;
+using Aptitude;
+using DC1;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class DCTests
+    {
+        // Logs in, opens Double Chance and waits until its table is open with at least 5 s to go.
+        static GameDC Open(string user)
+        {
+            Play.Lobby();
+            Play.Login(user);
+            var game = Assert.IsType<GameDC>(Play.Join("DC1"));
+            Play.Until(() => game.messageTxt.text == GameDC.PLACE_BETS && int.Parse(game.timerTxt.text) >= 5, "an open table", 600);
+            return game;
+        }
+
+        // Runs the test with 6 s rounds that draw 83 (DC's digits of "483").
+        static void FixedRounds(Action test)
+        {
+            var s = TestServer.Instance.Settings;
+            string draw = s.Draw;
+            int seconds = s.RoundSeconds;
+            try
+            {
+                s.Draw = "483";
+                s.RoundSeconds = 6;
+                test();
+            }
+            finally
+            {
+                s.Draw = draw;
+                s.RoundSeconds = seconds;
+            }
+        }
+
+        static void Click(string name, bool right = false)
+        {
+            Assert.True(Host.Click(Host.Find(name), right), "click " + name);
+        }
+
+        static void ClickAndWait(string name, Func<bool> cond, bool right = false)
+        {
+            Click(name, right);
+            Play.Until(cond, "the reply to " + name);
+        }
+
+        static string Bet(GameDC game, string seat)
+        {
+            return game.seatButtons[int.Parse(seat)].betTxt.text;
+        }
+
+        [Fact]
+        public void RowBetWinsTheDrawAndShowsItInTheScoreCard()
+        {
+            FixedRounds(() =>
+            {
+                var game = Open("dcuser");
+                int balance = int.Parse(game.balanceTxt.text);
+                Click("Chip10");
+                ClickAndWait("RowBtns/8", () => Bet(game, "83") == "10");
+                Assert.All(Enumerable.Range(80, 10), n => Assert.Equal("10", Bet(game, n.ToString())));
+                Assert.Equal("100", game.inPlayTxt.text);
+                Assert.Equal((balance - 100).ToString(), game.balanceTxt.text);
+
+                Play.Until(() => game.winDialog.gameObject.activeSelf, "the win dialog", 600);
+                Assert.Equal("83", game.Result.text);
+                Assert.Equal("900", game.winDialog.winTxt.text);
+                Assert.Equal("900", game.winDialog.winDoubleTxt.text);
+                Assert.Equal((balance + 800).ToString(), game.balanceTxt.text);
+                Assert.Equal(balance + 800, TestServer.Instance.Store.Users["dcuser"].Balance);
+                Assert.True(game.wheel.powerSpinImg.gameObject.activeSelf);
+                Assert.Equal(1, game.wheel.coinPS.playCount);
+                Assert.Equal("83", game.highlight.outerHighlight.GetComponentInChildren<Text>().text);
+
+                var last = TestServer.Instance.Store.Draws.Last(d => d.Room == "DC1");
+                Assert.Equal("83", last.LuckyNo);
+                Assert.Equal("83", game.scoreCard.gamePlayHis[0].text);
+                Assert.Equal(last.Time.ToString("HH:mm"), game.scoreCard.spinTime[0].text);
+                Assert.Contains("YOU WIN 900", Host.ScreenTexts());
+
+                Play.Until(() => game.messageTxt.text == GameDC.PLACE_BETS, "the next round", 600);
+                Assert.Equal("", Bet(game, "83"));
+                Assert.Equal("0", game.inPlayTxt.text);
+                Assert.Empty(Host.Exceptions);
+            });
+        }
+
+        [Fact]
+        public void GroupUndoTakesOffEachSeatsLastStake()
+        {
+            FixedRounds(() =>
+            {
+                var game = Open("dcuser2");
+                int balance = int.Parse(game.balanceTxt.text);
+                Click("Chip10");
+                ClickAndWait("35", () => Bet(game, "35") == "10");
+                Click("Chip5");
+                ClickAndWait("ColBtns/5", () => Bet(game, "35") == "15");
+                Assert.Equal("5", Bet(game, "95"));
+                Assert.Equal("60", game.inPlayTxt.text);
+
+                ClickAndWait("ColBtns/5", () => Bet(game, "35") == "10", right: true);
+                Assert.Equal("", Bet(game, "95"));
+                Assert.Equal(new[] { 10 }, game.seatButtons[35].betHistory);
+                Assert.Equal("10", game.inPlayTxt.text);
+                Assert.Equal(balance - 10, TestServer.Instance.Store.Users["dcuser2"].Balance);
+
+                ClickAndWait("35", () => Bet(game, "35") == "", right: true);
+                Assert.Equal("0", game.inPlayTxt.text);
+                Assert.Equal(balance.ToString(), game.balanceTxt.text);
+                Assert.Empty(Host.Exceptions);
+            });
+        }
+
+        [Fact]
+        public void GroupStakePastTheLimitOrBalanceIsRefused()
+        {
+            var server = TestServer.Instance;
+            var user = server.Store.Users["dcuser2"];
+            double balance = user.Balance, limit = server.Settings.DoubleBetLimit;
+            try
+            {
+                lock (server.Store.Lock) user.Balance = 500;
+                server.Settings.DoubleBetLimit = 20;
+                var game = Open("dcuser2");
+                string shown = game.balanceTxt.text;
+                double kept = user.Balance;
+                var box = game.insuffBalanceBox;
+
+                Click("Chip50");
+                Click("RowBtns/2");
+                Assert.True(box.activeSelf);
+                Assert.Equal("LIMIT EXCEEDED", box.GetComponentInChildren<Text>().text);
+                Assert.Equal(Constants.MAX_LIMIT_REACHED, game.messageTxt.text);
+                Assert.Contains("LIMIT EXCEEDED", Host.ScreenTexts());
+
+                Click("Chip100");
+                Click("ColBtns/2");
+                Assert.Equal("INSUFFICIENT BALANCE", box.GetComponentInChildren<Text>().text);
+                Assert.Equal(Constants.NOT_ENOUGH_POINTS, game.messageTxt.text);
+
+                Host.Run(1);
+                Assert.All(game.seatButtons, b => Assert.Equal("", b.betTxt.text));
+                Assert.Equal(shown, game.balanceTxt.text);
+                Assert.Equal(kept, user.Balance);
+            }
+            finally
+            {
+                lock (server.Store.Lock) user.Balance = balance;
+                server.Settings.DoubleBetLimit = limit;
+            }
+        }
+    }
+}

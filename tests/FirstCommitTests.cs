@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GameUtil;
+using TC1;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    // The first commit's parts on the engine stand-in, without a server.
+    public class FirstCommitTests
+    {
+        static T Build<T>(System.Action<T> setUp) where T : Component
+        {
+            Play.Fresh();
+            T part = null;
+            Host.Build(() =>
+            {
+                part = new GameObject(typeof(T).Name).AddComponent<T>();
+                setUp(part);
+            });
+            return part;
+        }
+
+        static List<Text> Texts(GameObject parent, int count)
+        {
+            return Enumerable.Range(0, count).Select(i => Player.Ui.Text(parent, "T" + i)).ToList();
+        }
+
+        [Fact]
+        public void WheelTurnsToTheSlotOfTheNumber()
+        {
+            var wheel = Build<Wheel_TC>(w =>
+            {
+                w.prize = Enumerable.Range(0, 10).ToList();
+                w.gameItemNumber = new[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 0 };
+                w.animationCurves = new List<AnimationCurve> { new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)) };
+                w.randomTime = 2;
+                w.swNum = 1;
+            });
+            string done = null;
+            wheel.OnSpinComplete = n => done = n;
+            wheel.StartRotation("3");
+            Assert.True(Host.RunUntil(() => done != null, 5));
+            Host.Step(1 / 30f);
+            Assert.Equal("3", done);
+            Assert.Equal(6 * 36f, wheel.transform.eulerAngles.z, 2);
+        }
+
+        [Fact]
+        public void ScoreCardShowsTheSpinHistory()
+        {
+            var card = Build<ScoreCard_TC>(c =>
+            {
+                c.gamehistoryObjs = new Transform[2];
+                for (int i = 0; i < 2; i++)
+                {
+                    var row = new GameObject("Row" + i);
+                    row.transform.SetParent(c.transform, false);
+                    Texts(row, 3);
+                    c.gamehistoryObjs[i] = row.transform;
+                }
+                c.drawTimeTxt = Texts(c.gameObject, 2).ToArray();
+            });
+            var history = new Dictionary<int, SpinHistory> { { 0, new SpinHistory("483", 1, "10:05") } };
+            typeof(ScoreCard_TC).GetMethod("ShowSpinHistory", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(card, new object[] { history });
+            Assert.Equal(new[] { "483", "83", "3" }, card.gamehistoryObjs[0].Cast<Transform>().Select(t => t.GetComponent<Text>().text));
+            Assert.Equal("10:05", card.drawTimeTxt[0].text);
+            Assert.Equal("", card.gamehistoryObjs[1].GetChild(0).GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void NumberUpdateNamesAndLabelsTheCells()
+        {
+            var grid = Build<NumberUpdate>(n =>
+            {
+                n.StartNumber = 8;
+                n.attachNumber = "0";
+                n.attachNumber2 = "";
+                for (int i = 0; i < 4; i++)
+                    Player.Ui.Text(Player.Ui.Child(n.gameObject, "Cell"), "Label");
+            });
+            Host.Step(1 / 30f);
+            var cells = grid.transform.Cast<Transform>().ToList();
+            Assert.Equal(new[] { "08", "09", "10", "11" }, cells.Select(c => c.name));
+            Assert.Equal(new[] { "08", "09", "10", "11" }, cells.Select(c => c.GetComponentInChildren<Text>().text));
+        }
+
+        [Fact]
+        public void HistoryRowShowsAGame()
+        {
+            var item = Build<HistoryItem>(h =>
+            {
+                var t = Texts(h.gameObject, 8);
+                h.sNoTxt = t[0]; h.gameIDTxt = t[1]; h.startCTxt = t[2]; h.playTxt = t[3];
+                h.winTxt = t[4]; h.endCTxt = t[5]; h.endPTxt = t[6]; h.resultTxt = t[7];
+            });
+            var g = new GameHistory(500, 200, "12TC34", 1, "483", new List<Bets>(), new List<Bets>(), new List<Bets>(), new List<GroupBets>(), 1000, 700);
+            item.UpdateHistory(2, g);
+            Assert.Equal(new[] { "3", "12TC34", "1000", "500", "200", "700", "300", "483" },
+                new[] { item.sNoTxt, item.gameIDTxt, item.startCTxt, item.playTxt, item.winTxt, item.endCTxt, item.endPTxt, item.resultTxt }.Select(t => t.text));
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using System.Linq;
+using Aptitude;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class LobbyTests
+    {
+        const string User = "lobbyuser";
+
+        static void Type(string name, string text) { Assert.True(Host.Type(Host.Find(name), text), "type " + name); }
+        static void Click(string name) { Assert.True(Host.Click(Host.Find(name)), "click " + name); }
+        static bool Active(string name) { return Host.Find(name).activeInHierarchy; }
+
+        // The Lobby scene, logged in through the login panel, with the lobby on screen.
+        static void LoginViaPanel()
+        {
+            Play.Lobby();
+            Play.Until(() => Host.Find("LoginBtn").GetComponent<UnityEngine.UI.Button>().interactable, "login enabled");
+            Type("UserNameInput", User);
+            Type("PasswordInput", "pass");
+            Click("LoginBtn");
+            Play.Until(() => Active("LobbyPanel/TC1"), "lobby icons");
+        }
+
+        [Fact]
+        public void LoginShowsNameBalanceAndAssignedGames()
+        {
+            LoginViaPanel();
+            var screen = Host.ScreenTexts();
+            Assert.Contains("LOBBYUSER", screen);
+            Assert.Contains(((int)TestServer.Instance.Store.Users[User].Balance).ToString(), screen);
+            var shown = Object.FindObjectsOfType<GameIcon>().Select(i => i.gameName).OrderBy(n => n);
+            Assert.Equal(new[] { "DC1", "RT5", "RT6", "STW1", "TC1" }, shown);
+            Assert.False(Active("LoginPanel"));
+            // A user new on this device is sent to the settings first.
+            Assert.Contains("Select GameType", screen);
+            Assert.True(Active("SettingsPanel"));
+            Assert.Equal(User, PlayerPrefs.GetString("firstSettingsPlayerName"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void EmptyPasswordShowsTheServersMessage()
+        {
+            Play.Lobby();
+            Play.Until(() => Host.Find("LoginBtn").GetComponent<UnityEngine.UI.Button>().interactable, "login enabled");
+            Type("UserNameInput", User);
+            Click("LoginBtn");
+            Play.Until(() => Active("Popup"), "popup");
+            Assert.Equal("ALERT", Host.Find("PopupTitle").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Contains("Empty username or password..", Host.ScreenTexts());
+            Assert.True(Active("LoginPanel"));
+            Click("PopupCloseBtn");
+            Assert.False(Active("Popup"));
+        }
+
+        [Fact]
+        public void PickedGameOpensWithItsInitAndLeavesToTheLobby()
+        {
+            LoginViaPanel();
+            Click("TC1/Selection/Timer");
+            Click("TC1/Selection/Times/Time3");
+            Click("TC1/Selection/Print");
+            Click("TC1/Selection/PlayBtn");
+            Play.Until(() => UIManager.Instance.currentGame != null && UIManager.Instance.gameTimeR > 0, "game init");
+            Assert.IsType<TC1.Game>(UIManager.Instance.currentGame);
+            Assert.Equal(2, UIManager.Instance.gameTimerIndex);
+            Assert.Equal(GameUtil.GameDeviceType.PRINT, UIManager.Instance.deviceType);
+            Assert.Equal(GameUtil.GameTimerType.GAME_TIMER, UIManager.Instance.timerType);
+            Assert.False(Active("FrontPanel"));
+            Assert.Contains(Play.Log, l => l.Contains("cmd - init"));
+
+            UIManager.Instance.LeaveGame();
+            Play.Until(() => Active("LobbyPanel"), "back in the lobby");
+            Assert.Null(UIManager.Instance.gameInstance);
+            Assert.Equal(0, Object.FindObjectsOfType<TC1.Game>().Length);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void PasswordChangeAndLogout()
+        {
+            LoginViaPanel();
+            Click("PasswordBtn");
+            Type("OldPasswordInput", "wrong");
+            Type("NewPasswordInput", "pass2");
+            Click("ChangePasswordBtn");
+            Play.Until(() => Host.ScreenTexts().Contains(Constants.PASSWORD_CHANGED_INVALID), "invalid password");
+            try
+            {
+                Type("OldPasswordInput", "pass");
+                Type("NewPasswordInput", "pass2");
+                Click("ChangePasswordBtn");
+                Play.Until(() => Host.ScreenTexts().Contains(Constants.PASSWORD_CHANGED_MSG), "password changed");
+                Assert.False(Active("PasswordChangePanel"));
+                Assert.Equal("pass2", TestServer.Instance.Store.Users[User].Password);
+            }
+            finally { TestServer.Instance.Store.Users[User].Password = "pass"; }
+
+            Click("LogoutBtn");
+            Play.Until(() => Active("LoginPanel"), "login screen");
+            Assert.False(Active("LobbyPanel"));
+            Assert.False(Active("Header"));
+        }
+    }
+}

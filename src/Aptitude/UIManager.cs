@@ -244,6 +244,7 @@ namespace Aptitude
         public void UpdateInitResponse(string playerName, int playerBalance, int totalBetAmount, string spinNumber, int countDown, string rules, int singleBetLimit, int doubleBetLimit, int tripleBetLimit, bool powerSpinMode, int powerSpinValue, List<SpinHistory> spinHistory, bool gameStarted, PreviousSpinDetails pb, string spinID, string nextSpin, bool autoClaimStatus, int gameTime, string cardData)
         {
             gameTimeR = countDown;
+            UpdateBalance(playerBalance);
             if (currentGame) currentGame.UpdateInitResponse(playerName, playerBalance, totalBetAmount, spinNumber, countDown, rules, singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinMode, powerSpinValue, spinHistory, gameStarted, pb, spinID, nextSpin, autoClaimStatus, gameTime, cardData);
         }
 
@@ -257,17 +258,17 @@ namespace Aptitude
         }
 
         public void UpdateResetResponse(ResetData data, string spinID) { gameTimeR = data.countDown; if (currentGame) currentGame.UpdateResetResponse(data, spinID); }
-        public void UpdateBettingResponse(ISFSObject dt, int balance, int inplay) { if (currentGame) currentGame.UpdateBettingResponse(dt, balance, inplay); }
-        public void UpdateBetResponse(int balance, int inplay) { if (currentGame) currentGame.UpdateBetResponse(balance, inplay); }
-        public void UpdateBetArrResponse(ISFSArray bets, int inplay, int balance) { if (currentGame) currentGame.UpdateBetArrResponse(bets, inplay, balance); }
-        public void UpdateClrSbResponse(int balance, string seatNo, int seatBet, int inplay) { if (currentGame) currentGame.UpdateClrSbResponse(balance, seatNo, seatBet, inplay); }
-        public void UpdateClrMbResponse(ISFSArray bets, int balance, int inplay) { if (currentGame) currentGame.UpdateClrMbResponse(bets, balance, inplay); }
-        public void UpdateClearResponse(int balance, int inplay) { if (currentGame) currentGame.UpdateClearResponse(balance, inplay); }
-        public void UpdateDoubleResponse(int balance, int inplay, ISFSArray seats) { if (currentGame) currentGame.UpdateDoubleResponse(balance, inplay, seats); }
-        public void UpdateRebetResponse(ISFSArray seats, int balance, int inplay) { if (currentGame) currentGame.UpdateRebetResponse(seats, balance, inplay); }
-        public void UpdateRandomBetResponse(ISFSArray bets, int balance, int inplay) { if (currentGame) currentGame.UpdateRandomBetResponse(bets, balance, inplay); }
+        public void UpdateBettingResponse(ISFSObject dt, int balance, int inplay) { UpdateBalance(balance); if (currentGame) currentGame.UpdateBettingResponse(dt, balance, inplay); }
+        public void UpdateBetResponse(int balance, int inplay) { UpdateBalance(balance); if (currentGame) currentGame.UpdateBetResponse(balance, inplay); }
+        public void UpdateBetArrResponse(ISFSArray bets, int inplay, int balance) { UpdateBalance(balance); if (currentGame) currentGame.UpdateBetArrResponse(bets, inplay, balance); }
+        public void UpdateClrSbResponse(int balance, string seatNo, int seatBet, int inplay) { UpdateBalance(balance); if (currentGame) currentGame.UpdateClrSbResponse(balance, seatNo, seatBet, inplay); }
+        public void UpdateClrMbResponse(ISFSArray bets, int balance, int inplay) { UpdateBalance(balance); if (currentGame) currentGame.UpdateClrMbResponse(bets, balance, inplay); }
+        public void UpdateClearResponse(int balance, int inplay) { UpdateBalance(balance); if (currentGame) currentGame.UpdateClearResponse(balance, inplay); }
+        public void UpdateDoubleResponse(int balance, int inplay, ISFSArray seats) { UpdateBalance(balance); if (currentGame) currentGame.UpdateDoubleResponse(balance, inplay, seats); }
+        public void UpdateRebetResponse(ISFSArray seats, int balance, int inplay) { UpdateBalance(balance); if (currentGame) currentGame.UpdateRebetResponse(seats, balance, inplay); }
+        public void UpdateRandomBetResponse(ISFSArray bets, int balance, int inplay) { UpdateBalance(balance); if (currentGame) currentGame.UpdateRandomBetResponse(bets, balance, inplay); }
         public void UpdateBetErrorResponse() { if (currentGame) currentGame.UpdateBetErrorResponse(); }
-        public void UpdateBetNotSavedResponse(int balance) { if (currentGame) currentGame.UpdateBetNotSavedResponse(balance); }
-        public void UpdateBetSavedResponse(GameHistory g, int balance, string ticketID, string nextSpinHis) { if (currentGame) currentGame.UpdateBetSavedResponse(g, balance, ticketID, nextSpinHis); }
+        public void UpdateBetNotSavedResponse(int balance) { UpdateBalance(balance); if (currentGame) currentGame.UpdateBetNotSavedResponse(balance); }
+        public void UpdateBetSavedResponse(GameHistory g, int balance, string ticketID, string nextSpinHis) { UpdateBalance(balance); if (currentGame) currentGame.UpdateBetSavedResponse(g, balance, ticketID, nextSpinHis); }
     }
 }

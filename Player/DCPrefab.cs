@@ -1,4 +1,3 @@
-using Aptitude;
 using AssetBundles;
 using DC1;
 using UnityEngine;
@@ -17,49 +16,17 @@ namespace Player
             AssetBundleManager.Register("dc1", "GameDC", Host.Prefab("GameDC", root =>
             {
                 var game = root.AddComponent<GameDC>();
-                game.audioManager = Audio(root);
-                Header(root, game);
+                game.audioManager = GameParts.Audio(root);
+                GameParts.Header(root, game, "DOUBLE CHANCE");
                 Wheel(root, game);
                 game.highlight = Highlight(root);
                 Board(root, game);
                 Popups(root, game);
-                Chips(root, game);
-                Controls(root, game);
+                GameParts.ChipRack(root, game, chips);
+                GameParts.Controls(root, game);
                 game.scoreCard = ScoreCard(root);
-                game.winDialog = WinDialog(root);
+                game.winDialog = GameParts.WinDialog(root, false);
             }));
-        }
-
-        static TC1.AudioManager_TC Audio(GameObject root)
-        {
-            var a = Ui.Add<TC1.AudioManager_TC>(root, "AudioManager");
-            a.wheelSpinSound = Ui.Add<AudioSource>(a.gameObject, "WheelSpinSound");
-            a.effectsAudioSource = Ui.Add<AudioSource>(a.gameObject, "Effects");
-            a.wheel1Clip = AudioClip.Blank("wheel");
-            a.wheel2Stop = AudioClip.Blank("wheelStop");
-            a.chipClip = AudioClip.Blank("chip");
-            a.lastChanceClip = AudioClip.Blank("lastChance");
-            a.winClip = AudioClip.Blank("win");
-            a.undoClip = AudioClip.Blank("undo");
-            a.buttonClip = AudioClip.Blank("button");
-            a.coinClip = AudioClip.Blank("coin");
-            a.noMoreBetClip = AudioClip.Blank("noMoreBet");
-            a.placeYourBet = AudioClip.Blank("placeYourBet");
-            return a;
-        }
-
-        static void Header(GameObject root, GameDC game)
-        {
-            var header = Ui.Child(root, "Header");
-            Ui.Text(header, "Title", "DOUBLE CHANCE");
-            Ui.Button(header, "ExitBtn", "EXIT").onClick.AddListener(() => SFSConnect.Instance.LeaveRoom());
-            Ui.Text(header, "BalanceLbl", "BALANCE");
-            game.balanceTxt = Ui.Text(header, "BalanceTxt");
-            Ui.Text(header, "InPlayLbl", "IN PLAY");
-            game.inPlayTxt = Ui.Text(header, "InPlayTxt");
-            Ui.Text(header, "TimerLbl", "TIME");
-            game.timerTxt = Ui.Text(header, "TimerTxt");
-            game.messageTxt = Ui.Text(header, "MessageTxt");
         }
 
         // Wheel (WheelDC) > CenterWheel (its Animator's spin clip ends in InnerWheelDC.OnXAnimComplete),
@@ -83,22 +50,15 @@ namespace Player
         {
             var h = Ui.Add<HighlightDC>(root, "Highlight");
             h.gameObject.AddComponent<Animator>();
-            h.outerHighlight = Ring(h.gameObject, "OuterHighlight");
-            h.midHighlight = Ring(h.gameObject, "MidHighlight");
-            h.innerHighlight = Ring(h.gameObject, "InnerHighlight");
+            h.outerHighlight = GameParts.Ring(h.gameObject, "OuterHighlight");
+            h.midHighlight = GameParts.Ring(h.gameObject, "MidHighlight");
+            h.innerHighlight = GameParts.Ring(h.gameObject, "InnerHighlight");
             h.frame = Ui.Image(h.gameObject, "Frame", false).gameObject;
             h.frame.AddComponent<Animator>();
             h.frameImage = Ui.Sprite("frame");
             h.sparkle = Ui.Image(h.gameObject, "Sparkle").gameObject;
             h.HighLightBG = Ui.Image(h.gameObject, "HighLightBG", false).gameObject;
             return h;
-        }
-
-        static GameObject Ring(GameObject parent, string name)
-        {
-            var ring = Ui.Image(parent, name, false).gameObject;
-            Ui.Text(ring, "Txt");
-            return ring;
         }
 
         // Seats "00".."99" (ButtonDC, "Bet": the stake) under "Board"; group buttons "0".."9" (GroupBtnDC,
@@ -133,46 +93,10 @@ namespace Player
         // The group buttons' total popups ("WinTxt") and error boxes (child 0: the message).
         static void Popups(GameObject root, GameDC game)
         {
-            game.totalPlayInfoPanelR = TotalPanel(root, "TotalPlayInfoR");
-            game.totalPlayInfoPanel = TotalPanel(root, "TotalPlayInfo");
-            game.insuffBalanceBox = ErrorBox(root, "InsuffBalanceBox");
-            game.insuffBalanceBoxR = ErrorBox(root, "InsuffBalanceBoxR");
-        }
-
-        static GameObject TotalPanel(GameObject root, string name)
-        {
-            var p = Ui.Image(root, name, false).gameObject;
-            Ui.Text(p, "WinTxt");
-            Ui.Text(p, "Lbl", "TOTAL");
-            return p;
-        }
-
-        static GameObject ErrorBox(GameObject root, string name)
-        {
-            var box = Ui.Image(root, name, false).gameObject;
-            Ui.Text(box, "Txt");
-            return box;
-        }
-
-        static void Chips(GameObject root, GameDC game)
-        {
-            var rack = Ui.Child(root, "Chips");
-            game.chipValues = chips;
-            game.chipButtons = new Button[chips.Length];
-            for (int i = 0; i < chips.Length; i++)
-                game.chipButtons[i] = Ui.Button(rack, "Chip" + chips[i], chips[i].ToString());
-            Ui.Text(rack, "ChipLbl", "CHIP");
-            game.chipTxt = Ui.Text(rack, "ChipTxt");
-            game.selectedChip = 10;
-        }
-
-        static void Controls(GameObject root, GameDC game)
-        {
-            var c = Ui.Child(root, "Controls");
-            Ui.Button(c, "ClearBtn", "CLEAR").onClick.AddListener(game.ClearBets);
-            Ui.Button(c, "DoubleBtn", "DOUBLE").onClick.AddListener(game.DoubleBets);
-            Ui.Button(c, "RebetBtn", "REBET").onClick.AddListener(game.Rebet);
-            Ui.Button(c, "RandomBtn", "RANDOM").onClick.AddListener(game.RandomBet);
+            game.totalPlayInfoPanelR = GameParts.Popup(root, "TotalPlayInfoR", "WinTxt", "TOTAL");
+            game.totalPlayInfoPanel = GameParts.Popup(root, "TotalPlayInfo", "WinTxt", "TOTAL");
+            game.insuffBalanceBox = GameParts.Popup(root, "InsuffBalanceBox", "Message");
+            game.insuffBalanceBoxR = GameParts.Popup(root, "InsuffBalanceBoxR", "Message");
         }
 
         // Rows "Row0".."Row11": Number and Time.
@@ -189,21 +113,6 @@ namespace Player
                 card.spinTime[i] = Ui.Text(row, "Time");
             }
             return card;
-        }
-
-        // DC has no triple seats: its text stays hidden.
-        static WinDialog WinDialog(GameObject root)
-        {
-            var d = Ui.Add<WinDialog>(root, "WinDialog", false);
-            Ui.Text(d.gameObject, "Title", "YOU WIN");
-            d.winTxt = Ui.Text(d.gameObject, "WinTxt");
-            Ui.Text(d.gameObject, "SingleLbl", "SINGLE");
-            d.winSingleTxt = Ui.Text(d.gameObject, "SingleTxt");
-            Ui.Text(d.gameObject, "DoubleLbl", "DOUBLE");
-            d.winDoubleTxt = Ui.Text(d.gameObject, "DoubleTxt");
-            d.winTripleTxt = Ui.Text(Ui.Child(d.gameObject, "Triple", false), "TripleTxt");
-            Ui.Button(d.gameObject, "CloseBtn", "OK").onClick.AddListener(d.DisableDia);
-            return d;
         }
     }
 }

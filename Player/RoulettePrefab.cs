@@ -1,4 +1,3 @@
-using Aptitude;
 using AssetBundles;
 using EuropeanRoulette2;
 using UnityEngine;
@@ -8,7 +7,7 @@ namespace Player
 {
     // The European Roulette prefab (rt1/GameR1, for RT1 and RT2): the table with the numbers
     // (Numbers/0 .. Numbers/36) and the outside bets (Groups/RED ...), chips, controls, wheel, ball,
-    // power spin slot, history, win panel and dialog, sounds and the exit button.
+    // power spin slot, history, win panel and dialog, sounds, and the header with the exit button.
     public static class RoulettePrefab
     {
         public static readonly string[] Groups = { "RED", "BLACK", "ODD", "EVEN", "1-18", "19-36", "1ST12", "2ND12", "3RD12", "COL1", "COL2", "COL3" };
@@ -22,18 +21,8 @@ namespace Player
         static void Build(GameObject root)
         {
             var game = root.AddComponent<GameR>();
-            Ui.Text(root, "Title", "EUROPEAN ROULETTE");
-            var exit = Ui.Button(root, "ExitBtn", "EXIT");
-            exit.onClick.AddListener(() => SFSConnect.Instance.LeaveRoom());
-
-            var info = Ui.Child(root, "Info");
-            Ui.Text(info, "BalanceLbl", "BALANCE");
-            game.balanceTxt = Ui.Text(info, "Balance");
-            Ui.Text(info, "InPlayLbl", "IN PLAY");
-            game.inPlayTxt = Ui.Text(info, "InPlay");
-            Ui.Text(info, "TimerLbl", "TIME");
-            game.timerTxt = Ui.Text(info, "Timer");
-            game.statusMsgTxt = Ui.Text(info, "Message");
+            game.randomBetCount = 5;
+            GameParts.Header(root, game, "EUROPEAN ROULETTE");
 
             var wheelPanel = Ui.Child(root, "WheelPanel");
             game.wheel = Ui.Image(wheelPanel, "Wheel").transform;
@@ -62,11 +51,7 @@ namespace Player
 
             BuildChips(root, game);
 
-            var controls = Ui.Child(root, "Controls");
-            Ui.Button(controls, "ClearBtn", "CLEAR").onClick.AddListener(game.ClearBets);
-            Ui.Button(controls, "DoubleBtn", "DOUBLE").onClick.AddListener(game.DoubleBets);
-            Ui.Button(controls, "RebetBtn", "REBET").onClick.AddListener(game.Rebet);
-            Ui.Button(controls, "RandomBtn", "RANDOM").onClick.AddListener(game.RandomBet);
+            GameParts.Controls(root, game);
 
             // The stake marker made on a seat: child 0 the chip with the stake, child 1 the value label.
             var marker = Ui.Image(root, "BetMarker", false).gameObject.AddComponent<BetHightlight_RT>();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Aptitude;
 using AssetBundles;
 using STW1;
 using UnityEngine;
@@ -18,45 +17,15 @@ namespace Player
             AssetBundleManager.Register("stw1", "GameS2W", Host.Prefab("GameS2W", root =>
             {
                 var game = root.AddComponent<GameSpinPrint>();
-                game.audioManager = Audio(root);
-                Header(root, game);
+                game.audioManager = GameParts.Audio(root);
+                GameParts.Header(root, game);
                 Wheel(root, game);
                 Board(root, game);
-                Controls(root, game);
+                GameParts.ChipRack(root, game, chips);
+                GameParts.Controls(root, game, game.Undo);
                 game.scoreCard = ScoreCard(root);
                 game.winDialog = WinDialog(root);
             }));
-        }
-
-        static TC1.AudioManager_TC Audio(GameObject root)
-        {
-            var a = Ui.Add<TC1.AudioManager_TC>(root, "AudioManager");
-            a.wheelSpinSound = Ui.Add<AudioSource>(a.gameObject, "WheelSpinSound");
-            a.effectsAudioSource = Ui.Add<AudioSource>(a.gameObject, "Effects");
-            a.wheel1Clip = AudioClip.Blank("wheel");
-            a.wheel2Stop = AudioClip.Blank("wheelStop");
-            a.chipClip = AudioClip.Blank("chip");
-            a.lastChanceClip = AudioClip.Blank("lastChance");
-            a.winClip = AudioClip.Blank("win");
-            a.undoClip = AudioClip.Blank("undo");
-            a.buttonClip = AudioClip.Blank("button");
-            a.coinClip = AudioClip.Blank("coin");
-            a.noMoreBetClip = AudioClip.Blank("noMoreBet");
-            a.placeYourBet = AudioClip.Blank("placeYourBet");
-            return a;
-        }
-
-        static void Header(GameObject root, GameSpinPrint game)
-        {
-            var header = Ui.Child(root, "Header");
-            Ui.Button(header, "ExitBtn", "EXIT").onClick.AddListener(() => SFSConnect.Instance.LeaveRoom());
-            Ui.Text(header, "BalanceLbl", "BALANCE");
-            game.balanceTxt = Ui.Text(header, "BalanceTxt");
-            Ui.Text(header, "InPlayLbl", "IN PLAY");
-            game.inPlayTxt = Ui.Text(header, "InPlayTxt");
-            Ui.Text(header, "TimerLbl", "TIME");
-            game.timerTxt = Ui.Text(header, "TimerTxt");
-            game.messageTxt = Ui.Text(header, "MessageTxt");
         }
 
         // Wheel (WheelSTW) > CenterWheel > InnerWheel (InnerWheelSTW, child 0) and Result.
@@ -91,7 +60,7 @@ namespace Player
             game.highlight = h;
         }
 
-        // Seats "Seat0".."Seat9" (label: the number, "Bet": the stake) and the chip rack "Chip<value>".
+        // Seats "Seat0".."Seat9" (label: the number, "Bet": the stake).
         static void Board(GameObject root, GameSpinPrint game)
         {
             var board = Ui.Child(root, "Board");
@@ -102,24 +71,6 @@ namespace Player
                 game.seatButtons[i] = Ui.Button(board, "Seat" + i, i.ToString());
                 game.seatBetTxts[i] = Ui.Text(game.seatButtons[i].gameObject, "Bet");
             }
-            var rack = Ui.Child(root, "Chips");
-            game.chipValues = chips;
-            game.chipButtons = new Button[chips.Length];
-            for (int i = 0; i < chips.Length; i++)
-                game.chipButtons[i] = Ui.Button(rack, "Chip" + chips[i], chips[i].ToString());
-            Ui.Text(rack, "ChipLbl", "CHIP");
-            game.chipTxt = Ui.Text(rack, "ChipTxt");
-            game.selectedChip = 10;
-        }
-
-        static void Controls(GameObject root, GameSpinPrint game)
-        {
-            var c = Ui.Child(root, "Controls");
-            Ui.Button(c, "UndoBtn", "UNDO").onClick.AddListener(game.Undo);
-            Ui.Button(c, "ClearBtn", "CLEAR").onClick.AddListener(game.ClearBets);
-            Ui.Button(c, "DoubleBtn", "DOUBLE").onClick.AddListener(game.DoubleBets);
-            Ui.Button(c, "RebetBtn", "REBET").onClick.AddListener(game.Rebet);
-            Ui.Button(c, "RandomBtn", "RANDOM").onClick.AddListener(game.RandomBet);
         }
 
         // Rows "Row0".."Row9" under "Rows" (slid in by ShowScoreCardAnim): Number, Badge, Time.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Aptitude;
 using AssetBundles;
 using TC1;
 using UnityEngine;
@@ -21,50 +20,20 @@ namespace Player
             AssetBundleManager.Register("tc1", "GameTC", Host.Prefab("GameTC", root =>
             {
                 var game = root.AddComponent<Game>();
-                game.audioManager = Audio(root);
-                Header(root, game);
+                game.resultSeconds = 3f;
+                game.audioManager = GameParts.Audio(root);
+                GameParts.Header(root, game);
                 Wheels(root, game);
                 game.highlight = Highlight(root);
                 game.scoreCard = ScoreCard(root);
-                game.winDialog = WinDialog(root);
+                game.winDialog = GameParts.WinDialog(root, true);
                 Chips(root, game);
-                Controls(root, game);
+                GameParts.Controls(root, game);
                 SingleGrid(root);
                 DoubleGrid(root);
                 TripleGrid(root, game);
                 Popups(root, game);
             }));
-        }
-
-        static AudioManager_TC Audio(GameObject root)
-        {
-            var a = Ui.Add<AudioManager_TC>(root, "AudioManager");
-            a.wheelSpinSound = Ui.Add<AudioSource>(a.gameObject, "WheelSpinSound");
-            a.effectsAudioSource = Ui.Add<AudioSource>(a.gameObject, "Effects");
-            a.wheel1Clip = AudioClip.Blank("wheel");
-            a.wheel2Stop = AudioClip.Blank("wheelStop");
-            a.chipClip = AudioClip.Blank("chip");
-            a.lastChanceClip = AudioClip.Blank("lastChance");
-            a.winClip = AudioClip.Blank("win");
-            a.undoClip = AudioClip.Blank("undo");
-            a.buttonClip = AudioClip.Blank("button");
-            a.coinClip = AudioClip.Blank("coin");
-            a.noMoreBetClip = AudioClip.Blank("noMoreBet");
-            a.placeYourBet = AudioClip.Blank("placeYourBet");
-            return a;
-        }
-
-        static void Header(GameObject root, Game game)
-        {
-            var header = Ui.Child(root, "Header");
-            Ui.Button(header, "ExitBtn", "EXIT").onClick.AddListener(() => SFSConnect.Instance.LeaveRoom());
-            Ui.Text(header, "BalanceLbl", "BALANCE");
-            game.balanceTxt = Ui.Text(header, "BalanceTxt");
-            Ui.Text(header, "InPlayLbl", "IN PLAY");
-            game.inPlayTxt = Ui.Text(header, "InPlayTxt");
-            Ui.Text(header, "TimerLbl", "TIME");
-            game.timerTxt = Ui.Text(header, "TimerTxt");
-            game.messageTxt = Ui.Text(header, "MessageTxt");
         }
 
         // Wheel (Wheel) > Wheel1..Wheel3 (Wheel_TC: hundreds, tens, units), CenterWheel (InnerWheel,
@@ -102,22 +71,15 @@ namespace Player
         static Highlight Highlight(GameObject root)
         {
             var h = Ui.Add<Highlight>(root, "Highlight");
-            h.outerHighlight = Ring(h.gameObject, "OuterHighlight");
-            h.midHighlight = Ring(h.gameObject, "MidHighlight");
-            h.innerHighlight = Ring(h.gameObject, "InnerHighlight");
+            h.outerHighlight = GameParts.Ring(h.gameObject, "OuterHighlight");
+            h.midHighlight = GameParts.Ring(h.gameObject, "MidHighlight");
+            h.innerHighlight = GameParts.Ring(h.gameObject, "InnerHighlight");
             h.frame = Ui.Image(h.gameObject, "Frame").gameObject;
             h.frame.AddComponent<Animator>();
             h.frameImage = Ui.Sprite("wheelFrame");
             h.sparkle = Ui.Image(h.gameObject, "Sparkle").gameObject;
             h.HighLightBG = Ui.Image(h.gameObject, "HighLightBG", false).gameObject;
             return h;
-        }
-
-        static GameObject Ring(GameObject parent, string name)
-        {
-            var ring = Ui.Image(parent, name, false).gameObject;
-            Ui.Text(ring, "Number");
-            return ring;
         }
 
         // History/Row0..Row9 (Triple, Double, Single) and DrawTimePanel/Time0..Time9, newest first.
@@ -141,21 +103,6 @@ namespace Player
             return card;
         }
 
-        static WinDialog WinDialog(GameObject root)
-        {
-            var d = Ui.Add<WinDialog>(root, "WinDialog", false);
-            Ui.Text(d.gameObject, "Title", "YOU WIN");
-            d.winTxt = Ui.Text(d.gameObject, "WinTxt");
-            Ui.Text(d.gameObject, "SingleLbl", "SINGLE");
-            d.winSingleTxt = Ui.Text(d.gameObject, "SingleTxt");
-            Ui.Text(d.gameObject, "DoubleLbl", "DOUBLE");
-            d.winDoubleTxt = Ui.Text(d.gameObject, "DoubleTxt");
-            Ui.Text(d.gameObject, "TripleLbl", "TRIPLE");
-            d.winTripleTxt = Ui.Text(d.gameObject, "TripleTxt");
-            Ui.Button(d.gameObject, "CloseBtn", "OK").onClick.AddListener(d.DisableDia);
-            return d;
-        }
-
         // Chips/Chip<value> (BetChip_TC wires its own button), child 0 spins while selected.
         static void Chips(GameObject root, Game game)
         {
@@ -174,15 +121,6 @@ namespace Player
             }
             c.curSelectedChip = 10;
             game.betChipsController = c;
-        }
-
-        static void Controls(GameObject root, Game game)
-        {
-            var c = Ui.Child(root, "Controls");
-            Ui.Button(c, "ClearBtn", "CLEAR").onClick.AddListener(game.ClearBets);
-            Ui.Button(c, "DoubleBtn", "DOUBLE").onClick.AddListener(game.DoubleBets);
-            Ui.Button(c, "RebetBtn", "REBET").onClick.AddListener(game.Rebet);
-            Ui.Button(c, "RandomBtn", "RANDOM").onClick.AddListener(game.RandomBet);
         }
 
         // count cells numbered from start, named and labelled as NumberUpdate names them.
@@ -258,18 +196,10 @@ namespace Player
         // The group total panels (WinTxt) and the balance boxes (child 0: the message).
         static void Popups(GameObject root, Game game)
         {
-            game.totalPlayInfo = Panel(root, "TotalPlayInfo", "TOTAL", "WinTxt");
-            game.totalPlayInfoR = Panel(root, "TotalPlayInfoR", "TOTAL", "WinTxt");
-            game.insuffBalanceBox = Panel(root, "InsuffBalanceBox", null, "Message");
-            game.insuffBalanceBoxR = Panel(root, "InsuffBalanceBoxR", null, "Message");
-        }
-
-        static GameObject Panel(GameObject root, string name, string title, string textName)
-        {
-            var p = Ui.Image(root, name, false).gameObject;
-            Ui.Text(p, textName);
-            if (title != null) Ui.Text(p, "Title", title);
-            return p;
+            game.totalPlayInfo = GameParts.Popup(root, "TotalPlayInfo", "WinTxt", "TOTAL");
+            game.totalPlayInfoR = GameParts.Popup(root, "TotalPlayInfoR", "WinTxt", "TOTAL");
+            game.insuffBalanceBox = GameParts.Popup(root, "InsuffBalanceBox", "Message");
+            game.insuffBalanceBoxR = GameParts.Popup(root, "InsuffBalanceBoxR", "Message");
         }
     }
 }

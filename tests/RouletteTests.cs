@@ -163,12 +163,12 @@ namespace Tests
                 Click("Numbers/1");
                 Play.Until(() => Stake("Numbers/1") == "1000", "the second stake", 100);
                 Click("Numbers/1");
-                Assert.Equal(Constants.MAX_LIMIT_REACHED, game.statusMsgTxt.text);
+                Assert.Equal(Constants.MAX_LIMIT_REACHED, game.messageTxt.text);
 
                 Click("Numbers/2");
                 Play.Until(() => game.balanceTxt.text == "0", "the last 500", 100);
                 Click("Numbers/3");
-                Assert.Equal(Constants.NOT_ENOUGH_POINTS, game.statusMsgTxt.text);
+                Assert.Equal(Constants.NOT_ENOUGH_POINTS, game.messageTxt.text);
                 Host.Run(1);
                 Assert.Null(Stake("Numbers/3"));
                 Assert.Equal("1000", Stake("Numbers/1"));

@@ -1,7 +1,6 @@
-using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using GameUtil;
+using Aptitude;
 
 namespace EuropeanRoulette2
 {
@@ -9,36 +8,22 @@ namespace EuropeanRoulette2
     // the selected chip, right click (also on its stake marker) takes the last stake back.
     public class Button_RT : MonoBehaviour, IPointerClickHandler
     {
-        private GameR gameS
-        {
-            get
-            {
-                return GetComponentInParent<GameR>();
-            }
-        }
+        BaseGame gameS { get { return GetComponentInParent<BaseGame>(); } }
+
+        // The group sent with the stake: none for a number.
+        protected virtual string Group { get { return null; } }
 
         public void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button == PointerEventData.InputButton.Left)
-            {
-                gameS.PlayMusic(Music.BUTTON);
-                gameS.SendBetRequest(gameObject.name, string.Empty, OnError);
-            }
+                gameS.PlaceBet(gameObject.name, Group);
             else if (eventData.button == PointerEventData.InputButton.Right)
-            {
                 Undo();
-            }
         }
 
         public void Undo()
         {
-            gameS.PlayMusic(Music.UNDO);
-            gameS.SendUndoRequest(gameObject.name);
-        }
-
-        public void OnError(Exception e)
-        {
-            gameS.ShowBetError(e);
+            gameS.UndoSeat(gameObject.name);
         }
     }
 }

@@ -116,5 +116,19 @@ namespace Tests
                 server.Settings.PongDelayMs = 0;
             }
         }
+
+        [Fact]
+        public void LagUnderFiveSecondsTakesItOffTheCountdownOnce()
+        {
+            Play.Lobby();
+            Play.Login("connuser");
+            var game = Play.Join("TC1");
+            Play.Until(() => UIManager.Instance.gameTimeR > 5, "a running round");
+            int before = int.Parse(game.timerTxt.text);
+            GameController.Instance.OnPingPong(1500);
+            Assert.Equal(before - 2, int.Parse(game.timerTxt.text));
+            GameController.Instance.OnPingPong(1500);
+            Assert.Equal(before - 2, int.Parse(game.timerTxt.text));
+        }
     }
 }

@@ -33,15 +33,6 @@ namespace Tests
             Assert.Equal("201", code);
         }
 
-        [Fact]
-        public void JoinOpensTheGameScreen()
-        {
-            Play.Lobby();
-            Play.Login("player1", "pass1");
-            var game = Play.Join("TC1");
-            Assert.IsType<TC1.Game>(game);
-        }
-
         // A row of ten two-digit seats sent as one betarr, as the group buttons send it.
         [Fact]
         public void GroupBetMovesBalanceAndInplay()

@@ -189,6 +189,19 @@ namespace Tests
             finally { s.Draw = draw; s.RoundSeconds = seconds; }
         }
 
+        [Fact]
+        public void AdjustedAndTransferredPointsMoveTheBalance()
+        {
+            Enter("infouser", false);
+            int before = GameController.Instance.playerBalance;
+            TestServer.Instance.MovePoints("infouser", "adjust_points", 500);
+            Play.Until(() => Host.ScreenTexts().Contains("POINTS ADJUSTED: 500"), "the adjustment");
+            TestServer.Instance.MovePoints("infouser", "transfer_points", -200);
+            Play.Until(() => Host.ScreenTexts().Contains("POINTS TRANSFERRED: -200"), "the transfer");
+            Assert.Equal(before + 300, GameController.Instance.playerBalance);
+            Assert.Equal((before + 300).ToString(), Host.Find("HeaderBalance").GetComponent<Text>().text);
+        }
+
         static void Enter(string user, bool print)
         {
             Play.Lobby();

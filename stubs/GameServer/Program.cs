@@ -15,7 +15,18 @@ namespace GameServer
                               ", round " + server.Settings.RoundSeconds + " s, " + server.Store.Users.Count + " users");
             var done = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };
-            new Thread(() => { while (Console.In.ReadLine() != null) { } done.Set(); }) { IsBackground = true }.Start();
+            // "adjust NAME POINTS" / "transfer NAME POINTS" move a logged-in user's points.
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null)
+                {
+                    string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (w.Length == 3 && (w[0] == "adjust" || w[0] == "transfer") && int.TryParse(w[2], out int points))
+                        server.MovePoints(w[1], w[0] + "_points", points);
+                }
+                done.Set();
+            }) { IsBackground = true }.Start();
             done.Wait();
             server.Stop();
         }

@@ -84,6 +84,18 @@ namespace GameServer
             lock (Store.Lock) foreach (var s in sessions.ToArray()) if (s.Record?.Name == userName) s.Client.Close();
         }
 
+        // An operator's adjustment ("adjust_points") or transfer ("transfer_points") of a user's points.
+        public void MovePoints(string userName, string cmd, int points)
+        {
+            lock (Store.Lock)
+                foreach (var s in sessions.ToArray())
+                    if (s.Record?.Name == userName)
+                    {
+                        s.Record.Balance += points;
+                        s.Ext(cmd, Obj(cmd, (float)points));
+                    }
+        }
+
         // ---- helpers: SFSObject from key/value pairs (int Int, long Long, float/double Float, bool Bool, string Text)
         public static SFSObject Obj(params object[] kv)
         {

@@ -87,19 +87,13 @@ namespace Tests
         [Fact]
         public void InactiveBulletinHidesTheTicker()
         {
-            var server = TestServer.Instance;
-            server.Settings.BulletinActive = false;
-            try
+            Play.WithServer(s => s.BulletinActive = false, () =>
             {
                 Play.Lobby();
                 var bulletin = Host.Find("Bulletin").GetComponent<BulletinController>();
-                Play.Until(() => bulletin.text.text == server.Settings.BulletinMessage, "the bulletin message");
-                Assert.DoesNotContain(server.Settings.BulletinMessage, Host.ScreenTexts());
-            }
-            finally
-            {
-                server.Settings.BulletinActive = true;
-            }
+                Play.Until(() => bulletin.text.text == TestServer.Instance.Settings.BulletinMessage, "the bulletin message");
+                Assert.DoesNotContain(TestServer.Instance.Settings.BulletinMessage, Host.ScreenTexts());
+            });
         }
     }
 }

@@ -92,20 +92,14 @@ namespace Tests
         [Fact]
         public void LagOverFiveSecondsInAGameShowsNetworkError()
         {
-            var server = TestServer.Instance;
-            server.Settings.PongDelayMs = 5500;
-            try
+            Play.WithServer(s => s.PongDelayMs = 5500, () =>
             {
                 Play.Lobby();
                 Play.Login("connuser");
                 Play.Join("TC1");
                 Play.Until(() => Host.ScreenTexts().Contains("NETWORK ERROR"), "the network error screen", 600);
                 Assert.Null(UIManager.Instance.currentGame);
-            }
-            finally
-            {
-                server.Settings.PongDelayMs = 0;
-            }
+            });
         }
 
         [Fact]

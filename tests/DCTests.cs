@@ -10,45 +10,10 @@ namespace Tests
 {
     public class DCTests
     {
-        // Logs in, opens Double Chance and waits until its table is open with at least 5 s to go.
-        static GameDC Open(string user)
-        {
-            Play.Lobby();
-            Play.Login(user);
-            var game = Assert.IsType<GameDC>(Play.Join("DC1"));
-            Play.Until(() => game.messageTxt.text == GameDC.PLACE_BETS && int.Parse(game.timerTxt.text) >= 5, "an open table", 600);
-            return game;
-        }
+        static GameDC Open(string user) => Play.OpenTable<GameDC>(user, "DC1");
 
         // Runs the test with 6 s rounds that draw 83 (DC's digits of "483").
-        static void FixedRounds(Action test)
-        {
-            var s = TestServer.Instance.Settings;
-            string draw = s.Draw;
-            int seconds = s.RoundSeconds;
-            try
-            {
-                s.Draw = "483";
-                s.RoundSeconds = 6;
-                test();
-            }
-            finally
-            {
-                s.Draw = draw;
-                s.RoundSeconds = seconds;
-            }
-        }
-
-        static void Click(string name, bool right = false)
-        {
-            Assert.True(Host.Click(Host.Find(name), right), "click " + name);
-        }
-
-        static void ClickAndWait(string name, Func<bool> cond, bool right = false)
-        {
-            Click(name, right);
-            Play.Until(cond, "the reply to " + name);
-        }
+        static void FixedRounds(Action test) => Play.WithServer(s => { s.Draw = "483"; s.RoundSeconds = 6; }, test);
 
         static string Bet(GameDC game, string seat)
         {
@@ -62,8 +27,8 @@ namespace Tests
             {
                 var game = Open("dcuser");
                 int balance = int.Parse(game.balanceTxt.text);
-                Click("Chip10");
-                ClickAndWait("RowBtns/8", () => Bet(game, "83") == "10");
+                Play.Click("Chip10");
+                Play.ClickAndWait("RowBtns/8", () => Bet(game, "83") == "10");
                 Assert.All(Enumerable.Range(80, 10), n => Assert.Equal("10", Bet(game, n.ToString())));
                 Assert.Equal("100", game.inPlayTxt.text);
                 Assert.Equal((balance - 100).ToString(), game.balanceTxt.text);
@@ -98,20 +63,20 @@ namespace Tests
             {
                 var game = Open("dcuser2");
                 int balance = int.Parse(game.balanceTxt.text);
-                Click("Chip10");
-                ClickAndWait("35", () => Bet(game, "35") == "10");
-                Click("Chip5");
-                ClickAndWait("ColBtns/5", () => Bet(game, "35") == "15");
+                Play.Click("Chip10");
+                Play.ClickAndWait("35", () => Bet(game, "35") == "10");
+                Play.Click("Chip5");
+                Play.ClickAndWait("ColBtns/5", () => Bet(game, "35") == "15");
                 Assert.Equal("5", Bet(game, "95"));
                 Assert.Equal("60", game.inPlayTxt.text);
 
-                ClickAndWait("ColBtns/5", () => Bet(game, "35") == "10", right: true);
+                Play.ClickAndWait("ColBtns/5", () => Bet(game, "35") == "10", right: true);
                 Assert.Equal("", Bet(game, "95"));
                 Assert.Equal(new[] { 10 }, game.seatButtons[35].betHistory);
                 Assert.Equal("10", game.inPlayTxt.text);
                 Assert.Equal(balance - 10, TestServer.Instance.Store.Users["dcuser2"].Balance);
 
-                ClickAndWait("35", () => Bet(game, "35") == "", right: true);
+                Play.ClickAndWait("35", () => Bet(game, "35") == "", right: true);
                 Assert.Equal("0", game.inPlayTxt.text);
                 Assert.Equal(balance.ToString(), game.balanceTxt.text);
                 Assert.Empty(Host.Exceptions);
@@ -121,27 +86,23 @@ namespace Tests
         [Fact]
         public void GroupStakePastTheLimitOrBalanceIsRefused()
         {
-            var server = TestServer.Instance;
-            var user = server.Store.Users["dcuser2"];
-            double balance = user.Balance, limit = server.Settings.DoubleBetLimit;
-            try
+            var user = TestServer.Instance.Store.Users["dcuser2"];
+            Play.WithServer(s => s.DoubleBetLimit = 20, () => Play.WithBalance("dcuser2", 500, () =>
             {
-                lock (server.Store.Lock) user.Balance = 500;
-                server.Settings.DoubleBetLimit = 20;
                 var game = Open("dcuser2");
                 string shown = game.balanceTxt.text;
                 double kept = user.Balance;
                 var box = game.insuffBalanceBox;
 
-                Click("Chip50");
-                Click("RowBtns/2");
+                Play.Click("Chip50");
+                Play.Click("RowBtns/2");
                 Assert.True(box.activeSelf);
                 Assert.Equal("LIMIT EXCEEDED", box.GetComponentInChildren<Text>().text);
                 Assert.Equal(Constants.MAX_LIMIT_REACHED, game.messageTxt.text);
                 Assert.Contains("LIMIT EXCEEDED", Host.ScreenTexts());
 
-                Click("Chip100");
-                Click("ColBtns/2");
+                Play.Click("Chip100");
+                Play.Click("ColBtns/2");
                 Assert.Equal("INSUFFICIENT BALANCE", box.GetComponentInChildren<Text>().text);
                 Assert.Equal(Constants.NOT_ENOUGH_POINTS, game.messageTxt.text);
 
@@ -149,12 +110,7 @@ namespace Tests
                 Assert.All(game.seatButtons, b => Assert.Equal("", b.betTxt.text));
                 Assert.Equal(shown, game.balanceTxt.text);
                 Assert.Equal(kept, user.Balance);
-            }
-            finally
-            {
-                lock (server.Store.Lock) user.Balance = balance;
-                server.Settings.DoubleBetLimit = limit;
-            }
+            }));
         }
     }
 }

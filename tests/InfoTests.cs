@@ -176,18 +176,7 @@ namespace Tests
 
         // ---------- helpers ----------
 
-        static void WithShortRounds(Action test)
-        {
-            var s = TestServer.Instance.Settings;
-            string draw = s.Draw;
-            int seconds = s.RoundSeconds;
-            try
-            {
-                s.Draw = "483";
-                test();
-            }
-            finally { s.Draw = draw; s.RoundSeconds = seconds; }
-        }
+        static void WithShortRounds(Action test) => Play.WithServer(s => s.Draw = "483", test);
 
         [Fact]
         public void AdjustedAndTransferredPointsMoveTheBalance()

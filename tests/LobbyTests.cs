@@ -10,7 +10,6 @@ namespace Tests
         const string User = "lobbyuser";
 
         static void Type(string name, string text) { Assert.True(Host.Type(Host.Find(name), text), "type " + name); }
-        static void Click(string name) { Assert.True(Host.Click(Host.Find(name)), "click " + name); }
         static bool Active(string name) { return Host.Find(name).activeInHierarchy; }
 
         // The Lobby scene, logged in through the login panel, with the lobby on screen.
@@ -20,7 +19,7 @@ namespace Tests
             Play.Until(() => Host.Find("LoginBtn").GetComponent<UnityEngine.UI.Button>().interactable, "login enabled");
             Type("UserNameInput", User);
             Type("PasswordInput", "pass");
-            Click("LoginBtn");
+            Play.Click("LoginBtn");
             Play.Until(() => Active("LobbyPanel/TC1"), "lobby icons");
         }
 
@@ -47,12 +46,12 @@ namespace Tests
             Play.Lobby();
             Play.Until(() => Host.Find("LoginBtn").GetComponent<UnityEngine.UI.Button>().interactable, "login enabled");
             Type("UserNameInput", User);
-            Click("LoginBtn");
+            Play.Click("LoginBtn");
             Play.Until(() => Active("Popup"), "popup");
             Assert.Equal("ALERT", Host.Find("PopupTitle").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Contains("Empty username or password..", Host.ScreenTexts());
             Assert.True(Active("LoginPanel"));
-            Click("PopupCloseBtn");
+            Play.Click("PopupCloseBtn");
             Assert.False(Active("Popup"));
         }
 
@@ -60,10 +59,10 @@ namespace Tests
         public void PickedGameOpensWithItsInitAndLeavesToTheLobby()
         {
             LoginViaPanel();
-            Click("TC1/Selection/Timer");
-            Click("TC1/Selection/Times/Time3");
-            Click("TC1/Selection/Print");
-            Click("TC1/Selection/PlayBtn");
+            Play.Click("TC1/Selection/Timer");
+            Play.Click("TC1/Selection/Times/Time3");
+            Play.Click("TC1/Selection/Print");
+            Play.Click("TC1/Selection/PlayBtn");
             Play.Until(() => UIManager.Instance.currentGame != null && UIManager.Instance.gameTimeR > 0, "game init");
             Assert.IsType<TC1.Game>(UIManager.Instance.currentGame);
             Assert.Equal(2, UIManager.Instance.gameTimerIndex);
@@ -83,23 +82,23 @@ namespace Tests
         public void PasswordChangeAndLogout()
         {
             LoginViaPanel();
-            Click("PasswordBtn");
+            Play.Click("PasswordBtn");
             Type("OldPasswordInput", "wrong");
             Type("NewPasswordInput", "pass2");
-            Click("ChangePasswordBtn");
+            Play.Click("ChangePasswordBtn");
             Play.Until(() => Host.ScreenTexts().Contains(Constants.PASSWORD_CHANGED_INVALID), "invalid password");
             try
             {
                 Type("OldPasswordInput", "pass");
                 Type("NewPasswordInput", "pass2");
-                Click("ChangePasswordBtn");
+                Play.Click("ChangePasswordBtn");
                 Play.Until(() => Host.ScreenTexts().Contains(Constants.PASSWORD_CHANGED_MSG), "password changed");
                 Assert.False(Active("PasswordChangePanel"));
                 Assert.Equal("pass2", TestServer.Instance.Store.Users[User].Password);
             }
             finally { TestServer.Instance.Store.Users[User].Password = "pass"; }
 
-            Click("LogoutBtn");
+            Play.Click("LogoutBtn");
             Play.Until(() => Active("LoginPanel"), "login screen");
             Assert.False(Active("LobbyPanel"));
             Assert.False(Active("Header"));

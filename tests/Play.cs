@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using Aptitude;
 using UnityEngine;
+using Xunit;
 
 namespace Tests
 {
@@ -48,6 +49,47 @@ namespace Tests
             SFSConnect.Instance.JoinRoom(room, print, 0);
             Until(() => UIManager.Instance.currentGame != null, "join " + room);
             return UIManager.Instance.currentGame;
+        }
+
+        // Logs in, joins the room and waits until its table is open with at least 5 s to go.
+        public static T OpenTable<T>(string user, string room) where T : BaseGame
+        {
+            Lobby();
+            Login(user);
+            var game = Assert.IsType<T>(Join(room));
+            Until(() => game.messageTxt.text == BaseGame.PLACE_BETS && int.Parse(game.timerTxt.text) >= 5, "an open table", 600);
+            return game;
+        }
+
+        // Runs the test with the shared server's settings changed by set; puts every setting back after.
+        public static void WithServer(Action<GameServer.Settings> set, Action test)
+        {
+            var s = TestServer.Instance.Settings;
+            var fields = typeof(GameServer.Settings).GetFields();
+            var saved = Array.ConvertAll(fields, f => f.GetValue(s));
+            try { set(s); test(); }
+            finally { for (int i = 0; i < fields.Length; i++) fields[i].SetValue(s, saved[i]); }
+        }
+
+        // Runs the test with the user's balance on the server set; puts the old balance back after.
+        public static void WithBalance(string user, double balance, Action test)
+        {
+            var store = TestServer.Instance.Store;
+            double saved;
+            lock (store.Lock) { saved = store.Users[user].Balance; store.Users[user].Balance = balance; }
+            try { test(); }
+            finally { lock (store.Lock) store.Users[user].Balance = saved; }
+        }
+
+        public static void Click(string name, bool right = false)
+        {
+            Assert.True(Host.Click(Host.Find(name), right), "click " + name);
+        }
+
+        public static void ClickAndWait(string name, Func<bool> cond, bool right = false)
+        {
+            Click(name, right);
+            Until(cond, "the reply to " + name);
         }
 
         public static void Until(Func<bool> cond, string what, float seconds = 60)

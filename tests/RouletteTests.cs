@@ -10,32 +10,19 @@ namespace Tests
 {
     public class RouletteTests
     {
-        static GameServer.Settings Settings => TestServer.Instance.Settings;
-
         // Lobby, login, join the room; with 8 s rounds waits for a fresh round to bet in.
         static GameR Open(string user, string room)
         {
             Play.Lobby();
             Play.Login(user);
             var game = (GameR)Play.Join(room);
-            Settings.RoundSeconds = 8;
+            TestServer.Instance.Settings.RoundSeconds = 8;
             int resets = Count("cmd - reset");
             Play.Until(() => Count("cmd - reset") > resets, "a new round", 400);
             return game;
         }
 
-        // Puts back the server's own round length, draw and power spin.
-        static void Restore()
-        {
-            var d = new GameServer.Settings();
-            Settings.RoundSeconds = d.RoundSeconds;
-            Settings.Draw = d.Draw;
-            Settings.PowerSpin = d.PowerSpin;
-        }
-
         static int Count(string line) { lock (Play.Log) return Play.Log.Count(l => l.Contains(line)); }
-
-        static void Click(string path, bool right = false) { Assert.True(Host.Click(Host.Find(path), right), "click " + path); }
 
         // The stake shown on a seat's marker, or null without one.
         static string Stake(string seat)
@@ -49,15 +36,14 @@ namespace Tests
         [Fact]
         public void RoundPaysTheStraightAndGroupBetsAndShowsNumberWinAndHistory()
         {
-            try
+            Play.WithServer(s => s.Draw = "483", () =>   // roulette draws 483 mod 37 = 2, black
             {
-                Settings.Draw = "483";   // roulette draws 483 mod 37 = 2, black
                 var game = Open("rtuser", "RT5");
                 int before = int.Parse(game.balanceTxt.text);
 
-                Click("Numbers/2");
-                Click("Groups/EVEN");
-                Click("Groups/RED");
+                Play.Click("Numbers/2");
+                Play.Click("Groups/EVEN");
+                Play.Click("Groups/RED");
                 Play.Until(() => game.inPlayTxt.text == "30", "the stakes", 100);
                 Assert.Equal("10", Stake("Numbers/2"));
                 Assert.Equal("10", Stake("Groups/EVEN"));
@@ -79,22 +65,16 @@ namespace Tests
                 Assert.Equal(360 - 6 * 360 / 37f, game.wheel.localEulerAngles.z, 1);
                 Assert.Equal(new Vector3(0, game.ballPocket, 0), game.ball.transform.localPosition);
                 Assert.Empty(Host.Exceptions);
-            }
-            finally
-            {
-                Restore();
-            }
+            });
         }
 
         [Fact]
         public void PowerSpinWinShowsTheMultiplierDialog()
         {
-            try
+            Play.WithServer(s => { s.Draw = "483"; s.PowerSpin = "2"; }, () =>
             {
-                Settings.Draw = "483";
-                Settings.PowerSpin = "2";
                 var game = Open("rtuser2", "RT6");
-                Click("Groups/COL2");
+                Play.Click("Groups/COL2");
                 Play.Until(() => game.inPlayTxt.text == "10", "the stake", 100);
 
                 Play.Until(() => game.winDialog.gameObject.activeSelf, "the win dialog", 400);
@@ -106,86 +86,70 @@ namespace Tests
                 Assert.True(game.bonusSlot.gameObject.activeSelf);
                 Assert.False(game.winPanel.activeSelf);
                 Assert.Empty(Host.Exceptions);
-            }
-            finally
-            {
-                Restore();
-            }
+            });
         }
 
         [Fact]
         public void UndoGivesTheLastStakeBackOnNumbersAndGroups()
         {
-            try
+            Play.WithServer(s => { }, () =>
             {
                 var game = Open("rtuser2", "RT6");
                 int before = int.Parse(game.balanceTxt.text);
-                Click("Numbers/17");
+                Play.Click("Numbers/17");
                 Play.Until(() => Stake("Numbers/17") == "10", "the first stake", 100);
-                Click("DoubleBtn");
+                Play.Click("DoubleBtn");
                 Play.Until(() => Stake("Numbers/17") == "20", "the doubled stake", 100);
-                Click("Groups/ODD");
+                Play.Click("Groups/ODD");
                 Play.Until(() => game.inPlayTxt.text == "30", "the group stake", 100);
 
-                Click("Numbers/17", true);
+                Play.Click("Numbers/17", true);
                 Play.Until(() => Stake("Numbers/17") == "10", "the undo on 17", 100);
-                Click("Groups/ODD/Bet", true);   // on the marker: the group takes it
+                Play.Click("Groups/ODD/Bet", true);   // on the marker: the group takes it
                 Play.Until(() => Stake("Groups/ODD") == null, "the undo on ODD", 100);
 
                 Assert.Equal("10", game.inPlayTxt.text);
                 Assert.Equal((before - 10).ToString(), game.balanceTxt.text);
                 Assert.Equal(before - 10, ServerBalance("rtuser2"));
 
-                Click("Numbers/17", true);
+                Play.Click("Numbers/17", true);
                 Play.Until(() => Stake("Numbers/17") == null, "the last undo on 17", 100);
                 Assert.Equal("0", game.inPlayTxt.text);
                 Assert.Equal(before.ToString(), game.balanceTxt.text);
                 Assert.Empty(Host.Exceptions);
-            }
-            finally
-            {
-                Restore();
-            }
+            });
         }
 
         [Fact]
         public void LimitAndBalanceErrorsAreShownAndClearGivesAllBack()
         {
-            var store = TestServer.Instance.Store;
-            double saved;
-            lock (store.Lock) { saved = store.Users["rtuser2"].Balance; store.Users["rtuser2"].Balance = 1500; }
-            try
+            Play.WithServer(s => { }, () => Play.WithBalance("rtuser2", 1500, () =>
             {
                 var game = Open("rtuser2", "RT6");
-                Click("Chips/Chip500");
-                Click("Numbers/1");
+                Play.Click("Chips/Chip500");
+                Play.Click("Numbers/1");
                 Play.Until(() => Stake("Numbers/1") == "500", "the first stake", 100);
-                Click("Numbers/1");
+                Play.Click("Numbers/1");
                 Play.Until(() => Stake("Numbers/1") == "1000", "the second stake", 100);
-                Click("Numbers/1");
+                Play.Click("Numbers/1");
                 Assert.Equal(Constants.MAX_LIMIT_REACHED, game.messageTxt.text);
 
-                Click("Numbers/2");
+                Play.Click("Numbers/2");
                 Play.Until(() => game.balanceTxt.text == "0", "the last 500", 100);
-                Click("Numbers/3");
+                Play.Click("Numbers/3");
                 Assert.Equal(Constants.NOT_ENOUGH_POINTS, game.messageTxt.text);
                 Host.Run(1);
                 Assert.Null(Stake("Numbers/3"));
                 Assert.Equal("1000", Stake("Numbers/1"));
                 Assert.Equal(0, ServerBalance("rtuser2"));
 
-                Click("ClearBtn");
+                Play.Click("ClearBtn");
                 Play.Until(() => game.inPlayTxt.text == "0", "the clear", 100);
                 Assert.Null(Stake("Numbers/1"));
                 Assert.Null(Stake("Numbers/2"));
                 Assert.Equal("1500", game.balanceTxt.text);
                 Assert.Equal(1500, ServerBalance("rtuser2"));
-            }
-            finally
-            {
-                Restore();
-                lock (store.Lock) store.Users["rtuser2"].Balance += saved - 1500;
-            }
+            }));
         }
     }
 }

@@ -10,53 +10,17 @@ namespace Tests
 {
     public class STWTests
     {
-        // Logs in, opens Spin the Wheel and waits until its table is open with at least 5 s to go.
-        static GameSpinPrint Open(string user)
-        {
-            Play.Lobby();
-            Play.Login(user);
-            var game = Assert.IsType<GameSpinPrint>(Play.Join("STW1"));
-            Play.Until(() => game.messageTxt.text == GameSpinPrint.PLACE_BETS && int.Parse(game.timerTxt.text) >= 5, "an open table", 600);
-            return game;
-        }
+        static GameSpinPrint Open(string user) => Play.OpenTable<GameSpinPrint>(user, "STW1");
 
         // Runs the test with 6 s rounds that draw 3 (STW's digit of "483") with the given power spin.
-        static void FixedRounds(string powerSpin, Action test)
-        {
-            var s = TestServer.Instance.Settings;
-            string draw = s.Draw, power = s.PowerSpin;
-            int seconds = s.RoundSeconds;
-            try
-            {
-                s.Draw = "483";
-                s.PowerSpin = powerSpin;
-                s.RoundSeconds = 6;
-                test();
-            }
-            finally
-            {
-                s.Draw = draw;
-                s.PowerSpin = power;
-                s.RoundSeconds = seconds;
-            }
-        }
-
-        static void Click(string name)
-        {
-            Assert.True(Host.Click(Host.Find(name)), "click " + name);
-        }
-
-        static void ClickAndWait(string name, Func<bool> cond)
-        {
-            Click(name);
-            Play.Until(cond, "the reply to " + name, 100);
-        }
+        static void FixedRounds(string powerSpin, Action test) =>
+            Play.WithServer(s => { s.Draw = "483"; s.PowerSpin = powerSpin; s.RoundSeconds = 6; }, test);
 
         // Stakes 10 on 3 and waits for the result's win dialog.
         static void WinOnThree(GameSpinPrint game)
         {
-            Click("Chip10");
-            ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
+            Play.Click("Chip10");
+            Play.ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
             Play.Until(() => game.winDialog.gameObject.activeSelf, "the win dialog", 600);
         }
 
@@ -67,8 +31,8 @@ namespace Tests
             {
                 var game = Open("stwuser");
                 int balance = int.Parse(game.balanceTxt.text);
-                Click("Chip10");
-                ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
+                Play.Click("Chip10");
+                Play.ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
                 Assert.Equal((balance - 10).ToString(), game.balanceTxt.text);
                 Assert.Equal("10", game.inPlayTxt.text);
 
@@ -124,16 +88,16 @@ namespace Tests
             {
                 var game = Open("stwuser2");
                 int balance = int.Parse(game.balanceTxt.text);
-                Click("Chip10");
-                ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
-                ClickAndWait("Seat7", () => game.seatBetTxts[7].text == "10");
-                ClickAndWait("UndoBtn", () => game.seatBetTxts[7].text == "");
-                ClickAndWait("DoubleBtn", () => game.seatBetTxts[3].text == "20");
+                Play.Click("Chip10");
+                Play.ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
+                Play.ClickAndWait("Seat7", () => game.seatBetTxts[7].text == "10");
+                Play.ClickAndWait("UndoBtn", () => game.seatBetTxts[7].text == "");
+                Play.ClickAndWait("DoubleBtn", () => game.seatBetTxts[3].text == "20");
                 Assert.Equal("20", game.inPlayTxt.text);
-                ClickAndWait("RandomBtn", () => game.inPlayTxt.text == "30");
+                Play.ClickAndWait("RandomBtn", () => game.inPlayTxt.text == "30");
                 Assert.Equal(20 + 10, game.seatBetTxts.Sum(t => t.text == "" ? 0 : int.Parse(t.text)));
                 Assert.Equal((balance - 30).ToString(), game.balanceTxt.text);
-                ClickAndWait("ClearBtn", () => game.inPlayTxt.text == "0");
+                Play.ClickAndWait("ClearBtn", () => game.inPlayTxt.text == "0");
                 Assert.All(game.seatBetTxts, t => Assert.Equal("", t.text));
                 Assert.Equal(balance.ToString(), game.balanceTxt.text);
                 Assert.Equal(balance, TestServer.Instance.Store.Users["stwuser2"].Balance);
@@ -143,32 +107,23 @@ namespace Tests
         [Fact]
         public void StakeBeyondBalanceOrLimitIsRefused()
         {
-            var server = TestServer.Instance;
-            var user = server.Store.Users["stwuser2"];
-            double balance = user.Balance, limit = server.Settings.SingleBetLimit;
-            try
+            var user = TestServer.Instance.Store.Users["stwuser2"];
+            Play.WithServer(s => s.SingleBetLimit = 20, () => Play.WithBalance("stwuser2", 50, () =>
             {
-                lock (server.Store.Lock) user.Balance = 50;
-                server.Settings.SingleBetLimit = 20;
                 var game = Open("stwuser2");
 
-                Click("Chip100");
-                Click("Seat5");
+                Play.Click("Chip100");
+                Play.Click("Seat5");
                 Assert.Equal(Constants.NOT_ENOUGH_POINTS, game.messageTxt.text);
-                Click("Chip50");
-                Click("Seat5");
+                Play.Click("Chip50");
+                Play.Click("Seat5");
                 Assert.Equal(Constants.MAX_LIMIT_REACHED, game.messageTxt.text);
 
                 Host.Run(1);
                 Assert.Equal("", game.seatBetTxts[5].text);
                 Assert.Equal("50", game.balanceTxt.text);
                 Assert.Equal(50, user.Balance);
-            }
-            finally
-            {
-                lock (server.Store.Lock) user.Balance = balance;
-                server.Settings.SingleBetLimit = limit;
-            }
+            }));
         }
     }
 }

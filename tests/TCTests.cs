@@ -10,26 +10,13 @@ namespace Tests
 {
     public class TCTests
     {
-        // Logs in, opens Triple Chance and waits until its table is open with at least 5 s to go.
-        static Game Open(string user)
-        {
-            Play.Lobby();
-            Play.Login(user);
-            var game = Assert.IsType<Game>(Play.Join("TC1"));
-            Play.Until(() => game.messageTxt.text == Game.PLACE_BETS && int.Parse(game.timerTxt.text) >= 5, "an open table", 600);
-            return game;
-        }
-
-        static void Click(string name, bool right = false)
-        {
-            Assert.True(Host.Click(Host.Find(name), right), "click " + name);
-        }
+        static Game Open(string user) => Play.OpenTable<Game>(user, "TC1");
 
         // A group button is hovered before it is clicked, as a pointer does.
         static void ClickGroup(string name, Func<bool> replied, bool right = false)
         {
             Assert.True(Host.Enter(Host.Find(name)), "hover " + name);
-            Click(name, right);
+            Play.Click(name, right);
             Play.Until(replied, "the reply to " + name);
         }
 
@@ -38,19 +25,13 @@ namespace Tests
         [Fact]
         public void RowBetPlaysARound()
         {
-            var s = TestServer.Instance.Settings;
-            string draw = s.Draw, power = s.PowerSpin;
-            int seconds = s.RoundSeconds;
-            try
+            Play.WithServer(s => { s.Draw = "483"; s.PowerSpin = "1"; s.RoundSeconds = 8; }, () =>
             {
-                s.Draw = "483";
-                s.PowerSpin = "1";
-                s.RoundSeconds = 8;
                 var game = Open("tcuser");
                 var user = TestServer.Instance.Store.Users["tcuser"];
                 int balance = int.Parse(game.balanceTxt.text);
 
-                Click("Chip10");
+                Play.Click("Chip10");
                 ClickGroup("DoubleGrid/RowBtns/8", () => game.seatBetDict.Count == 10);
                 Assert.Equal(Enumerable.Range(80, 10).Select(n => n.ToString()), game.seatBetDict.Keys.OrderBy(k => k));
                 Assert.Equal((balance - 100).ToString(), game.balanceTxt.text);
@@ -83,13 +64,7 @@ namespace Tests
                 Assert.Equal("", seat.betTxt.text);
                 Assert.Equal("0", game.inPlayTxt.text);
                 Assert.Empty(Host.Exceptions);
-            }
-            finally
-            {
-                s.Draw = draw;
-                s.PowerSpin = power;
-                s.RoundSeconds = seconds;
-            }
+            });
         }
 
         [Fact]
@@ -100,14 +75,14 @@ namespace Tests
             double balance = user.Balance;
             int inPlay = int.Parse(game.inPlayTxt.text);
 
-            Click("Chip5000");
+            Play.Click("Chip5000");
             Assert.True(Host.Enter(Host.Find("DoubleGrid/RowBtns/3")));
-            Click("DoubleGrid/RowBtns/3");
+            Play.Click("DoubleGrid/RowBtns/3");
             Assert.True(game.insuffBalanceBox.activeSelf);
             Assert.Equal("INSUFFICIENT BALANCE", Txt(game.insuffBalanceBox));
             Assert.Equal("INSUFFICIENT BALANCE", game.messageTxt.text);
 
-            Click("SingleGrid/4");
+            Play.Click("SingleGrid/4");
             Assert.Equal("LIMIT EXCEEDED", game.messageTxt.text);
 
             Host.Run(5);
@@ -127,9 +102,9 @@ namespace Tests
             string col = "TripleGrid/Panels/Panel2/ColBtns/3";
             var seats = Enumerable.Range(0, 10).Select(i => (203 + i * 10).ToString()).ToList();
 
-            Click("TripleGrid/Tabs/Tab2");
+            Play.Click("TripleGrid/Tabs/Tab2");
             Assert.True(Host.Find("TripleGrid/Panels/Panel2").activeSelf);
-            Click("Chip10");
+            Play.Click("Chip10");
             ClickGroup(col, () => game.seatBetDict.Count == 10);
             ClickGroup(col, () => seats.All(x => game.seatBetDict[x] == 20));
             Assert.Equal("200", Game.totalPlayInfoUI.transform.Find("WinTxt").GetComponent<Text>().text);

@@ -14,6 +14,7 @@ namespace Tests
 
         public static void Fresh()
         {
+            _ = TestServer.Instance; // also points the code's addresses at this machine
             Log.Clear();
             UnityEngine.Debug.Sink = l => { lock (Log) Log.Add(l); };
             if (SFSConnect.IsInitialized) SFSConnect.Instance?.OnApplicationQuit();

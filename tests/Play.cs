@@ -58,7 +58,9 @@ namespace Tests
             Lobby();
             Login(user);
             var game = Assert.IsType<T>(Join(room));
-            Until(() => game.messageTxt.text == BaseGame.PLACE_BETS && int.Parse(game.timerTxt.text) >= 5, "an open table", 600);
+            var server = TestServer.Instance.Rooms[room];
+            Until(() => game.messageTxt.text == BaseGame.PLACE_BETS && int.Parse(game.timerTxt.text) >= 5
+                && server.Phase == GameServer.Phase.Betting && (server.EndAt - DateTime.Now).TotalSeconds >= 4.5, "an open table", 600);
             return game;
         }
 

@@ -24,6 +24,7 @@ namespace Player
             var update = Ui.Add<UpdatePanel>(loader.gameObject, "UpdatePanel");
             update.slider = Ui.Add<Slider>(update.gameObject, "DownloadSlider");
             update.text = Ui.Text(update.gameObject, "DownloadText");
+            Ui.Button(update.gameObject, "UpdateCloseBtn", "CLOSE").onClick.AddListener(update.Close);
             loader.updatePanel = update;
 
             loader.dialog = Ui.Child(loader.gameObject, "Dialog", false);

@@ -103,7 +103,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LagUnderFiveSecondsTakesItOffTheCountdownOnce()
+        public void LagUnderFiveSecondsIsAddedToTheCountdownOnce()
         {
             Play.Lobby();
             Play.Login("connuser");
@@ -111,9 +111,30 @@ namespace Tests
             Play.Until(() => UIManager.Instance.gameTimeR > 5, "a running round");
             int before = int.Parse(game.timerTxt.text);
             GameController.Instance.OnPingPong(1500);
-            Assert.Equal(before - 2, int.Parse(game.timerTxt.text));
+            Assert.Equal(before + 2, int.Parse(game.timerTxt.text));
             GameController.Instance.OnPingPong(1500);
-            Assert.Equal(before - 2, int.Parse(game.timerTxt.text));
+            Assert.Equal(before + 2, int.Parse(game.timerTxt.text));
+        }
+
+        // The server goes away: when the retry is spent, NETWORK ERROR shows alone; with the server
+        // back, RETRY (some seconds later) returns to the login with no slow-connection alert.
+        [Fact]
+        public void NetworkErrorRetryReconnectsWithoutASlowAlert()
+        {
+            Play.Lobby();
+            Play.Login("connuser");
+            TestServer.Instance.Stop();
+            try
+            {
+                Play.Until(() => Host.ScreenTexts().Contains("NETWORK ERROR"), "the network error screen");
+                Assert.DoesNotContain("RECONNECTING...", Host.ScreenTexts());
+                Host.Run(10);
+            }
+            finally { TestServer.Instance.Start(); }
+            Play.Click("RetryBtn");
+            Play.Until(() => SFSConnect.IsConnected && UIManager.Instance.loginPanel.gameObject.activeSelf, "the login screen");
+            Assert.DoesNotContain("NETWORK ERROR", Host.ScreenTexts());
+            Assert.DoesNotContain(Constants.SLOW_CONNECTION, Host.ScreenTexts());
         }
     }
 }

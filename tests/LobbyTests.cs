@@ -13,12 +13,12 @@ namespace Tests
         static bool Active(string name) { return Host.Find(name).activeInHierarchy; }
 
         // The Lobby scene, logged in through the login panel, with the lobby on screen.
-        static void LoginViaPanel()
+        static void LoginViaPanel(string user = User, string password = "pass")
         {
             Play.Lobby();
             Play.Until(() => Host.Find("LoginBtn").GetComponent<UnityEngine.UI.Button>().interactable, "login enabled");
-            Type("UserNameInput", User);
-            Type("PasswordInput", "pass");
+            Type("UserNameInput", user);
+            Type("PasswordInput", password);
             Play.Click("LoginBtn");
             Play.Until(() => Active("LobbyPanel/TC1"), "lobby icons");
         }
@@ -102,6 +102,42 @@ namespace Tests
             Play.Until(() => Active("LoginPanel"), "login screen");
             Assert.False(Active("LobbyPanel"));
             Assert.False(Active("Header"));
+        }
+    
+        // The lobby handles replies too (a claim by ticket id), and a game opened twice handles each reply once.
+        [Fact]
+        public void LobbyClaimShowsAndAGameOpenedTwiceHandlesAReplyOnce()
+        {
+            LoginViaPanel();
+            var store = TestServer.Instance.Store;
+            lock (store.Lock) store.Tickets.Add(new GameServer.TicketRecord { TicketId = 900001, User = User, Room = "TC1", Drawn = true, Won = 90 });
+            int before = GameController.Instance.playerBalance;
+            Play.Click("ClaimTicketBtn");
+            Type("TicketIdInput", "900001");
+            Play.Click("ClaimTicketOkBtn");
+            Play.Until(() => Host.Find("HeaderBalance").GetComponent<UnityEngine.UI.Text>().text == (before + 90).ToString(), "the claim in the lobby");
+
+            Play.Click("LobbyPanel/TC1");
+            Play.Click("LobbyPanel/TC1");
+            Play.Until(() => Play.Log.Count(l => l.Contains("GameTC was loaded")) == 2 && UIManager.Instance.currentGame != null, "the game opened twice");
+            var bet = new Sfs2X.Entities.Data.SFSObject();
+            bet.PutText("seat", "5");
+            bet.PutInt("bet", 10);
+            SFSConnect.Instance.SendExtensionRequest("bet", bet);
+            System.Func<int> handled = () => Play.Log.Count(l => l.EndsWith("cmd - bet") || l.EndsWith("cmd - bet_error"));
+            Play.Until(() => handled() > 0, "the bet reply");
+            Host.Run(1);
+            Assert.Equal(1, handled());
+        }
+
+        // A printer user new on this device gets the settings with PRINT ticked.
+        [Fact]
+        public void FirstTimeSettingsShowTheUsersDeviceType()
+        {
+            LoginViaPanel("printer1", "printer1");
+            Assert.True(Active("SettingsPanel"));
+            Assert.True(Host.Find("SettingsPrint").GetComponent<UnityEngine.UI.Toggle>().isOn);
+            Assert.False(Host.Find("SettingsNormal").GetComponent<UnityEngine.UI.Toggle>().isOn);
         }
     }
 }

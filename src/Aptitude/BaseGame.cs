@@ -389,10 +389,10 @@ namespace Aptitude
             ShowTimer(sec);
         }
 
-        // The ping's lag (s) comes off the countdown shown (reduce), or is added to it.
-        public virtual void UpdateGameTimer(int lag, bool reduce)
+        // The ping's lag (s) is added to the countdown shown (add), or comes off it.
+        public virtual void UpdateGameTimer(int lag, bool add)
         {
-            ShowTimer(Mathf.Max(0, reduce ? countDown - lag : countDown + lag));
+            ShowTimer(Mathf.Max(0, add ? countDown + lag : countDown - lag));
         }
 
         public virtual void UpdateStopBettingResponse()

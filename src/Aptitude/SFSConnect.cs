@@ -103,6 +103,7 @@ namespace Aptitude {
 
             // Listeners are added after Connect; this works only because in thread-safe mode the
             // CONNECTION event waits for the next ProcessEvents call.
+            conAttemptStartTime = Time.time;
             sfs.Connect(cfg);
             sfs.AddEventListener(Sfs2X.Core.SFSEvent.CONFIG_LOAD_SUCCESS, OnConfigFileLoaded);
             sfs.AddEventListener(Sfs2X.Core.SFSEvent.CONFIG_LOAD_FAILURE, OnConfigFileLoadFailed);
@@ -142,9 +143,7 @@ namespace Aptitude {
         }
         public void Connect() {
             UnityEngine.Debug.Log("connect sent");
-            // Time.time % 60 keeps only seconds within a minute, so an attempt that spans a minute
-            // boundary gives a negative difference in OnConnection.
-            conAttemptStartTime = Time.time % 60;
+            conAttemptStartTime = Time.time;
             sfs.Connect(cfg);
         }
 
@@ -290,18 +289,15 @@ namespace Aptitude {
         }
         double conAttemptStartTime, conAttemptEndTime;
         void OnConnection(Sfs2X.Core.BaseEvent evt) {
-            conAttemptEndTime = Time.time % 60;
+            conAttemptEndTime = Time.time;
             if ((bool)evt.Params["success"]) {
                 // A successful connect resets the retry budget.
                 noOfRetryAttempts = 0; 
                 canAttempt = false;
 
-                // Takes 8 seconds or more from Connect, or from the config load, to the reply as a
-                // slow link; for example a start at 50 and an end at 58 sets the flag, and the
-                // flag is never cleared.
-                if ((conAttemptEndTime- conAttemptStartTime)>=8) {
-                    slowInternetConnectivity = true;
-                }
+                // Takes 8 seconds or more from the start of this connection, or from the config
+                // load, to the reply as a slow link; the flag follows the last connection.
+                slowInternetConnectivity = (conAttemptEndTime - conAttemptStartTime) >= 8;
                 if (onConnection != null) {
                     onConnection(true);
                 }
@@ -351,7 +347,7 @@ namespace Aptitude {
 
         void OnConfigFileLoaded(Sfs2X.Core.BaseEvent evt) {
             UnityEngine.Debug.Log("Config File Found ");
-            conAttemptStartTime = Time.time % 60;
+            conAttemptStartTime = Time.time;
         }
 
         void OnConfigFileLoadFailed(Sfs2X.Core.BaseEvent evt) {

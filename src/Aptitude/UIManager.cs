@@ -76,12 +76,22 @@ namespace Aptitude
             networkErrorPanel.SetActive(state == LobbyState.NETWORK_ERROR);
             reconnectingPanel.SetActive(state == LobbyState.RECONNECTING);
             stoppedPanel.SetActive(state == LobbyState.STOPPED);
+            // The lobby handles replies too (claims, points); one subscription at a time.
+            if (state == LobbyState.LOBBY) ListenOnce();
+        }
+
+        void ListenOnce()
+        {
+            GameController.Instance.RemoveListener();
+            GameController.Instance.AddListener();
         }
 
         public void EnablePanel(PanelType panel, bool enable)
         {
             if (panel == PanelType.RetryConnection) retryConnectionPanel.SetActive(enable);
             if (panel == PanelType.NetworkError) networkErrorPanel.SetActive(enable);
+            // The network error screen takes the place of the connecting and reconnecting screens.
+            if (panel == PanelType.NetworkError && enable) { retryConnectionPanel.SetActive(false); ChangeState(LobbyState.NETWORK_ERROR); }
         }
 
         // A (new) connection: the player logs in again.
@@ -109,6 +119,7 @@ namespace Aptitude
         {
             printerGame = config.deviceType == "P";
             deviceType = printerGame ? GameDeviceType.PRINT : GameDeviceType.NORMAL;
+            if (settingsPanel.gameObject.activeSelf) settingsPanel.EnablePanel(true);
         }
 
         // The header's info button: the printer or the normal info dialog of the current game.
@@ -145,7 +156,7 @@ namespace Aptitude
             if (lobbyPanel) lobbyPanel.gameObject.SetActive(false);
             frontPanel.SetActive(false);
             GameController.Instance.lagProcessed = false;
-            GameController.Instance.AddListener();
+            ListenOnce();
             GameController.Instance.SendSpawnRequest();
         }
 
@@ -249,7 +260,7 @@ namespace Aptitude
         }
 
         public void UpdateCurrentTimeResponse(int sec) { gameTimeR = sec; if (currentGame) currentGame.UpdateCurrentTimeResponse(sec); }
-        public void UpdateGameTimer(int lag, bool reduce) { if (currentGame) currentGame.UpdateGameTimer(lag, reduce); }
+        public void UpdateGameTimer(int lag, bool add) { if (currentGame) currentGame.UpdateGameTimer(lag, add); }
         public void UpdateStopBettingResponse() { if (currentGame) currentGame.UpdateStopBettingResponse(); }
 
         public void UpdateLuckyResponse(string tc, bool hasWin, int totalAmount, int win, TotalWinAmount winData, List<SpinHistory> luckyNos, int playerBalance, string luckyGameID, bool powerSpinMode, int powerSpinValue)

@@ -43,6 +43,8 @@ namespace Aptitude
         // While the result is spun and shown; a reset that comes meanwhile waits for it.
         protected bool spinning;
         ResetData pendingReset;
+        // A stop_betting came while the reset was held: the held reset leaves the table closed.
+        bool stoppedWhileHeld;
         Dictionary<string, SeatButton> seats;
         // Requests waiting for their reply, in order: the seat and chip of a `bet`, else null.
         Queue<KeyValuePair<string, int>> pending = new Queue<KeyValuePair<string, int>>();
@@ -386,6 +388,7 @@ namespace Aptitude
 
         public virtual void UpdateCurrentTimeResponse(int sec)
         {
+            if (pendingReset != null) pendingReset.countDown = sec;
             ShowTimer(sec);
         }
 
@@ -398,6 +401,7 @@ namespace Aptitude
         public virtual void UpdateStopBettingResponse()
         {
             bettingOpen = false;
+            if (pendingReset != null) stoppedWhileHeld = true;
             UpdateStatusMsg(NO_MORE_BETS);
             PlayMusic(Music.NO_MORE_BET);
         }
@@ -450,9 +454,10 @@ namespace Aptitude
             ShowAmounts(GameController.Instance.playerBalance, 0);
             ShowTimer(data.countDown);
             ResetTable();
-            bettingOpen = true;
-            UpdateStatusMsg(PLACE_BETS);
-            PlayMusic(Music.PLACE_BETS);
+            bettingOpen = !stoppedWhileHeld;
+            stoppedWhileHeld = false;
+            UpdateStatusMsg(bettingOpen ? PLACE_BETS : NO_MORE_BETS);
+            if (bettingOpen) PlayMusic(Music.PLACE_BETS);
         }
 
         // The game's own parts back to the betting state.

@@ -29,6 +29,8 @@ namespace STW1
 
         // The seats in the order they were staked (a seat again for each stake): Undo takes the last.
         List<string> betOrder = new List<string>();
+        // Seats taken off betOrder when their undo was sent: the reply's fall does not take them off again.
+        List<string> undone = new List<string>();
 
         protected override void Awake()
         {
@@ -49,16 +51,21 @@ namespace STW1
 
         #region bets
 
-        // Takes the last stake off the seat that was bet last.
+        // Takes the last stake off the seat that was bet last; the seat leaves betOrder at once, so a
+        // second Undo before the reply names the seat staked before it.
         public void Undo()
         {
-            if (betOrder.Count > 0) UndoSeat(betOrder[betOrder.Count - 1]);
+            if (betOrder.Count == 0 || !CanBet()) return;
+            string seat = betOrder[betOrder.Count - 1];
+            betOrder.RemoveAt(betOrder.Count - 1);
+            undone.Add(seat);
+            UndoSeat(seat);
         }
 
         protected override void ShowStake(string seat, int before, int total)
         {
             if (total > before) betOrder.Add(seat);
-            else if (total < before && betOrder.LastIndexOf(seat) >= 0) betOrder.RemoveAt(betOrder.LastIndexOf(seat));
+            else if (total < before && !undone.Remove(seat) && betOrder.LastIndexOf(seat) >= 0) betOrder.RemoveAt(betOrder.LastIndexOf(seat));
             seatBetTxts[int.Parse(seat)].text = total > 0 ? total.ToString() : string.Empty;
         }
 
@@ -66,6 +73,7 @@ namespace STW1
         {
             base.ClearStakes();
             betOrder.Clear();
+            undone.Clear();
         }
 
         #endregion

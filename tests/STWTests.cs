@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Aptitude;
+using GameUtil;
 using STW1;
 using UnityEngine;
 using UnityEngine.UI;
@@ -101,6 +103,43 @@ namespace Tests
                 Assert.All(game.seatBetTxts, t => Assert.Equal("", t.text));
                 Assert.Equal(balance.ToString(), game.balanceTxt.text);
                 Assert.Equal(balance, TestServer.Instance.Store.Users["stwuser2"].Balance);
+            });
+        }
+
+        [Fact]
+        public void TwoUndosInARowTakeBackTwoStakes()
+        {
+            var game = Open("stwuser");
+            int balance = int.Parse(game.balanceTxt.text);
+            Play.Click("Chip10");
+            Play.ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
+            Play.ClickAndWait("Seat7", () => game.seatBetTxts[7].text == "10");
+            Play.Click("UndoBtn");
+            Play.ClickAndWait("UndoBtn", () => game.inPlayTxt.text == "0");
+            Assert.All(game.seatBetTxts, t => Assert.Equal("", t.text));
+            Assert.Equal(balance, TestServer.Instance.Store.Users["stwuser"].Balance);
+        }
+
+        // The round's replies handed on as GameController does: a stop_betting that comes while the
+        // reset waits for the result (short rounds) leaves the table closed once the reset is applied.
+        [Fact]
+        public void StopDuringAHeldResetKeepsTheTableClosed()
+        {
+            Play.WithServer(s => s.RoundSeconds = 600, () =>
+            {
+                var game = Open("stwuser");
+                Play.Click("Chip10");
+                Play.ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
+                var ui = UIManager.Instance;
+                ui.UpdateLuckyResponse("5", false, 10, 0, new TotalWinAmount(), new List<SpinHistory>(), GameController.Instance.playerBalance, "1", false, 1);
+                ui.UpdateResetResponse(new ResetData("2", 600, "2", "", "5"), "2");
+                ui.UpdateStopBettingResponse();
+                Play.Until(() => game.seatBetTxts[3].text == "", "the held reset");
+                Assert.Equal(BaseGame.NO_MORE_BETS, game.messageTxt.text);
+                Play.Click("Seat5");
+                Host.Run(1);
+                Assert.Equal("", game.seatBetTxts[5].text);
+                Assert.Equal(BaseGame.NO_MORE_BETS, game.messageTxt.text);
             });
         }
 

@@ -25,9 +25,11 @@ namespace Player
             game.messageTxt = Ui.Text(header, "MessageTxt");
         }
 
+        // AudioManager (its sources and clips) and SoundToggle (on at start; its value goes to Mute).
         public static TC1.AudioManager_TC Audio(GameObject root)
         {
             var a = Ui.Add<TC1.AudioManager_TC>(root, "AudioManager");
+            Ui.Toggle(root, "SoundToggle", "SOUND", true).onValueChanged.AddListener(a.Mute);
             a.wheelSpinSound = Ui.Add<AudioSource>(a.gameObject, "WheelSpinSound");
             a.effectsAudioSource = Ui.Add<AudioSource>(a.gameObject, "Effects");
             a.wheel1Clip = AudioClip.Blank("wheel");

@@ -7,7 +7,8 @@ namespace Player
 {
     // The European Roulette prefab (rt1/GameR1, for RT1 and RT2): the table with the numbers
     // (Numbers/0 .. Numbers/36) and the outside bets (Groups/RED ...), chips, controls, wheel, ball,
-    // power spin slot, history, win panel and dialog, sounds, and the header with the exit button.
+    // power spin slot, history, win panel and dialog, sounds and their SoundToggle, and the header
+    // with the exit button.
     public static class RoulettePrefab
     {
         public static readonly string[] Groups = { "RED", "BLACK", "ODD", "EVEN", "1-18", "19-36", "1ST12", "2ND12", "3RD12", "COL1", "COL2", "COL3" };
@@ -110,6 +111,7 @@ namespace Player
         static AudioManager_RT BuildAudio(GameObject root)
         {
             var audio = Ui.Add<AudioManager_RT>(root, "Audio");
+            Ui.Toggle(root, "SoundToggle", "SOUND", true).onValueChanged.AddListener(audio.Mute);
             audio.wheelSpinSound = Ui.Add<AudioSource>(audio.gameObject, "WheelSound");
             audio.effectsAudioSource = Ui.Add<AudioSource>(audio.gameObject, "Effects");
             audio.chipClip = AudioClip.Blank("chip");

@@ -61,7 +61,7 @@ namespace Player
             return h;
         }
 
-        // Seats "00".."99" (ButtonDC, "Bet": the stake) under "Board"; group buttons "0".."9" (GroupBtnDC,
+        // Seats "00".."99" (ButtonDC; "Text": the number, "Bet": the stake) under "Board"; group buttons "0".."9" (GroupBtnDC,
         // named as their digit) under "RowBtns" (row n: seats n0-n9) and "ColBtns" (column n: seats 0n-9n).
         static void Board(GameObject root, GameDC game)
         {
@@ -71,6 +71,7 @@ namespace Player
             for (int i = 0; i < 100; i++)
             {
                 var seat = Ui.Image(board, i.ToString("D2")).gameObject.AddComponent<ButtonDC>();
+                Ui.Text(seat.gameObject, "Text", i.ToString("D2"));
                 seat.betTxt = Ui.Text(seat.gameObject, "Bet");
                 game.seatButtons[i] = seat;
             }

@@ -32,6 +32,7 @@ namespace UnityEngine
         internal static int prefabDepth;
         static int buildDepth;
         static double timeD;
+        static GameObject hovered;   // the object that the pointer entered last, null after its Exit
 
         public static List<Exception> Exceptions = new List<Exception>();
         public static bool QuitRequested;
@@ -171,6 +172,7 @@ namespace UnityEngine
             timeD = 0; Time.time = 0; Time.deltaTime = 0; Time.frameCount = 0;
             buildDepth = 0; prefabDepth = 0;
             CurrentScene = null;
+            hovered = null;
             QuitRequested = false;
             EventSystem.current = null;
             PlayerPrefs.Unload();
@@ -774,9 +776,11 @@ namespace UnityEngine
 
         // A pointer click: OnPointerClick on the object's handlers (or its nearest ancestor's, as the
         // EventSystem bubbles); a left click also presses an interactable Button and flips a Toggle.
+        // As with a mouse, the pointer enters the object first when it is not already on it.
         public static bool Click(GameObject go, bool right = false)
         {
             if (go == null || !go.live || !go.activeInHierarchy || !GroupsAllowRaycast(go)) return false;
+            if (go != hovered) Enter(go);
             var target = HandlerTarget(go, c => c is IPointerClickHandler || c is Button || c is Toggle);
             if (target == null) return false;
             var ped = Pointer(target, right);
@@ -796,11 +800,13 @@ namespace UnityEngine
 
         public static bool Enter(GameObject go)
         {
+            hovered = go;
             return Pointer<IPointerEnterHandler>(go, (h, p) => h.OnPointerEnter(p));
         }
 
         public static bool Exit(GameObject go)
         {
+            if (go == hovered) hovered = null;
             return Pointer<IPointerExitHandler>(go, (h, p) => h.OnPointerExit(p));
         }
 

@@ -61,8 +61,9 @@ namespace Player
             return h;
         }
 
-        // Seats "00".."99" (ButtonDC; "Text": the number, "Bet": the stake) under "Board"; group buttons "0".."9" (GroupBtnDC,
-        // named as their digit) under "RowBtns" (row n: seats n0-n9) and "ColBtns" (column n: seats 0n-9n).
+        // Seats "00".."99" (ButtonDC; "Text": the number, "Bet": the stake) under "Board"; group buttons
+        // "0".."9" (GroupBtnDC, named as their digit) under "RowBtns" (row n: seats n0-n9) and "ColBtns"
+        // (column n: seats 0n-9n).
         static void Board(GameObject root, GameDC game)
         {
             var board = Ui.Child(root, "Board");

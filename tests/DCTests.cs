@@ -59,28 +59,25 @@ namespace Tests
         [Fact]
         public void GroupUndoTakesOffEachSeatsLastStake()
         {
-            FixedRounds(() =>
-            {
-                var game = Open("dcuser2");
-                int balance = int.Parse(game.balanceTxt.text);
-                Play.Click("Chip10");
-                Play.ClickAndWait("35", () => Bet(game, "35") == "10");
-                Play.Click("Chip5");
-                Play.ClickAndWait("ColBtns/5", () => Bet(game, "35") == "15");
-                Assert.Equal("5", Bet(game, "95"));
-                Assert.Equal("60", game.inPlayTxt.text);
+            var game = Open("dcuser2");
+            int balance = int.Parse(game.balanceTxt.text);
+            Play.Click("Chip10");
+            Play.ClickAndWait("35", () => Bet(game, "35") == "10");
+            Play.Click("Chip5");
+            Play.ClickAndWait("ColBtns/5", () => Bet(game, "35") == "15");
+            Assert.Equal("5", Bet(game, "95"));
+            Assert.Equal("60", game.inPlayTxt.text);
 
-                Play.ClickAndWait("ColBtns/5", () => Bet(game, "35") == "10", right: true);
-                Assert.Equal("", Bet(game, "95"));
-                Assert.Equal(new[] { 10 }, game.seatButtons[35].betHistory);
-                Assert.Equal("10", game.inPlayTxt.text);
-                Assert.Equal(balance - 10, TestServer.Instance.Store.Users["dcuser2"].Balance);
+            Play.ClickAndWait("ColBtns/5", () => Bet(game, "35") == "10", right: true);
+            Assert.Equal("", Bet(game, "95"));
+            Assert.Equal(new[] { 10 }, game.seatButtons[35].betHistory);
+            Assert.Equal("10", game.inPlayTxt.text);
+            Assert.Equal(balance - 10, TestServer.Instance.Store.Users["dcuser2"].Balance);
 
-                Play.ClickAndWait("35", () => Bet(game, "35") == "", right: true);
-                Assert.Equal("0", game.inPlayTxt.text);
-                Assert.Equal(balance.ToString(), game.balanceTxt.text);
-                Assert.Empty(Host.Exceptions);
-            });
+            Play.ClickAndWait("35", () => Bet(game, "35") == "", right: true);
+            Assert.Equal("0", game.inPlayTxt.text);
+            Assert.Equal(balance.ToString(), game.balanceTxt.text);
+            Assert.Empty(Host.Exceptions);
         }
 
         [Fact]

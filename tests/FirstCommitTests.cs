@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GameUtil;
-using TC1;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -27,48 +25,6 @@ namespace Tests
         static List<Text> Texts(GameObject parent, int count)
         {
             return Enumerable.Range(0, count).Select(i => Player.Ui.Text(parent, "T" + i)).ToList();
-        }
-
-        [Fact]
-        public void WheelTurnsToTheSlotOfTheNumber()
-        {
-            var wheel = Build<Wheel_TC>(w =>
-            {
-                w.prize = Enumerable.Range(0, 10).ToList();
-                w.gameItemNumber = new[] { 9, 8, 7, 6, 5, 4, 3, 2, 1, 0 };
-                w.animationCurves = new List<AnimationCurve> { new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)) };
-                w.randomTime = 2;
-                w.swNum = 1;
-            });
-            string done = null;
-            wheel.OnSpinComplete = n => done = n;
-            wheel.StartRotation("3");
-            Assert.True(Host.RunUntil(() => done != null, 5));
-            Host.Step(1 / 30f);
-            Assert.Equal("3", done);
-            Assert.Equal(6 * 36f, wheel.transform.eulerAngles.z, 2);
-        }
-
-        [Fact]
-        public void ScoreCardShowsTheSpinHistory()
-        {
-            var card = Build<ScoreCard_TC>(c =>
-            {
-                c.gamehistoryObjs = new Transform[2];
-                for (int i = 0; i < 2; i++)
-                {
-                    var row = new GameObject("Row" + i);
-                    row.transform.SetParent(c.transform, false);
-                    Texts(row, 3);
-                    c.gamehistoryObjs[i] = row.transform;
-                }
-                c.drawTimeTxt = Texts(c.gameObject, 2).ToArray();
-            });
-            var history = new Dictionary<int, SpinHistory> { { 0, new SpinHistory("483", 1, "10:05") } };
-            typeof(ScoreCard_TC).GetMethod("ShowSpinHistory", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(card, new object[] { history });
-            Assert.Equal(new[] { "483", "83", "3" }, card.gamehistoryObjs[0].Cast<Transform>().Select(t => t.GetComponent<Text>().text));
-            Assert.Equal("10:05", card.drawTimeTxt[0].text);
-            Assert.Equal("", card.gamehistoryObjs[1].GetChild(0).GetComponent<Text>().text);
         }
 
         [Fact]

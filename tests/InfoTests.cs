@@ -194,12 +194,7 @@ namespace Tests
         static void Enter(string user, bool print)
         {
             Play.Lobby();
-            // The previous test's session of this user may still be closing on the server (203).
-            for (int i = 0; ; i++)
-            {
-                try { Play.Login(user); break; }
-                catch (TimeoutException) when (i < 3) { Host.Run(1); }
-            }
+            Play.Login(user);
             Play.Join("TC1", print);
             Play.Until(() => !string.IsNullOrEmpty(GameController.Instance.spinID), "init");
         }

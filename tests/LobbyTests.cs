@@ -71,8 +71,14 @@ namespace Tests
             Assert.False(Active("FrontPanel"));
             Assert.Contains(Play.Log, l => l.Contains("cmd - init"));
 
-            UIManager.Instance.LeaveGame();
-            Play.Until(() => Active("LobbyPanel"), "back in the lobby");
+            // A stake still in play goes back on leaving through the game's EXIT, and the lobby shows it.
+            var balance = Host.Find("HeaderBalance").GetComponent<UnityEngine.UI.Text>();
+            string before = balance.text;
+            Play.UntilOpen(UIManager.Instance.currentGame, "TC1");
+            Play.Click("Chip10");
+            Play.ClickAndWait("SingleGrid/4", () => UIManager.Instance.currentGame.inPlayTxt.text == "10");
+            Play.Click("ExitBtn");
+            Play.Until(() => Active("LobbyPanel") && balance.text == before, "back in the lobby with the stake given back");
             Assert.Null(UIManager.Instance.gameInstance);
             Assert.Equal(0, Object.FindObjectsOfType<TC1.Game>().Length);
             Assert.Empty(Host.Exceptions);

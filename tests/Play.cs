@@ -17,12 +17,20 @@ namespace Tests
             _ = TestServer.Instance; // also points the code's addresses at this machine
             Log.Clear();
             UnityEngine.Debug.Sink = l => { lock (Log) Log.Add(l); };
-            if (SFSConnect.IsInitialized) SFSConnect.Instance?.OnApplicationQuit();
+            Quit();
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Host.Reset();
             PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "tests-playerprefs-" + Guid.NewGuid().ToString("N") + ".json");
             Application.version = "1.0";
             Player.Scenes.Register();
+        }
+
+        // Closes the previous test's connection and waits until the server, on its own thread, has dropped
+        // that session (and given its stakes back).
+        static void Quit()
+        {
+            if (SFSConnect.IsInitialized) SFSConnect.Instance?.OnApplicationQuit();
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => !TestServer.Instance.AnyLoggedIn(), 10000), "the previous session closed");
         }
 
         // The Lobby scene with the asset loader that the Loader scene leaves behind, connected.
@@ -58,10 +66,17 @@ namespace Tests
             Lobby();
             Login(user);
             var game = Assert.IsType<T>(Join(room));
-            var server = TestServer.Instance.Rooms[room];
-            Until(() => game.messageTxt.text == BaseGame.PLACE_BETS && int.Parse(game.timerTxt.text) >= 5
-                && server.Phase == GameServer.Phase.Betting && (server.EndAt - DateTime.Now).TotalSeconds >= 4.5, "an open table", 600);
+            UntilOpen(game, room);
             return game;
+        }
+
+        // Waits until the game's table is open with 10 s to go, or three quarters of a short round.
+        public static void UntilOpen(BaseGame game, string room)
+        {
+            var server = TestServer.Instance.Rooms[room];
+            double toGo = Math.Min(10, TestServer.Instance.Settings.RoundSeconds * 0.75);
+            Until(() => game.messageTxt.text == BaseGame.PLACE_BETS && int.Parse(game.timerTxt.text) >= 5
+                && server.Phase == GameServer.Phase.Betting && (server.EndAt - DateTime.Now).TotalSeconds >= toGo, "an open table", 600);
         }
 
         // Runs the test with the shared server's settings changed by set; puts every setting back after.
@@ -74,10 +89,11 @@ namespace Tests
             finally { for (int i = 0; i < fields.Length; i++) fields[i].SetValue(s, saved[i]); }
         }
 
-        // Runs the test with the user's balance on the server set; puts the old balance back after.
+        // Closes the previous test's session, runs the test with the user's balance on the server set; puts the old balance back after.
         public static void WithBalance(string user, double balance, Action test)
         {
             var store = TestServer.Instance.Store;
+            Quit();
             double saved;
             lock (store.Lock) { saved = store.Users[user].Balance; store.Users[user].Balance = balance; }
             try { test(); }

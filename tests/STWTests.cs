@@ -84,24 +84,21 @@ namespace Tests
         [Fact]
         public void UndoDoubleClearAndRandomChangeTheStakes()
         {
-            FixedRounds("1", () =>
-            {
-                var game = Open("stwuser2");
-                int balance = int.Parse(game.balanceTxt.text);
-                Play.Click("Chip10");
-                Play.ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
-                Play.ClickAndWait("Seat7", () => game.seatBetTxts[7].text == "10");
-                Play.ClickAndWait("UndoBtn", () => game.seatBetTxts[7].text == "");
-                Play.ClickAndWait("DoubleBtn", () => game.seatBetTxts[3].text == "20");
-                Assert.Equal("20", game.inPlayTxt.text);
-                Play.ClickAndWait("RandomBtn", () => game.inPlayTxt.text == "30");
-                Assert.Equal(20 + 10, game.seatBetTxts.Sum(t => t.text == "" ? 0 : int.Parse(t.text)));
-                Assert.Equal((balance - 30).ToString(), game.balanceTxt.text);
-                Play.ClickAndWait("ClearBtn", () => game.inPlayTxt.text == "0");
-                Assert.All(game.seatBetTxts, t => Assert.Equal("", t.text));
-                Assert.Equal(balance.ToString(), game.balanceTxt.text);
-                Assert.Equal(balance, TestServer.Instance.Store.Users["stwuser2"].Balance);
-            });
+            var game = Open("stwuser2");
+            int balance = int.Parse(game.balanceTxt.text);
+            Play.Click("Chip10");
+            Play.ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
+            Play.ClickAndWait("Seat7", () => game.seatBetTxts[7].text == "10");
+            Play.ClickAndWait("UndoBtn", () => game.seatBetTxts[7].text == "");
+            Play.ClickAndWait("DoubleBtn", () => game.seatBetTxts[3].text == "20");
+            Assert.Equal("20", game.inPlayTxt.text);
+            Play.ClickAndWait("RandomBtn", () => game.inPlayTxt.text == "30");
+            Assert.Equal(20 + 10, game.seatBetTxts.Sum(t => t.text == "" ? 0 : int.Parse(t.text)));
+            Assert.Equal((balance - 30).ToString(), game.balanceTxt.text);
+            Play.ClickAndWait("ClearBtn", () => game.inPlayTxt.text == "0");
+            Assert.All(game.seatBetTxts, t => Assert.Equal("", t.text));
+            Assert.Equal(balance.ToString(), game.balanceTxt.text);
+            Assert.Equal(balance, TestServer.Instance.Store.Users["stwuser2"].Balance);
         }
 
         [Fact]

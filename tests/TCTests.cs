@@ -23,7 +23,7 @@ namespace Tests
         static string Txt(GameObject go) { return go.transform.GetChild(0).GetComponent<Text>().text; }
 
         [Fact]
-        public void RowBetPlaysARound()
+        public void RowBetPlaysARoundAndRebetsInTheNext()
         {
             Play.WithServer(s => { s.Draw = "483"; s.PowerSpin = "1"; s.RoundSeconds = 8; }, () =>
             {
@@ -63,8 +63,25 @@ namespace Tests
                 Assert.Empty(seat.betHistory);
                 Assert.Equal("", seat.betTxt.text);
                 Assert.Equal("0", game.inPlayTxt.text);
+
+                // REBET stakes the last round's bets again.
+                Play.ClickAndWait("RebetBtn", () => game.seatBetDict.Count == 10);
+                Assert.Equal(new List<int> { 10 }, seat.betHistory);
+                Assert.Equal("100", game.inPlayTxt.text);
+                Assert.Equal(balance + 700, user.Balance);
                 Assert.Empty(Host.Exceptions);
             });
+        }
+
+        [Fact]
+        public void StoppedGameShowsTheStoppedScreen()
+        {
+            Play.Lobby();
+            Play.Login("tcuser2");
+            Play.Join("TC1");
+            TestServer.Instance.StopGame("TC1");
+            Play.Until(() => Host.ScreenTexts().Contains("GAME STOPPED"), "the stopped screen");
+            Assert.Null(Aptitude.UIManager.Instance.currentGame);
         }
 
         [Fact]

@@ -15,7 +15,7 @@ namespace GameServer
                               ", round " + server.Settings.RoundSeconds + " s, " + server.Store.Users.Count + " users");
             var done = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; done.Set(); };
-            // "adjust NAME POINTS" / "transfer NAME POINTS" move a logged-in user's points.
+            // "adjust NAME POINTS" / "transfer NAME POINTS" move a logged-in user's points; "stop ROOM" stops a game.
             new Thread(() =>
             {
                 string line;
@@ -24,6 +24,7 @@ namespace GameServer
                     string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     if (w.Length == 3 && (w[0] == "adjust" || w[0] == "transfer") && int.TryParse(w[2], out int points))
                         server.MovePoints(w[1], w[0] + "_points", points);
+                    if (w.Length == 2 && w[0] == "stop") server.StopGame(w[1]);
                 }
                 done.Set();
             }) { IsBackground = true }.Start();

@@ -96,6 +96,17 @@ namespace GameServer
                     }
         }
 
+        // The server stops a game: every player in the room gets "stop".
+        public void StopGame(string room)
+        {
+            lock (Store.Lock)
+                if (Rooms.TryGetValue(room, out var r))
+                    foreach (var s in InRoom(r)) s.Ext("stop", new SFSObject());
+        }
+
+        // Whether a connection is still logged in (tests wait until the previous test's session is gone).
+        public bool AnyLoggedIn() { lock (Store.Lock) return sessions.Any(s => s.Record != null); }
+
         // ---- helpers: SFSObject from key/value pairs (int Int, long Long, float/double Float, bool Bool, string Text)
         public static SFSObject Obj(params object[] kv)
         {
@@ -271,15 +282,17 @@ namespace GameServer
             s.Send(Obj("t", "join", "room", s.Room.Room.ToSFS()));
         }
 
-        // Leaves the game room; stakes not yet on a ticket go back to the balance.
+        // Leaves the game room; stakes not yet on a ticket go back to the balance, and the user's variables carry it.
         void LeaveGame(Session s, bool notify)
         {
             if (s.Room == null) return;
-            s.Record.Balance += s.InPlay;
+            int refund = s.InPlay;
+            s.Record.Balance += refund;
             s.Stakes.Clear(); s.Groups.Clear();
             var room = s.Room;
             s.Room = null;
             if (notify) s.Send(Obj("t", "exit", "room", room.Room.ToSFS(), "user", s.User.ToSFS()));
+            if (notify && refund > 0) SendUserVariables(s);
         }
 
         static string Hm(DateTime t) => t.ToString("HH:mm", CultureInfo.InvariantCulture);

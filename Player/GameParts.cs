@@ -10,9 +10,11 @@ namespace Player
     // the highlight rings and the Chance games' win dialog.
     public static class GameParts
     {
-        // Header > Title (when given), ExitBtn, BalanceLbl, BalanceTxt, InPlayLbl, InPlayTxt, TimerLbl, TimerTxt, MessageTxt.
+        // Header > Title (when given), ExitBtn, BalanceLbl, BalanceTxt, InPlayLbl, InPlayTxt, TimerLbl, TimerTxt, MessageTxt;
+        // and the game's rules image (Rules<prefab name>) that the info dialog shows.
         public static void Header(GameObject root, BaseGame game, string title = null)
         {
+            game.rulesSprite = Ui.Sprite("Rules" + root.name);
             var header = Ui.Child(root, "Header");
             if (title != null) Ui.Text(header, "Title", title);
             Ui.Button(header, "ExitBtn", "EXIT").onClick.AddListener(() => SFSConnect.Instance.LeaveRoom());

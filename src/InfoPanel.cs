@@ -593,14 +593,14 @@ public class InfoPanel : MonoBehaviour
             var totalEntrys = (int)N["totalCount"];
             totalPages = 0;
             Debug.Log(totalEntrys + " total entrys");
-            // totalPages counts blocks of 200 entries, rounding up. With 450 entries the loop
-            // removes 200 twice, then the 50 left add one page: 3 in all. Exactly 400 also gives
-            // 2, because the loop stops at 200 and the remainder adds the second page. With 0
+            // totalPages counts blocks of 100 entries, rounding up. With 250 entries the loop
+            // removes 100 twice, then the 50 left add one page: 3 in all. Exactly 200 also gives
+            // 2, because the loop stops at 100 and the remainder adds the second page. With 0
             // entries there are 0 pages.
-            while (totalEntrys > 200)
+            while (totalEntrys > 100)
             {
                 totalPages++;
-                totalEntrys -= 200;
+                totalEntrys -= 100;
             }
             if (totalEntrys > 0)
                 totalPages++;
@@ -740,7 +740,7 @@ public class InfoPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Same parsing and paging as loadData, including 200-entry pages, but it fills the unclaimed
+    /// Same parsing and paging as loadData, including 100-entry pages, but it fills the unclaimed
     /// tab.
     /// </summary>
     IEnumerator loadUnclaimedData(WWW url)
@@ -759,11 +759,11 @@ public class InfoPanel : MonoBehaviour
             var totalEntrys = (int)N["totalCount"];
             totalPages = 0;
             Debug.Log(totalEntrys + " total entrys");
-            // 200 entries per page, rounded up: 201 entries give 2 pages.
-            while (totalEntrys > 200)
+            // 100 entries per page, rounded up: 101 entries give 2 pages.
+            while (totalEntrys > 100)
             {
                 totalPages++;
-                totalEntrys -= 200;
+                totalEntrys -= 100;
             }
             if (totalEntrys > 0)
                 totalPages++;

@@ -294,11 +294,11 @@ public class InfoPanelNormal : MonoBehaviour {
         Debug.Log (totalEntrys + " total entrys");
 		
 		
-		// This is a ceiling division by 200. For example a totalCount of 450 gives 3 pages, 400
+		// This is a ceiling division by 100. For example a totalCount of 250 gives 3 pages, 200
 		// gives 2, and 0 gives 0.
-		while (totalEntrys > 200) {
+		while (totalEntrys > 100) {
 			totalPages += 1;
-			totalEntrys -= 200;
+			totalEntrys -= 100;
 		}
 		if (totalEntrys > 0) {
 			totalPages += 1;
@@ -878,13 +878,12 @@ public class InfoPanelNormal : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only the enum's zero value, default(GameType), reaches the case. For every other game type
-	/// the pay slip containers are left untouched.
+	/// Every game type reaches the default case, so the pay slip rows of any game are removed.
 	/// </summary>
 	private void ClearPayslip (GameObject payslipContainer) {
 		GameType gType = UIManager.Instance.gameType;
 		switch (gType) {
-			case default(GameType) :
+			default :
 
 				if (payslipContainer) {
 					foreach (Transform t in payslipContainer.transform.GetChild (0).GetChild (0)) {

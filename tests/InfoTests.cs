@@ -174,6 +174,83 @@ namespace Tests
             });
         }
 
+        // Issue 16: history pages step by 100 rows, so 130 tickets of the day reach a second page.
+        [Fact]
+        public void HistoryPagingReachesTheSecondPage()
+        {
+            var store = TestServer.Instance.Store;
+            var seeded = Enumerable.Range(1, 130).Select(i => new GameServer.TicketRecord
+            {
+                TicketId = i, GameId = i, User = "infouser2", Room = "TC1", DeviceType = "P", LuckyNo = "483",
+                Played = 10, Won = 90, Drawn = true, TicketTime = DateTime.Today, DrawTime = DateTime.Today
+            }).ToList();
+            lock (store.Lock) store.Tickets.AddRange(seeded);
+            try
+            {
+                Enter("infouser2", true);
+                Host.Click(Host.Find("InfoBtn"));
+                Row("InfoPanel/HistoryTab/HistoryList/Viewport/Content/130H");
+                Play.Until(() => Logged("printerGameResultREST/index") == Logged(" total entrys"), "every history request's reply");
+                Assert.Null(Host.Find("InfoPanel/HistoryTab/HistoryList/Viewport/Content/1H"));
+
+                Host.Click(Host.Find("InfoPanel/HistoryTab/HistoryPages/NextPageBtn"));
+                Row("InfoPanel/HistoryTab/HistoryList/Viewport/Content/1H");
+                Assert.Equal("2", Host.Find("InfoPanel/HistoryTab/HistoryPages/PageTxt").GetComponent<Text>().text);
+                NoInfoExceptions();
+            }
+            finally { lock (store.Lock) store.Tickets.RemoveAll(seeded.Contains); }
+        }
+
+        // Issue 16: PAY SLIP lists the open game's stake on 83 with chip x the 2-digit prize (10 x 90); RULES shows the game's image.
+        [Fact]
+        public void PaySlipListsAStakedSeatWithItsPrize()
+        {
+            WithShortRounds(() =>
+            {
+                Enter("infouser", false);
+                NewRound();
+                var game = UIManager.Instance.currentGame;
+                Play.Until(() => game.messageTxt.text == BaseGame.PLACE_BETS, "the open table", 300);
+                Play.ClickAndWait("DoubleGrid/Cells/83", () => game.seatBetDict.ContainsKey("83"));
+
+                Host.Click(Host.Find("InfoBtn"));
+                Host.Click(Host.Find("InfoPanelNormal/PayBtn"));
+                var slot = Host.Find("InfoPanelNormal/PayCheckTab/DoublePaySlip/Viewport/Content").transform.GetChild(0).gameObject;
+                Assert.Equal(new[] { "83", "10", "900" }, new[] { "NumberTxt", "BetTxt", "PrizeTxt" }.Select(n => Txt(slot, n)));
+                Assert.Equal("RulesGameTC", Host.Find("InfoPanelNormal/RulesTab/RulesImg").GetComponent<Image>().sprite.name);
+                NoInfoExceptions();
+            });
+        }
+
+        // Issue 16: a ticket claimed while the wheels turn stays credited in the game and the header after the result.
+        [Fact]
+        public void ClaimDuringTheSpinKeepsTheClaimedBalance()
+        {
+            WithShortRounds(() =>
+            {
+                Enter("infouser2", true);
+                FinishRound(BetOnANewRound());
+                long tid = LastTicket("infouser2").TicketId;
+                var gc = GameController.Instance;
+                var game = UIManager.Instance.currentGame;
+                int before = gc.playerBalance;
+                int draws = Logged("cmd - lucky");
+                Play.Until(() => Logged("cmd - lucky") > draws, "the next draw", 300);
+
+                // No loop time passes until the claim's reply: the wheels stand still meanwhile.
+                Host.Click(Host.Find("ClaimTicketBtn"));
+                Host.Type(Host.Find("TicketIdInput"), tid.ToString());
+                Host.Click(Host.Find("ClaimTicketOkBtn"));
+                Assert.True(Host.RunUntil(() => gc.playerBalance == before + 90, 30, 0f), "the claim");
+                Assert.DoesNotContain("RESULT", game.messageTxt.text);
+                Assert.Equal((before + 90).ToString(), game.balanceTxt.text);
+
+                Play.Until(() => game.messageTxt.text == "RESULT 483", "the result", 300);
+                Assert.Equal((before + 90).ToString(), game.balanceTxt.text);
+                Assert.Equal((before + 90).ToString(), Host.Find("HeaderBalance").GetComponent<Text>().text);
+            });
+        }
+
         // ---------- helpers ----------
 
         static void WithShortRounds(Action test) => Play.WithServer(s => s.Draw = "483", test);
@@ -204,14 +281,21 @@ namespace Tests
             Play.Until(() => !string.IsNullOrEmpty(GameController.Instance.spinID), "init");
         }
 
-        // Ends the current round at once, then bets on the next one (8 s long) through the game's requests.
-        static string BetOnANewRound()
+        // Ends the current round at once; the next one is 8 s long.
+        static void NewRound()
         {
             var gc = GameController.Instance;
             string spin = gc.spinID;
             TestServer.Instance.Settings.RoundSeconds = 2;
             Play.Until(() => gc.spinID != spin, "a new round", 300);
             TestServer.Instance.Settings.RoundSeconds = 8;
+        }
+
+        // Bets on a new round through the game's requests.
+        static string BetOnANewRound()
+        {
+            var gc = GameController.Instance;
+            NewRound();
             int before = gc.playerBalance;
             foreach (var seat in new[] { "3", "5" })
             {
@@ -242,6 +326,11 @@ namespace Tests
         }
 
         static string Txt(GameObject row, string child) => row.transform.Find(child).GetComponent<Text>().text;
+
+        static int Logged(string part)
+        {
+            lock (Play.Log) return Play.Log.Count(l => l.Contains(part));
+        }
 
         static string Printed(string dir, string type) =>
             Directory.Exists(dir) ? Directory.GetFiles(dir, "*-" + type + ".txt").FirstOrDefault() : null;

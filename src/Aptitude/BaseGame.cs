@@ -22,6 +22,8 @@ namespace Aptitude
         public Text inPlayTxt;
         public Text timerTxt;
         public Text messageTxt;
+        // The info dialog's RULES image of this game.
+        public Sprite rulesSprite;
 
         [Header("Chips")]
         // A plain chip rack; a game with a chip controller of its own overrides Chip.
@@ -417,14 +419,14 @@ namespace Aptitude
         // After the spin: the balance that the round left, here and in the lobby header.
         protected void ShowRoundBalance(int balance)
         {
-            balanceTxt.text = balance.ToString();
             UIManager.Instance.UpdateBalance(balance);
         }
 
         // The result (the win or the draw) stays resultSeconds; then a reset that came meanwhile is applied.
-        protected IEnumerator ShowResult(string draw, bool hasWin, int win, int balance)
+        // The balance shown is the one as it stands now: a claim during the spin is kept.
+        protected IEnumerator ShowResult(string draw, bool hasWin, int win)
         {
-            ShowRoundBalance(balance);
+            ShowRoundBalance(GameController.Instance.playerBalance);
             if (hasWin) PlayMusic(Music.WIN);
             UpdateStatusMsg(hasWin ? "YOU WIN " + win : "RESULT " + draw);
             yield return new WaitForSeconds(resultSeconds);

@@ -196,13 +196,13 @@ namespace Aptitude
                         ISFSArray priceArray = dt.GetSFSArray("prize_chips");
                         if (priceArray != null && priceArray.Count > 0)
                         {
+                            betPriceMap.Clear();
                             foreach (SFSObject pr in priceArray)
                             {
                                 int prize = pr.GetInt("prize");
                                 int section = pr.GetInt("section");
-                                // The first prize seen for a section wins. The map is never
-                                // cleared here, so a later init with changed prizes keeps the old
-                                // values for sections already present.
+                                // The first prize seen for a section wins. The map holds the
+                                // table of the last init, the open game's.
                                 if (!betPriceMap.ContainsKey(section))
                                 {
                                     betPriceMap.Add(section, prize);

@@ -92,7 +92,12 @@ namespace Aptitude
         }
         public void ShowPopup(PopupManager.PopupType type, string msg) { popupManager.ShowPopup(type, msg); }
         public void UpdateUserName(string userName) { header.userNameTxt.text = userName; }
-        public void UpdateBalance(int balance) { header.balanceTxt.text = balance.ToString(); }
+        // The balance in the header and in the open game.
+        public void UpdateBalance(int balance)
+        {
+            header.balanceTxt.text = balance.ToString();
+            if (currentGame) currentGame.balanceTxt.text = balance.ToString();
+        }
 
         // The status line.
         public void UpdateStatusMsg(string msg) { InstructionPanel.instance.Txt.text = msg; }
@@ -111,11 +116,27 @@ namespace Aptitude
             deviceType = printerGame ? GameDeviceType.PRINT : GameDeviceType.NORMAL;
         }
 
-        // The header's info button: the printer or the normal info dialog of the current game.
+        // The header's info button: the printer or the normal info dialog of the current game, with
+        // the game's rules and, in a game, its stakes on the pay slip.
         public void OnInfoPressed()
         {
-            if (printerGame) infoPanel.EnablePanel(true, roomName, null);
-            else infoPanelNormal.EnablePanel(true, roomName, null);
+            Sprite rules = currentGame ? currentGame.rulesSprite : null;
+            if (printerGame)
+            {
+                infoPanel.EnablePanel(true, roomName, rules);
+                infoPanel.OnInfoPressed();
+            }
+            else infoPanelNormal.EnablePanel(true, roomName, rules);
+            if (!currentGame) return;
+            for (int section = 1; section <= 3; section++)
+            {
+                List<PayslipSlot> slots = new List<PayslipSlot>();
+                foreach (KeyValuePair<string, int> s in currentGame.seatBetDict)
+                    if (s.Key.Length == section && GameController.Instance.betPriceMap.ContainsKey(section))
+                        slots.Add(new PayslipSlot { seat = s.Key, chip = s.Value, winPrize = s.Value * GameController.Instance.betPriceMap[section] });
+                if (printerGame) infoPanel.PopulatePaySlip(slots, section);
+                else infoPanelNormal.PopulatePaySlip(slots, section);
+            }
         }
 
         // A game's exit control.

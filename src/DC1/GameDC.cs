@@ -105,7 +105,7 @@ namespace DC1
                 winDialog.EnableDialog(true);
                 wheel.ThrowCoins();
             }
-            yield return ShowResult(tc, hasWin, win, balance);
+            yield return ShowResult(tc, hasWin, win);
         }
 
         // Outer ring: the draw; middle: its first digit; inner: its last digit.

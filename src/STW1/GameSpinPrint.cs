@@ -110,7 +110,7 @@ namespace STW1
                 winDialog.EnableDialog(true);
                 wheel.ThrowCoins();
             }
-            yield return ShowResult(tc, hasWin, win, balance);
+            yield return ShowResult(tc, hasWin, win);
         }
 
         // Newest first, as the server lists them.

@@ -124,7 +124,7 @@ namespace TC1
                 winDialog.EnableDialog(true);
                 wheel.ThrowCoins();
             }
-            yield return ShowResult(tc, hasWin, win, balance);
+            yield return ShowResult(tc, hasWin, win);
         }
 
         void OnWheelStopped(string digit)

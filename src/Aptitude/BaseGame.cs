@@ -414,23 +414,22 @@ namespace Aptitude
             bettingOpen = false;
             this.powerSpinMode = powerSpinMode;
             this.powerSpinValue = powerSpinValue;
-            StartCoroutine(Spin(tc, hasWin, win, winData, luckyNos, playerBalance));
+            StartCoroutine(Spin(tc, hasWin, win, winData, luckyNos));
         }
 
         // The game's own spin to the draw, ending in ShowResult (or a result of its own).
-        protected abstract IEnumerator Spin(string draw, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos, int balance);
+        protected abstract IEnumerator Spin(string draw, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos);
 
-        // After the spin: the balance that the round left, here and in the lobby header.
-        protected void ShowRoundBalance(int balance)
+        // After the spin: the balance as it stands now (a claim during the spin is kept), here and in the lobby header.
+        protected void ShowRoundBalance()
         {
-            UIManager.Instance.UpdateBalance(balance);
+            UIManager.Instance.UpdateBalance(GameController.Instance.playerBalance);
         }
 
         // The result (the win or the draw) stays resultSeconds; then a reset that came meanwhile is applied.
-        // The balance shown is the one as it stands now: a claim during the spin is kept.
         protected IEnumerator ShowResult(string draw, bool hasWin, int win)
         {
-            ShowRoundBalance(GameController.Instance.playerBalance);
+            ShowRoundBalance();
             if (hasWin) PlayMusic(Music.WIN);
             UpdateStatusMsg(hasWin ? "YOU WIN " + win : "RESULT " + draw);
             yield return new WaitForSeconds(resultSeconds);

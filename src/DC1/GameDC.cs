@@ -81,7 +81,7 @@ namespace DC1
         }
 
         // The centre turns; its clip ends in InnerWheelDC.OnXAnimComplete, which shows the power spin badge.
-        protected override IEnumerator Spin(string tc, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos, int balance)
+        protected override IEnumerator Spin(string tc, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos)
         {
             spinning = true;
             winDialog.DisableDia();

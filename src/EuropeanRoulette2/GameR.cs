@@ -163,7 +163,7 @@ namespace EuropeanRoulette2
             {
                 PlayMusic(Music.NO_WIN);
             }
-            ShowRoundBalance(GameController.Instance.playerBalance);
+            ShowRoundBalance();
         }
 
         void HideResult()
@@ -223,7 +223,7 @@ namespace EuropeanRoulette2
 
         // The wheel turns and WheelStopped shows the result. The reset is not held for it: in short
         // rounds the wheel still turns when the reset comes.
-        protected override IEnumerator Spin(string draw, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos, int balance)
+        protected override IEnumerator Spin(string draw, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos)
         {
             luckyNumber = int.Parse(draw);
             this.hasWin = hasWin;

@@ -93,7 +93,7 @@ namespace STW1
         }
 
         // The wheel turns to the drawn number; the centre's clip ends in InnerWheelSTW.OnXAnimComplete.
-        protected override IEnumerator Spin(string tc, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos, int balance)
+        protected override IEnumerator Spin(string tc, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos)
         {
             spinning = true;
             winDialog.DisableDia();

@@ -95,7 +95,7 @@ namespace TC1
         }
 
         // The digit wheels turn to the drawn digits; the centre wheel's clip ends in InnerWheel.OnXAnimComplete.
-        protected override IEnumerator Spin(string tc, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos, int balance)
+        protected override IEnumerator Spin(string tc, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos)
         {
             spinning = true;
             wheelsStopped = 0;

@@ -202,6 +202,7 @@ namespace Tests
         }
 
         // Issue 16: PAY SLIP lists the open game's stake on 83 with chip x the 2-digit prize (10 x 90); RULES shows the game's image.
+        // Issue 22: in roulette, numbers above 9 are singles too.
         [Fact]
         public void PaySlipListsAStakedSeatWithItsPrize()
         {
@@ -219,6 +220,16 @@ namespace Tests
                 Assert.Equal(new[] { "83", "10", "900" }, new[] { "NumberTxt", "BetTxt", "PrizeTxt" }.Select(n => Txt(slot, n)));
                 Assert.Equal("RulesGameTC", Host.Find("InfoPanelNormal/RulesTab/RulesImg").GetComponent<Image>().sprite.name);
                 NoInfoExceptions();
+
+                // Roulette: each staked number is a single (x 36); an outside bet has no prize and stays off.
+                var rt = Play.OpenTable<EuropeanRoulette2.GameR>("infouser", "RT5");
+                foreach (var seat in new[] { "Numbers/14", "Numbers/5", "Groups/RED" }) Play.Click(seat);
+                Play.Until(() => rt.inPlayTxt.text == "30", "the roulette stakes", 100);
+                Host.Click(Host.Find("InfoBtn"));
+                Host.Click(Host.Find("InfoPanelNormal/PayBtn"));
+                var rows = Host.Find("InfoPanelNormal/PayCheckTab/SinglePaySlip/Viewport/Content").transform.Cast<Transform>()
+                    .Select(r => string.Join(" ", new[] { "NumberTxt", "BetTxt", "PrizeTxt" }.Select(n => Txt(r.gameObject, n))));
+                Assert.Equal(new[] { "14 10 360", "5 10 360" }, rows.OrderBy(r => r));
             });
         }
 

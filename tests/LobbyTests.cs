@@ -110,7 +110,7 @@ namespace Tests
             Assert.False(Active("Header"));
         }
     
-        // The lobby handles replies too (a claim by ticket id), and a game opened twice handles each reply once.
+        // The lobby handles replies too (a refused claim, then a claim by ticket id that clears INVALID CLAIM), and a game opened twice handles each reply once.
         [Fact]
         public void LobbyClaimShowsAndAGameOpenedTwiceHandlesAReplyOnce()
         {
@@ -118,10 +118,16 @@ namespace Tests
             var store = TestServer.Instance.Store;
             lock (store.Lock) store.Tickets.Add(new GameServer.TicketRecord { TicketId = 900001, User = User, Room = "TC1", Drawn = true, Won = 90 });
             int before = GameController.Instance.playerBalance;
-            Play.Click("ClaimTicketBtn");
-            Type("TicketIdInput", "900001");
-            Play.Click("ClaimTicketOkBtn");
+            var status = InstructionPanel.instance.Txt;
+            foreach (var ticket in new[] { "999", "900001" })
+            {
+                Play.Click("ClaimTicketBtn");
+                Type("TicketIdInput", ticket);
+                Play.Click("ClaimTicketOkBtn");
+                Play.Until(() => status.text == Constants.INVALID_CLAIM || GameController.Instance.playerBalance != before, "the reply to claim " + ticket);
+            }
             Play.Until(() => Host.Find("HeaderBalance").GetComponent<UnityEngine.UI.Text>().text == (before + 90).ToString(), "the claim in the lobby");
+            Assert.NotEqual(Constants.INVALID_CLAIM, status.text);
 
             Play.Click("LobbyPanel/TC1");
             Play.Click("LobbyPanel/TC1");

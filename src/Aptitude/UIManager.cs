@@ -139,12 +139,18 @@ namespace Aptitude
             }
             else infoPanelNormal.EnablePanel(true, roomName, rules);
             if (!currentGame) return;
+            // Roulette's numbers 0-36 are all singles (section 1); its outside bets have no prize.
+            bool roulette = currentGame is EuropeanRoulette2.GameR;
             for (int section = 1; section <= 3; section++)
             {
                 List<PayslipSlot> slots = new List<PayslipSlot>();
                 foreach (KeyValuePair<string, int> s in currentGame.seatBetDict)
-                    if (s.Key.Length == section && GameController.Instance.betPriceMap.ContainsKey(section))
+                {
+                    int number;
+                    int seatSection = !roulette ? s.Key.Length : int.TryParse(s.Key, out number) && number >= 0 && number <= 36 ? 1 : 0;
+                    if (seatSection == section && GameController.Instance.betPriceMap.ContainsKey(section))
                         slots.Add(new PayslipSlot { seat = s.Key, chip = s.Value, winPrize = s.Value * GameController.Instance.betPriceMap[section] });
+                }
                 if (printerGame) infoPanel.PopulatePaySlip(slots, section);
                 else infoPanelNormal.PopulatePaySlip(slots, section);
             }
@@ -240,6 +246,7 @@ namespace Aptitude
                 if (infoPanel && infoPanel.gameObject.activeSelf) infoPanel.infoTextMsg.text = Constants.INVALID_CLAIM;
                 return;
             }
+            if (InstructionPanel.instance.Txt.text == Constants.INVALID_CLAIM) UpdateStatusMsg(string.Empty);
             UpdateBalance(balance);
             if (claimPrint)
                 foreach (GameHistory gh in GameController.Instance.gameHistory)

@@ -573,11 +573,12 @@ namespace UnityEngine
             return l;
         }
 
-        // A plain name: the first in hierarchy order. "A/B/C": an object C whose parents are B then A
-        // (a leading "/" means A is a root).
+        // A plain name: the first in hierarchy order, an active one before an inactive one. "A/B/C": an
+        // object C whose parents are B then A (a leading "/" means A is a root).
         internal static GameObject FindObject(string path, bool includeInactive)
         {
             if (string.IsNullOrEmpty(path)) return null;
+            GameObject inactive = null;
             bool rooted = path.StartsWith("/");
             var parts = path.Trim('/').Split('/');
             foreach (var g in AllLive(includeInactive))
@@ -591,9 +592,10 @@ namespace UnityEngine
                     ok = t != null && t.gameObject.name == parts[i];
                 }
                 if (ok && rooted && t.parentField != null) ok = false;
-                if (ok) return g;
+                if (ok && g.activeInHierarchy) return g;
+                if (ok && inactive == null) inactive = g;
             }
-            return null;
+            return inactive;
         }
 
         // Live objects, inactive ones included.
@@ -750,17 +752,17 @@ namespace UnityEngine
             return true;
         }
 
-        static bool Receives(Component c)
+        static bool Receives(Component c, bool hiddenToo = false)
         {
-            return !c.destroyed && (!(c is Behaviour b) || b.isActiveAndEnabled);
+            return !c.destroyed && (hiddenToo || !(c is Behaviour b) || b.isActiveAndEnabled);
         }
 
         // The object itself, or its nearest ancestor, that has a receiving component of the kind.
-        static GameObject HandlerTarget(GameObject go, Func<Component, bool> kind)
+        static GameObject HandlerTarget(GameObject go, Func<Component, bool> kind, bool hiddenToo = false)
         {
             for (var t = go.transform; t != null; t = t.parentField)
                 foreach (var c in t.gameObject.components)
-                    if (Receives(c) && kind(c)) return t.gameObject;
+                    if (Receives(c, hiddenToo) && kind(c)) return t.gameObject;
             return null;
         }
 
@@ -798,8 +800,13 @@ namespace UnityEngine
             return true;
         }
 
+        // The object entered before gets its exit first, unless the new one lies inside it; it gets it
+        // even when it was hidden meanwhile (a lobby icon under a game), as the pointer has left it.
         public static bool Enter(GameObject go)
         {
+            var t = go == null ? null : go.transform;
+            while (t != null && t.gameObject != hovered) t = t.parentField;
+            if (hovered != null && t == null) Pointer<IPointerExitHandler>(hovered, (h, p) => h.OnPointerExit(p), true);
             hovered = go;
             return Pointer<IPointerEnterHandler>(go, (h, p) => h.OnPointerEnter(p));
         }
@@ -810,15 +817,15 @@ namespace UnityEngine
             return Pointer<IPointerExitHandler>(go, (h, p) => h.OnPointerExit(p));
         }
 
-        static bool Pointer<T>(GameObject go, Action<T, PointerEventData> send)
+        static bool Pointer<T>(GameObject go, Action<T, PointerEventData> send, bool hiddenToo = false)
         {
-            if (go == null || !go.live || !go.activeInHierarchy) return false;
-            var target = HandlerTarget(go, c => c is T);
+            if (go == null || !go.live || !(hiddenToo || go.activeInHierarchy)) return false;
+            var target = HandlerTarget(go, c => c is T, hiddenToo);
             if (target == null) return false;
             var ped = Pointer(target, false);
             foreach (var c in target.components.ToArray())
             {
-                if (!Receives(c) || !(c is T h)) continue;
+                if (!Receives(c, hiddenToo) || !(c is T h)) continue;
                 try { send(h, ped); } catch (Exception e) { Report(e); }
             }
             return true;

@@ -119,13 +119,15 @@ namespace Tests
             lock (store.Lock) store.Tickets.Add(new GameServer.TicketRecord { TicketId = 900001, User = User, Room = "TC1", Drawn = true, Won = 90 });
             int before = GameController.Instance.playerBalance;
             var status = InstructionPanel.instance.Txt;
-            foreach (var ticket in new[] { "999", "900001" })
+            void Claim(string ticket)
             {
                 Play.Click("ClaimTicketBtn");
                 Type("TicketIdInput", ticket);
                 Play.Click("ClaimTicketOkBtn");
-                Play.Until(() => status.text == Constants.INVALID_CLAIM || GameController.Instance.playerBalance != before, "the reply to claim " + ticket);
             }
+            Claim("999");
+            Play.Until(() => status.text == Constants.INVALID_CLAIM, "the refused claim");
+            Claim("900001");
             Play.Until(() => Host.Find("HeaderBalance").GetComponent<UnityEngine.UI.Text>().text == (before + 90).ToString(), "the claim in the lobby");
             Assert.NotEqual(Constants.INVALID_CLAIM, status.text);
 

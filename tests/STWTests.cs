@@ -83,14 +83,21 @@ namespace Tests
             });
         }
 
-        [Fact]
-        public void UndoDoubleClearAndRandomChangeTheStakes()
+        // Opens the user's table and stakes 10 on seats 3 and 7; gives the balance before the stakes.
+        static GameSpinPrint StakeOnThreeAndSeven(string user, out int balance)
         {
-            var game = Open("stwuser2");
-            int balance = int.Parse(game.balanceTxt.text);
+            var game = Open(user);
+            balance = int.Parse(game.balanceTxt.text);
             Play.Click("Chip10");
             Play.ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
             Play.ClickAndWait("Seat7", () => game.seatBetTxts[7].text == "10");
+            return game;
+        }
+
+        [Fact]
+        public void UndoDoubleClearAndRandomChangeTheStakes()
+        {
+            var game = StakeOnThreeAndSeven("stwuser2", out int balance);
             Play.ClickAndWait("UndoBtn", () => game.seatBetTxts[7].text == "");
             Play.ClickAndWait("DoubleBtn", () => game.seatBetTxts[3].text == "20");
             Assert.Equal("20", game.inPlayTxt.text);
@@ -106,11 +113,7 @@ namespace Tests
         [Fact]
         public void TwoUndosInARowTakeBackTwoStakes()
         {
-            var game = Open("stwuser");
-            int balance = int.Parse(game.balanceTxt.text);
-            Play.Click("Chip10");
-            Play.ClickAndWait("Seat3", () => game.seatBetTxts[3].text == "10");
-            Play.ClickAndWait("Seat7", () => game.seatBetTxts[7].text == "10");
+            var game = StakeOnThreeAndSeven("stwuser", out int balance);
             Play.Click("UndoBtn");
             Play.ClickAndWait("UndoBtn", () => game.inPlayTxt.text == "0");
             Assert.All(game.seatBetTxts, t => Assert.Equal("", t.text));

@@ -38,6 +38,7 @@ public class BulletinController : MonoBehaviour
             {
                 Debug.Log("ERROR: " + www.error);
             }
+            www.Dispose();
         
     }
 

@@ -352,8 +352,8 @@ public class InfoPanel : MonoBehaviour
 
         TimeSpan diff = now - start;
 
-        var from = gameHistory0.date;
-        var to = gameHistory1.date;
+        var from = unclaimed0.date;
+        var to = unclaimed1.date;
         Debug.Log(from + " " + to);
 
         if (increase)
@@ -381,7 +381,7 @@ public class InfoPanel : MonoBehaviour
         Debug.Log(_baseUrl);
         WWW url = new WWW(_baseUrl);
         StartCoroutine(loadUnclaimedData(url));
-        historyPageControl.blocker.SetActive(true);
+        unclaimedPageControl.blocker.SetActive(true);
     }
 
     /// <summary>
@@ -900,10 +900,12 @@ public class InfoPanel : MonoBehaviour
 
         infoState = InfoPanelState.UNCLAIM;
 
-        // The calendars are reset before their dates are read, so with useDate the range comes
-        // from the calendar values as they stand after Reset.
-        unclaimed0.Reset();
-        unclaimed1.Reset();
+        // Without useDate the calendars go back to today; with it, the range chosen in them is kept.
+        if (!useDate)
+        {
+            unclaimed0.Reset();
+            unclaimed1.Reset();
+        }
 
         ReportBtn.interactable = true;
         unclaimedViewButton.interactable = false;
@@ -989,8 +991,11 @@ public class InfoPanel : MonoBehaviour
         ClearGameHistory(gameHistoryCont);
         allHistory.isOn = showAllHistory;
         infoState = InfoPanelState.HISTORY;
-        gameHistory0.Reset();
-        gameHistory1.Reset();
+        if (!useDate)
+        {
+            gameHistory0.Reset();
+            gameHistory1.Reset();
+        }
 
         ReportBtn.interactable = true;
         historyViewButton.interactable = false;
@@ -1360,6 +1365,7 @@ public class InfoPanel : MonoBehaviour
         if (selectedTicket != string.Empty && selectedTicket != null)
         {
             SFSObject data = new SFSObject();
+            ticketID = 0;
 
             foreach (GameHistory item in GameController.Instance.gameHistory)
             {
@@ -1375,7 +1381,9 @@ public class InfoPanel : MonoBehaviour
                     }
                 }
             }
-            // ticketID is a field and keeps its value between calls.
+            // Nothing is sent unless the selection is a ticket of the current spin.
+            if (ticketID == 0)
+                return;
             data.PutLong("ticket_id", ticketID);
             data.PutUtfString("cmd", "delete");
             SFSConnect.Instance.SendExtensionRequest("PRINTER_DELETE", data);
@@ -2629,7 +2637,7 @@ public class InfoPanel : MonoBehaviour
                         {
                             gameHistoryItem.transform.Find("ClaimTxt").GetComponent<Text>().text = "PENDING";
                             gameHistoryItem.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.blue;
-                            allClaimButtonGH.interactable = true;
+                            allClaimButton_UC_GH.interactable = true;
                         }
                     }
                     else
@@ -3873,7 +3881,7 @@ public class InfoPanel : MonoBehaviour
 
         summaryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(_itemSIze.x, _itemSIze.y * gameHistoryList.Count);
 
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        summaryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
 
         var _gc = GameController.Instance;
 
@@ -3965,7 +3973,8 @@ public class InfoPanel : MonoBehaviour
                     case "JHANDI MUNDA TIMER":
                     case "JHANDI MUNDA MOBILE TIMER":
                         {
-                            resultImg = resultImagesJM[int.Parse(_gh.luckyNo) - 1];
+                            // No single picture: each digit of the result gets its own, handed on below.
+                            resultImg = null;
                             break;
                         }
                 }
@@ -3978,8 +3987,8 @@ public class InfoPanel : MonoBehaviour
                         gameSummaryItem.GetComponent<GameSummaryItem>().UpdateData(_gh, result, resultImg, null);
                         break;
                     }
-                case "JANDI MUNDA TIMER":
-                case "JANDI MUNDA MOBILE TIMER":
+                case "JHANDI MUNDA TIMER":
+                case "JHANDI MUNDA MOBILE TIMER":
                     {
                         gameSummaryItem.GetComponent<GameSummaryItem>().UpdateData(_gh, result, resultImg, resultImagesJM);
                         break;

@@ -207,8 +207,8 @@ public class InfoPanelNormal : MonoBehaviour {
 			Debug.Log(pathT);
 			WWW url = new WWW (pathT);
 			StartCoroutine (loadResult (url));
-			//Activating blocker on page history panel while waiting for new history to load
-			historyPageControl.blocker.SetActive (true);
+			//Activating blocker on page result panel while waiting for new results to load
+			resultPageControl.blocker.SetActive (true);
 	}
 
 	#endregion PAGINATION
@@ -845,6 +845,7 @@ public class InfoPanelNormal : MonoBehaviour {
 						detail.name = gbet.seatNo + "D";
 						gObjects.Add (detail);
 						detail.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
+						detail.transform.localPosition = new Vector3 ((322), -(j * detail.GetComponent<RectTransform> ().sizeDelta.y + j * 10+20), 0);
 						j++;
 					}
 				break;
@@ -984,7 +985,7 @@ public class InfoPanelNormal : MonoBehaviour {
 		endPTotal = 0;
 		Vector2 size = new Vector2(gameHistoryCont.transform.GetChild (0).GetChild (0).GetComponent<RectTransform> ().sizeDelta.x,50);
 		Debug.Log ("count: " + gameHistoryList.Count);
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, size.y * (gameHistoryList.Count + gameHistoryList.Count * 10));
+        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, size.y * gameHistoryList.Count + gameHistoryList.Count * 10);
 
         foreach (GameHistory gameHis in gameHistoryList) {
             GameObject queue = Instantiate (gameHistoryPrefab);
@@ -1895,7 +1896,7 @@ public void OnSummaryPressed() {
         Vector2 size = new Vector2(summaryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta.x, 70);
 
         summaryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, size.y * gameHistoryList.Count);
-        gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
+        summaryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
         GameController gameC = GameController.Instance;
         foreach (GameHistory gameHis in gameHistoryList)
         {
@@ -1976,7 +1977,8 @@ public void OnSummaryPressed() {
 					break;
 				case "JHANDI MUNDA TIMER" :
 				case "JHANDI MUNDA MOBILE TIMER" :
-					imageSp = resultImagesJM[int.Parse(gameHis.luckyNo)-1];
+					// No single picture: each digit of the result gets its own, handed on below.
+					imageSp = null;
 					break;
 				}
 
@@ -1987,8 +1989,8 @@ public void OnSummaryPressed() {
 				default :
 					queue.GetComponent<GameSummaryItem> ().UpdateData (gameHis, resValue, imageSp, null);
 					break;
-				case "JANDI MUNDA TIMER":
-				case "JANDI MUNDA MOBILE TIMER" :
+				case "JHANDI MUNDA TIMER":
+				case "JHANDI MUNDA MOBILE TIMER" :
 					queue.GetComponent<GameSummaryItem> ().UpdateData (gameHis, resValue, imageSp, resultImagesJM);
 					break;
 			}

@@ -106,8 +106,11 @@ public class Loader : MonoBehaviour
         if (www.error != null)
         {
             dialog.gameObject.SetActive(true);
+            www.Dispose();
+            yield break;
         }
         VersionObject jsonData1 = JsonMapper.ToObject<VersionObject>(data);
+        www.Dispose();
         if (jsonData1.D != Application.version)
         {
             updatePanel.EnablePanel(true);

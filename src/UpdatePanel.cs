@@ -61,6 +61,11 @@ public class UpdatePanel : MonoBehaviour
 
       StartCoroutine(ShowProgress(www));
         yield return www;
+        if (www.error != null)
+        {
+            text.text = "Download failed\n" + www.error;
+            yield break;
+        }
         var bytes = www.bytes;
         text.text = "Saving to disk...";
 

@@ -42,6 +42,20 @@ namespace Tests
                 Assert.Equal("Loader", Host.CurrentScene);
                 // Starting the saved file is not possible here: it is not a program.
                 Assert.All(Host.Exceptions, e => Assert.IsType<System.ComponentModel.Win32Exception>(e));
+
+                // A download that fails is shown, not saved or started.
+                File.Delete(file);
+                string download = GameSettings.Instance.downloadHost;
+                GameSettings.Instance.downloadHost = "127.0.0.1:1";
+                try
+                {
+                    Boot();
+                    Play.Until(() => Host.ScreenTexts().Any(t => t.StartsWith("Download failed")), "the failed download", 60);
+                    Assert.False(File.Exists(file));
+                    Assert.False(Host.QuitRequested);
+                    Assert.Empty(Host.Exceptions);
+                }
+                finally { GameSettings.Instance.downloadHost = download; }
             }
             finally
             {
@@ -64,6 +78,7 @@ namespace Tests
                 Host.Run(2);
                 Assert.Equal("Loader", Host.CurrentScene);
                 Assert.False(Host.Find("UpdatePanel").activeSelf);
+                Assert.Empty(Host.Exceptions);
                 Assert.True(Host.Click(Host.Find("Quit")));
                 Assert.True(Host.QuitRequested);
             }

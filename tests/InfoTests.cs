@@ -89,6 +89,15 @@ namespace Tests
                     Play.Until(() => gc.playerBalance == before, "the refund", 300);
                     Assert.True(LastTicket("infouser2").Cancelled);
                     Play.Until(() => Txt(Row(tid + "H"), "ClaimTxt") == "CANCELLED", "the cancelled row", 300);
+
+                    // After the draw that ticket belongs to an older spin: cancelling it again fails and sends nothing.
+                    FinishRound(gc.spinID);
+                    int deletes = Logged("cmd - delete");
+                    Host.Click(Row(tid + "H"));
+                    Host.Click(Host.Find("HistoryTab/CancelBtn"));
+                    Assert.Equal(Constants.TICKET_CANCEL_FAILED, Host.Find("InfoPanel/InfoMsg").GetComponent<Text>().text);
+                    Host.Run(2);
+                    Assert.Equal(deletes, Logged("cmd - delete"));
                     NoInfoExceptions();
                 });
             }
@@ -137,52 +146,67 @@ namespace Tests
             });
         }
 
+        // The summary also lists a Jhandi Munda game: one picture for each digit of its result.
         [Fact]
         public void ResultsAndSummaryTabsListTheRound()
         {
-            WithShortRounds(() =>
+            var jm = new GameServer.TicketRecord
             {
-                Enter("infouser", false);
-                string round = BetOnANewRound();
-                FinishRound(round);
-                string drawTime;
-                lock (TestServer.Instance.Store.Lock)
-                    drawTime = TestServer.Instance.Store.Draws.Last(d => d.Room == "TC1" && d.GameId.ToString() == round).Time.ToString("yyyy-MM-dd HH:mm:ss");
-
-                Host.Click(Host.Find("InfoBtn"));
-                Row("0H");
-                Host.Click(Host.Find("InfoPanelNormal/ResultBtn"));
-                Play.Until(() => Host.Find("InfoPanelNormal/ResultTab/ResultList").transform.GetChild(0).GetChild(0).Cast<Transform>()
-                    .Any(r => Txt(r.gameObject, "Time") == drawTime && Txt(r.gameObject, "Result") == "483"), "the draw in the results", 300);
-
-                Host.Click(Host.Find("InfoPanelNormal/SummaryBtn"));
-                Play.Until(() => Host.Find("InfoPanelNormal/SummaryTab").activeSelf && Host.Find("InfoPanelNormal/SummaryTab/SummaryList").transform.GetChild(0).GetChild(0).Cast<Transform>()
-                    .Any(r => Txt(r.gameObject, "GameIdTxt") == round && Txt(r.gameObject, "GameNameTxt") == "TRIPLE CHANCE TIMER" && Txt(r.gameObject, "PlayTxt") == "20" && Txt(r.gameObject, "WinTxt") == "90"), "the game in the summary", 300);
-
-                // The report: the player's games of today (every test's), not cancelled.
-                int played, won;
-                lock (TestServer.Instance.Store.Lock)
+                TicketId = 990001, GameId = 990001, User = "infouser", Room = "JHANDI MUNDA TIMER", DeviceType = "D", LuckyNo = "246",
+                Played = 10, Drawn = true, TicketTime = DateTime.Today, DrawTime = DateTime.Today
+            };
+            lock (TestServer.Instance.Store.Lock) TestServer.Instance.Store.Tickets.Add(jm);
+            try
+            {
+                WithShortRounds(() =>
                 {
-                    var today = TestServer.Instance.Store.Tickets.Where(t => t.User == "infouser" && t.TicketTime.Date == DateTime.Today && !t.Cancelled).ToList();
-                    played = today.Sum(t => t.Played);
-                    won = today.Sum(t => (int)t.Won);
-                }
-                Host.Click(Host.Find("InfoPanelNormal/ReportBtn"));
-                Play.Until(() => Txt(Host.Find("InfoPanelNormal/ReportTab"), "PlayTotal") == played.ToString(), "the report", 300);
-                Assert.Equal(won.ToString(), Txt(Host.Find("InfoPanelNormal/ReportTab"), "WonTotal"));
-                NoInfoExceptions();
-            });
+                    Enter("infouser", false);
+                    string round = BetOnANewRound();
+                    FinishRound(round);
+                    string drawTime;
+                    lock (TestServer.Instance.Store.Lock)
+                        drawTime = TestServer.Instance.Store.Draws.Last(d => d.Room == "TC1" && d.GameId.ToString() == round).Time.ToString("yyyy-MM-dd HH:mm:ss");
+
+                    Host.Click(Host.Find("InfoBtn"));
+                    Row("0H");
+                    Host.Click(Host.Find("InfoPanelNormal/ResultBtn"));
+                    Play.Until(() => Host.Find("InfoPanelNormal/ResultTab/ResultList").transform.GetChild(0).GetChild(0).Cast<Transform>()
+                        .Any(r => Txt(r.gameObject, "Time") == drawTime && Txt(r.gameObject, "Result") == "483"), "the draw in the results", 300);
+
+                    Host.Click(Host.Find("InfoPanelNormal/SummaryBtn"));
+                    Play.Until(() => Host.Find("InfoPanelNormal/SummaryTab").activeSelf && Host.Find("InfoPanelNormal/SummaryTab/SummaryList").transform.GetChild(0).GetChild(0).Cast<Transform>()
+                        .Any(r => Txt(r.gameObject, "GameIdTxt") == round && Txt(r.gameObject, "GameNameTxt") == "TRIPLE CHANCE TIMER" && Txt(r.gameObject, "PlayTxt") == "20" && Txt(r.gameObject, "WinTxt") == "90"), "the game in the summary", 300);
+                    var dice = Host.Find("InfoPanelNormal/SummaryTab/SummaryList/Viewport/Content").GetComponentsInChildren<GameSummaryItem>()
+                        .Single(r => r.gameNameTxt.text == "JHANDI MUNDA TIMER").resultImages;
+                    Assert.Equal(new[] { "JM2", "JM4", "JM6" }, dice.Select(d => d.gameObject.activeSelf ? d.sprite.name : null));
+
+                    // The report: the player's games of today (every test's), not cancelled.
+                    int played, won;
+                    lock (TestServer.Instance.Store.Lock)
+                    {
+                        var today = TestServer.Instance.Store.Tickets.Where(t => t.User == "infouser" && t.TicketTime.Date == DateTime.Today && !t.Cancelled).ToList();
+                        played = today.Sum(t => t.Played);
+                        won = today.Sum(t => (int)t.Won);
+                    }
+                    Host.Click(Host.Find("InfoPanelNormal/ReportBtn"));
+                    Play.Until(() => Txt(Host.Find("InfoPanelNormal/ReportTab"), "PlayTotal") == played.ToString(), "the report", 300);
+                    Assert.Equal(won.ToString(), Txt(Host.Find("InfoPanelNormal/ReportTab"), "WonTotal"));
+                    NoInfoExceptions();
+                });
+            }
+            finally { lock (TestServer.Instance.Store.Lock) TestServer.Instance.Store.Tickets.Remove(jm); }
         }
 
         // Issue 16: history pages step by 100 rows, so 130 tickets of the day reach a second page.
+        // The unclaimed tab pages through the range chosen in its own calendars (130 tickets of yesterday).
         [Fact]
         public void HistoryPagingReachesTheSecondPage()
         {
             var store = TestServer.Instance.Store;
-            var seeded = Enumerable.Range(1, 130).Select(i => new GameServer.TicketRecord
+            var seeded = Enumerable.Range(1, 260).Select(i => new GameServer.TicketRecord
             {
-                TicketId = i, GameId = i, User = "infouser2", Room = "TC1", DeviceType = "P", LuckyNo = "483",
-                Played = 10, Won = 90, Drawn = true, TicketTime = DateTime.Today, DrawTime = DateTime.Today
+                TicketId = i > 130 ? 870 + i : i, GameId = i, User = "infouser2", Room = "TC1", DeviceType = "P", LuckyNo = "483",
+                Played = 10, Won = 90, Drawn = true, TicketTime = DateTime.Today.AddDays(i > 130 ? -1 : 0), DrawTime = DateTime.Today
             }).ToList();
             lock (store.Lock) store.Tickets.AddRange(seeded);
             try
@@ -196,6 +220,19 @@ namespace Tests
                 Host.Click(Host.Find("InfoPanel/HistoryTab/HistoryPages/NextPageBtn"));
                 Row("InfoPanel/HistoryTab/HistoryList/Viewport/Content/1H");
                 Assert.Equal("2", Host.Find("InfoPanel/HistoryTab/HistoryPages/PageTxt").GetComponent<Text>().text);
+
+                Host.Click(Host.Find("InfoPanel/UnclaimedBtn"));
+                Row("UnclaimTab/UnclaimedList/Viewport/Content/130H");
+                foreach (var cal in new[] { "UnclaimTab/UnclaimedFrom", "UnclaimTab/UnclaimedTo" })
+                {
+                    Play.Click(cal);
+                    Play.Click(cal + "/Picker/PrevDayBtn");
+                }
+                Play.Click("UnclaimTab/ViewBtn");
+                Row("UnclaimTab/UnclaimedList/Viewport/Content/1130H");
+                Play.Click("UnclaimTab/UnclaimedPages/NextPageBtn");
+                Row("UnclaimTab/UnclaimedList/Viewport/Content/1001H");
+                Assert.Equal("2", Host.Find("UnclaimTab/UnclaimedPages/PageTxt").GetComponent<Text>().text);
                 NoInfoExceptions();
             }
             finally { lock (store.Lock) store.Tickets.RemoveAll(seeded.Contains); }

@@ -64,6 +64,15 @@ namespace Tests
                 // The wheel stopped with pocket 2 (the 7th of the wheel) at the top, the ball in it.
                 Assert.Equal(360 - 6 * 360 / 37f, game.wheel.localEulerAngles.z, 1);
                 Assert.Equal(new Vector3(0, game.ballPocket, 0), game.ball.transform.localPosition);
+
+                // The round's details list its three group bets one under another.
+                Play.Click("InfoBtn");
+                Play.Until(() => Host.Find("InfoPanelNormal/HistoryTab/HistoryList/Viewport/Content/0H") != null, "the history row", 300);
+                Play.Click("InfoPanelNormal/HistoryTab/HistoryList/Viewport/Content/0H");
+                Play.Click("InfoPanelNormal/HistoryTab/DetailsBtn");
+                var rows = Host.Find("InfoPanelNormal/BetDetailsTab/DetailsList/Viewport/Content").transform.Cast<Transform>().ToList();
+                Assert.Equal(new[] { "2D", "EVEND", "REDD" }, rows.Select(r => r.name).OrderBy(n => n));
+                Assert.Equal(3, rows.Select(r => r.localPosition.y).Distinct().Count());
                 Assert.Empty(Host.Exceptions);
             });
         }

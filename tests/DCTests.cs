@@ -48,6 +48,9 @@ namespace Tests
                 Assert.Equal("83", game.scoreCard.gamePlayHis[0].text);
                 Assert.Equal(last.Time.ToString("HH:mm"), game.scoreCard.spinTime[0].text);
                 Assert.Contains("YOU WIN 900", Host.ScreenTexts());
+                // Clearing the card clears its times with its numbers.
+                game.scoreCard.ClearHistory();
+                Assert.Equal(new[] { "", "" }, new[] { game.scoreCard.gamePlayHis[0].text, game.scoreCard.spinTime[0].text });
 
                 Play.Until(() => game.messageTxt.text == GameDC.PLACE_BETS, "the next round", 600);
                 Assert.Equal("", Bet(game, "83"));

@@ -92,8 +92,11 @@ namespace Tests
             double balance = user.Balance;
             int inPlay = int.Parse(game.inPlayTxt.text);
 
+            // A table without the chip highlight: the selected chip stays large when the pointer leaves it.
+            game.betChipsController.showHighlight = false;
             Play.Click("Chip5000");
             Assert.True(Host.Enter(Host.Find("DoubleGrid/RowBtns/3")));
+            Assert.Equal(1.2f, Host.Find("Chip5000").transform.localScale.x);
             Play.Click("DoubleGrid/RowBtns/3");
             Assert.True(game.insuffBalanceBox.activeSelf);
             Assert.Equal("INSUFFICIENT BALANCE", Txt(game.insuffBalanceBox));
@@ -101,6 +104,13 @@ namespace Tests
 
             Play.Click("SingleGrid/4");
             Assert.Equal("LIMIT EXCEEDED", game.messageTxt.text);
+
+            // A triple line pressed without the pointer on it (a keyboard submit) after a double line
+            // was hovered: its own box, the one left of the triple grid, shows the refusal.
+            Assert.True(Host.Enter(Host.Find("DoubleGrid/RowBtns/5")));
+            Host.Find("TripleGrid/Panels/Panel0/ColBtns/3").GetComponent<Button>().onClick.Invoke();
+            Assert.True(game.insuffBalanceBoxR.activeSelf);
+            Assert.False(game.insuffBalanceBox.activeSelf);
 
             Host.Run(5);
             Assert.DoesNotContain(Play.Log, l => l.Contains("cmd - bet"));

@@ -145,7 +145,7 @@ namespace DC1
                 ISFSArray source = new SFSArray();
                 string seat = null;
 
-                // Only section 2 builds seats here. In any other section the seat stays null.
+                // Seats are built as in GetTotalWinAmt: two digits in section 2, three in section 3.
                 for (int i = 0; i < 10; i++)
                 {
                     if (row)
@@ -155,6 +155,11 @@ namespace DC1
                             // For a row, name is the tens digit. Row "3" gives seats "30" to "39".
                             seat = (i + (System.Convert.ToInt32(name) * 10)).ToString("D2");
                         }
+                        else if (section == 3)
+                        {
+                            int startIndex = tab == 0 ? 0 : tab * 100;
+                            seat = (startIndex + (i + (System.Convert.ToInt32(name) * 10))).ToString("D3");
+                        }
                     }
                     else
                     {
@@ -163,6 +168,11 @@ namespace DC1
                             // For a column, name is the units digit. Column "3" gives seats "03",
                             // "13", up to "93".
                             seat = ((i * 10) + System.Convert.ToInt32(name)).ToString("D2");
+                        }
+                        else if (section == 3)
+                        {
+                            int startIndex = tab == 0 ? 0 : tab * 100;
+                            seat = (startIndex + ((i * 10) + System.Convert.ToInt32(name))).ToString("D3");
                         }
                     }
 
@@ -192,14 +202,16 @@ namespace DC1
         {
             Vector3 offset = new Vector3(40, 40f, 0f);
             GameObject totalInfoUI = GameDC.totalPlayInfoRUI;
+            GameObject insuffObj = gameS.insuffBalanceBox;
             if (section == 3)
             {
                 offset = new Vector3(-40, 40f, 0f);
                 totalInfoUI = GameDC.totalPlayInfoUI;
+                insuffObj = gameS.insuffBalanceBoxR;
             }
             // While the error popup is showing, the win total stays hidden so the two popups do
             // not overlap.
-            if (gameS.insuffBalanceBox.activeSelf == true)
+            if (insuffObj.activeSelf == true)
             {
                 totalInfoUI.SetActive(false);
                 return;

@@ -39,6 +39,9 @@ namespace DC1
 			for (int i = 0; i < 12; i++)
 			{
 				UpdateGamePlayHistory(i, string.Empty, 1,string.Empty);
+				// UpdateGamePlayHistory skips a blank time, so the old one is cleared here.
+				if (i < spinTime.Length)
+					spinTime[i].text = string.Empty;
 			}
 		}
 	}

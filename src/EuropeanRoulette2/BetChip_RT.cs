@@ -30,7 +30,7 @@ namespace EuropeanRoulette2
         {
             if (isSelected)
             {
-                gameS.betChipsController.chipHighlight.localPosition = transform.localPosition;
+                gameS.betChipsController.SetChipHighLightPos(transform);
             }
         }
 

@@ -58,8 +58,7 @@ namespace EuropeanRoulette2
 				}
 			}
 
-			// Because stop is cleared only when the tween finishes, a new moveY is started every
-			// frame until then.
+			// stop is cleared as the tween starts, so one moveY runs for each stop.
 			if (stop)
 			{
 				l = luckyNum;
@@ -69,6 +68,7 @@ namespace EuropeanRoulette2
 				}
 
                 spin = false;
+                stop = false;
                 // This tween is started on the RectTransform, while Reset cancels tweens on the
                 // GameObject.
                 LeanTween.moveY(transform.GetComponent<RectTransform>(), pos[l], 0.75f).setOnComplete(() =>

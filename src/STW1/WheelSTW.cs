@@ -156,10 +156,12 @@ namespace STW1
                 powerSpinImg.gameObject.SetActive(true);
 
             }
-             powerSpinImg.color = new Color(255, 255, 255, 255);
+             powerSpinImg.color = new Color32(255, 255, 255, 255);
             Animator animator = centerWheel.transform.GetChild(0).GetComponent<Animator>();
             animator.StopPlayback();
-            // Looping int.MaxValue times means these pulses run until cancelled.
+            // Looping int.MaxValue times means these pulses run until cancelled, so the last
+            // spin's pulse is cancelled first.
+            LeanTween.cancel (gameS.Result.gameObject);
             LeanTween.scale (gameS.Result.gameObject,new Vector3(0.0f,0.0f,0.0f),1).setLoopPingPong(int.MaxValue);
             LeanTween.alpha ( powerSpinImg.GetComponent<RectTransform>(),1,1).setLoopPingPong(int.MaxValue);
 

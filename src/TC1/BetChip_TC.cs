@@ -46,7 +46,7 @@ namespace TC1
 			// The spin tween lives on child 0, so it is cancelled there too.
 			LeanTween.cancel(transform.GetChild(0).gameObject);
 
-			transform.localRotation = new Quaternion(0,0,0,0);
+			transform.localRotation = Quaternion.identity;
 			isSelected = false;
 			transform.localScale = new Vector3(1f,1f,1f);
 
@@ -54,6 +54,9 @@ namespace TC1
 
         public void OnPointerExit(PointerEventData eventData)
         {
+			// Without the highlight, the selected chip keeps its larger size.
+			if (isSelected && !gameS.betChipsController.showHighlight)
+				return;
 			transform.localScale = new Vector3(1f,1f,1f);
         }
 

@@ -70,9 +70,7 @@ namespace TC1
             GameObject infoPan = Game.totalPlayInfoRUI;
             GameObject insuffBox = gameS.insuffBalanceBox;
             Vector3 offset = new Vector3(0.5f, 0.5f, 0);
-            // Picks the side from the last hovered button, not this one, so a click without a
-            // prior hover reaches a null reference here.
-            if (groupBetBtn.section == Section.TRIPLE)
+            if (section == Section.TRIPLE)
             {
                 // Triple boxes open to the left of the button, double ones to the right.
                 offset = new Vector3(-0.5f, 0.5f, 0);
@@ -177,9 +175,9 @@ namespace TC1
                     if (gameS.seatBetDict.ContainsKey(beatNo))
                     {
                         ButtonTC btc = null;
-                        // GameObject.Find returns null when no active object has that name, so
-                        // this line needs the seat button to be active.
-                        if (GameObject.Find(beatNo).GetComponent<ButtonTC>())
+                        // GameObject.Find returns null when no active object has that name, so an
+                        // inactive seat is left to the tab-panel lookup below.
+                        if (GameObject.Find(beatNo) != null && GameObject.Find(beatNo).GetComponent<ButtonTC>())
                         {
                             btc = GameObject.Find(beatNo).GetComponent<ButtonTC>();
                         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Aptitude;
 using UnityEngine;
@@ -13,9 +14,10 @@ namespace Tests
         static bool Active(string name) { return Host.Find(name).activeInHierarchy; }
 
         // The Lobby scene, logged in through the login panel, with the lobby on screen.
-        static void LoginViaPanel(string user = User, string password = "pass")
+        static void LoginViaPanel(string user = User, string password = "pass", string culture = null)
         {
             Play.Lobby();
+            if (culture != null) CultureInfo.CurrentCulture = new CultureInfo(culture);
             Play.Until(() => Host.Find("LoginBtn").GetComponent<UnityEngine.UI.Button>().interactable, "login enabled");
             Type("UserNameInput", user);
             Type("PasswordInput", password);
@@ -26,10 +28,12 @@ namespace Tests
         [Fact]
         public void LoginShowsNameBalanceAndAssignedGames()
         {
-            LoginViaPanel();
+            // The server's balance has a decimal point, read the same on a device with a decimal comma.
+            Play.WithBalance(User, 1234.5, () => LoginViaPanel(culture: "de-DE"));
             var screen = Host.ScreenTexts();
             Assert.Contains("LOBBYUSER", screen);
-            Assert.Contains(((int)TestServer.Instance.Store.Users[User].Balance).ToString(), screen);
+            Assert.Equal(1234, GameController.Instance.playerBalance);
+            Assert.Contains("1234", screen);
             var shown = Object.FindObjectsOfType<GameIcon>().Select(i => i.gameName).OrderBy(n => n);
             Assert.Equal(new[] { "DC1", "RT5", "RT6", "STW1", "TC1" }, shown);
             Assert.False(Active("LoginPanel"));

@@ -776,7 +776,7 @@ namespace Aptitude
             userName = username;
             UIManager.Instance.UpdateUserName(username.ToUpper());
             // update balance
-            playerBalance = balance != string.Empty ? (int)float.Parse(balance) : 0;
+            playerBalance = balance != string.Empty ? (int)float.Parse(balance, System.Globalization.CultureInfo.InvariantCulture) : 0;
             UIManager.Instance.UpdateBalance(playerBalance);
 
             UIManager.Instance.ChangeState(LobbyState.LOBBY);

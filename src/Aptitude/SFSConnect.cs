@@ -118,9 +118,6 @@ namespace Aptitude {
             sfs.AddEventListener(Sfs2X.Core.SFSEvent.USER_VARIABLES_UPDATE, OnUserVarUpdate);
             sfs.AddEventListener(Sfs2X.Core.SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
             sfs.AddEventListener(Sfs2X.Core.SFSEvent.USER_EXIT_ROOM, OnUserLeaveRoom);
-            // CONNECTION_LOST is registered twice here; if the library does not drop duplicates,
-            // each drop runs OnConnectionLost twice and counts two retry attempts.
-            sfs.AddEventListener(Sfs2X.Core.SFSEvent.CONNECTION_LOST, OnConnectionLost);
             // Custom texts for server error codes; OnLoginError receives them as errorMessage.
             Sfs2X.Util.SFSErrorCodes.SetErrorMessage(200, "Empty username or password..");
             Sfs2X.Util.SFSErrorCodes.SetErrorMessage(201, "Incorrect pasword");
@@ -439,6 +436,9 @@ namespace Aptitude {
             process.OutputDataReceived += new DataReceivedEventHandler(ProcessOutputHandler);
             process.ErrorDataReceived += new DataReceivedEventHandler(ProcessErrorHandler);
 
+            // Once the command ends and its output is read, the process is released.
+            process.EnableRaisingEvents = true;
+            process.Exited += (sender, e) => { process.WaitForExit(); process.Dispose(); };
             process.Start();
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();       

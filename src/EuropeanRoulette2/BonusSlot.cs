@@ -71,10 +71,7 @@ namespace EuropeanRoulette2
                 stop = false;
                 // This tween is started on the RectTransform, while Reset cancels tweens on the
                 // GameObject.
-                LeanTween.moveY(transform.GetComponent<RectTransform>(), pos[l], 0.75f).setOnComplete(() =>
-                {
-                    stop = false;
-});
+                LeanTween.moveY(transform.GetComponent<RectTransform>(), pos[l], 0.75f);
             }
 		}
         /// <summary>

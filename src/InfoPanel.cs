@@ -613,8 +613,8 @@ public class InfoPanel : MonoBehaviour
                 // numbers with a decimal part, and are then truncated toward zero: 12.9 becomes
                 // 12. ticketId, playedChips, gameId and bonusSpinVal must arrive as whole numbers.
                 int wCs = (int)(double)dataArr[i]["winChips"];
-                bool claimedd = (bool)dataArr[i]["claimed"];
-                int gameIdd = (int)dataArr[i]["gameId"];
+                bool claimed = (bool)dataArr[i]["claimed"];
+                int gameId = (int)dataArr[i]["gameId"];
                 double comm = (double)dataArr[i]["stokezPoints"];
                 string LN = (string)dataArr[i]["luckyNo"];
                 int PSV = (int)dataArr[i]["bonusSpinVal"];
@@ -629,25 +629,25 @@ public class InfoPanel : MonoBehaviour
                 var betDouble = new List<Bets>();
                 var betTriple = new List<Bets>();
 
-                string g_id = gameIdd.ToString();
+                string g_id = gameId.ToString();
                 for (int j = 0; j < dataArr[i]["bets"].Count; j++)
                 {
-                    var seatNoo = (string)dataArr[i]["bets"][j]["seatNo"];
-                    var chipss = (int)dataArr[i]["bets"][j]["chips"];
-                    var prizee = (double)dataArr[i]["bets"][j]["prize"];
+                    var seatNo = (string)dataArr[i]["bets"][j]["seatNo"];
+                    var chips = (int)dataArr[i]["bets"][j]["chips"];
+                    var prize = (double)dataArr[i]["bets"][j]["prize"];
 
-                    Bets _bets = new Bets(seatNoo, chipss, prizee);
+                    Bets _bets = new Bets(seatNo, chips, prize);
                     // Bets are sorted into single, double and triple by the length of seatNo. Any
                     // other length is dropped from this entry.
-                    if (seatNoo.Length == 1)
+                    if (seatNo.Length == 1)
                     {
                         betSingle.Add(_bets);
                     }
-                    else if (seatNoo.Length == 2)
+                    else if (seatNo.Length == 2)
                     {
                         betDouble.Add(_bets);
                     }
-                    else if (seatNoo.Length == 3)
+                    else if (seatNo.Length == 3)
                     {
                         betTriple.Add(_bets);
                     }
@@ -678,15 +678,15 @@ public class InfoPanel : MonoBehaviour
                 for (int j = 0; j < dataArr[i]["groupBets"].Count; j++)
                 {
                     var group = (string)dataArr[i]["groupBets"][j]["group"];
-                    var seatNoo = (string)dataArr[i]["groupBets"][j]["seatNo"];
-                    var chipss = (int)dataArr[i]["groupBets"][j]["chips"];
-                    var prizee = (double)dataArr[i]["groupBets"][j]["prize"];
+                    var seatNo = (string)dataArr[i]["groupBets"][j]["seatNo"];
+                    var chips = (int)dataArr[i]["groupBets"][j]["chips"];
+                    var prize = (double)dataArr[i]["groupBets"][j]["prize"];
 
-                    GroupBets gbets = new GroupBets(group, seatNoo, chipss, prizee);
+                    GroupBets gbets = new GroupBets(group, seatNo, chips, prize);
                     groupbets.Add(gbets);
                 }
 
-                GameHistory gh = new GameHistory(g_id, pCs, wCs, claimedd, tId, betSingle, betDouble, betTriple, LN, PSV, drawTime, ticketTime, canceled, comm, groupbets, hasBonus, sPoint, ePoint);
+                GameHistory gh = new GameHistory(g_id, pCs, wCs, claimed, tId, betSingle, betDouble, betTriple, LN, PSV, drawTime, ticketTime, canceled, comm, groupbets, hasBonus, sPoint, ePoint);
                 GameController.Instance.gameHistory.Add(gh);
             }
 
@@ -772,8 +772,8 @@ public class InfoPanel : MonoBehaviour
                 int tId = (int)dataArr[i]["ticketId"];
                 int pCs = (int)dataArr[i]["playedChips"];
                 int wCs = (int)(double)dataArr[i]["winChips"];
-                bool claimedd = (bool)dataArr[i]["claimed"];
-                int gameIdd = (int)dataArr[i]["gameId"];
+                bool claimed = (bool)dataArr[i]["claimed"];
+                int gameId = (int)dataArr[i]["gameId"];
                 double comm = (double)dataArr[i]["stokezPoints"];
                 string LN = (string)dataArr[i]["luckyNo"];
                 int PSV = (int)dataArr[i]["bonusSpinVal"];
@@ -788,24 +788,24 @@ public class InfoPanel : MonoBehaviour
                 var betDouble = new List<Bets>();
                 var betTriple = new List<Bets>();
 
-                string g_id = gameIdd.ToString();
+                string g_id = gameId.ToString();
 
                 for (int j = 0; j < dataArr[i]["bets"].Count; j++)
                 {
-                    var seatNoo = (string)dataArr[i]["bets"][j]["seatNo"];
-                    var chipss = (int)dataArr[i]["bets"][j]["chips"];
-                    var prizee = (double)dataArr[i]["bets"][j]["prize"];
+                    var seatNo = (string)dataArr[i]["bets"][j]["seatNo"];
+                    var chips = (int)dataArr[i]["bets"][j]["chips"];
+                    var prize = (double)dataArr[i]["bets"][j]["prize"];
 
-                    Bets _bets = new Bets(seatNoo, chipss, prizee);
-                    if(seatNoo.Length == 1)
+                    Bets _bets = new Bets(seatNo, chips, prize);
+                    if(seatNo.Length == 1)
                     {
                         betSingle.Add(_bets);
                     }
-                    else if(seatNoo.Length == 2)
+                    else if(seatNo.Length == 2)
                     {
                         betDouble.Add(_bets);
                     }
-                    else if(seatNoo.Length == 3)
+                    else if(seatNo.Length == 3)
                     {
                         betTriple.Add(_bets);
                     }
@@ -835,15 +835,15 @@ public class InfoPanel : MonoBehaviour
                 for (int j = 0; j < dataArr[i]["groupBets"].Count; j++)
                 {
                     var group = (string)dataArr[i]["groupBets"][j]["group"];
-                    var seatNoo = (string)dataArr[i]["groupBets"][j]["seatNo"];
-                    var chipss = (int)dataArr[i]["groupBets"][j]["chips"];
-                    var prizee = (double)dataArr[i]["groupBets"][j]["prize"];
+                    var seatNo = (string)dataArr[i]["groupBets"][j]["seatNo"];
+                    var chips = (int)dataArr[i]["groupBets"][j]["chips"];
+                    var prize = (double)dataArr[i]["groupBets"][j]["prize"];
 
-                    GroupBets gbets = new GroupBets(group, seatNoo, chipss, prizee);
+                    GroupBets gbets = new GroupBets(group, seatNo, chips, prize);
                     groupbets.Add(gbets);
                 }
 
-                GameHistory gh = new GameHistory(g_id, pCs, wCs, claimedd, tId, betSingle, betDouble, betTriple, LN, PSV, drawTime, ticketTime, canceled, comm, groupbets, hasBonus, sPoint, ePoint);
+                GameHistory gh = new GameHistory(g_id, pCs, wCs, claimed, tId, betSingle, betDouble, betTriple, LN, PSV, drawTime, ticketTime, canceled, comm, groupbets, hasBonus, sPoint, ePoint);
                 GameController.Instance.gameHistory.Add(gh);
             }
 
@@ -3756,11 +3756,11 @@ public class InfoPanel : MonoBehaviour
             {
                 int pCs = (int)dataArr[i]["playedChips"];
                 int wCs = (int)(double)dataArr[i]["winChips"];
-                int gameIdd = (int)dataArr[i]["gameId"];
+                int gameId = (int)dataArr[i]["gameId"];
                 string deviceType = (string)dataArr[i]["deviceType"];
                 int timerType = (int)dataArr[i]["gameType"];
                 string gameName = (string)dataArr[i]["gameName"];
-                bool claimedd;
+                bool claimed;
                 bool canceled;
                 bool hasBonus;
 
@@ -3769,7 +3769,7 @@ public class InfoPanel : MonoBehaviour
                 if (deviceType == "P" || deviceType == "MP")
                 {
                     tId = (int)dataArr[i]["ticketId"];
-                    claimedd = (bool)dataArr[i]["claimed"];
+                    claimed = (bool)dataArr[i]["claimed"];
                     canceled = (bool)dataArr[i]["cancelled"];
                     hasBonus = (bool)dataArr[i]["bonusSpin"];
                 }
@@ -3777,7 +3777,7 @@ public class InfoPanel : MonoBehaviour
                 {
                     tId = 0;
                     hasBonus = true;
-                    claimedd = true;
+                    claimed = true;
                     canceled = false;
                 }
                 
@@ -3793,7 +3793,7 @@ public class InfoPanel : MonoBehaviour
                 var betDouble = new List<Bets>();
                 var betTriple = new List<Bets>();
 
-                string g_id = gameIdd.ToString();
+                string g_id = gameId.ToString();
 
                 switch (UIManager.Instance.gameType)
                 {
@@ -3817,7 +3817,7 @@ public class InfoPanel : MonoBehaviour
 
                 // This overload also stores deviceType, gameType and gameName; PopulateSummary
                 // picks the result image by gameName.
-                GameHistory gh = new GameHistory(g_id, pCs, wCs, claimedd, tId, betSingle, betDouble, betTriple, LN, PSV, drawTime, ticketTime, canceled, comm, groupbets, hasBonus, sPoint, ePoint, deviceType, timerType, gameName);
+                GameHistory gh = new GameHistory(g_id, pCs, wCs, claimed, tId, betSingle, betDouble, betTriple, LN, PSV, drawTime, ticketTime, canceled, comm, groupbets, hasBonus, sPoint, ePoint, deviceType, timerType, gameName);
                 GameController.Instance.gameHistory.Add(gh);
             }
 

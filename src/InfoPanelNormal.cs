@@ -315,7 +315,7 @@ public class InfoPanelNormal : MonoBehaviour {
             // e.g. 12.9 becomes 12.
             int wCs = (int)((double)ticketInfo[i]["winChips"]);
 
-            int gameIdd = (int)ticketInfo[i]["gameId"];
+            int gameId = (int)ticketInfo[i]["gameId"];
 
             int PSV = (int)ticketInfo[i]["bonusSpinVal"];
             string LN = (string)ticketInfo[i]["luckyNo"];
@@ -327,7 +327,7 @@ public class InfoPanelNormal : MonoBehaviour {
             // The round id is split in half and the game code is put in the middle. With an odd
             // length the first half is the shorter one, e.g. 12345 for TC1 becomes "12TC345".
             // Types not listed keep the plain digits.
-            string winValS = gameIdd.ToString();
+            string winValS = gameId.ToString();
             var sPlayed = winValS.Length / 2;
             var res = winValS.Substring(0, sPlayed);
 			var res1 = winValS.Substring (sPlayed, winValS.Length - sPlayed);
@@ -1767,11 +1767,11 @@ public void OnSummaryPressed() {
 		  
 		  int pCs = (int)ticketInfo[i]["playedChips"];
 		  int wCs = (int)((double)ticketInfo[i]["winChips"]);
-		  int gameIdd = (int)ticketInfo[i]["gameId"];
+		  int gameId = (int)ticketInfo[i]["gameId"];
 		  string deviceType = (string)ticketInfo[i]["deviceType"];
 		  int timerType = (int)ticketInfo[i]["gameType"];
 		  string gameName = (string)ticketInfo[i]["gameName"];
-		  bool claimedd;
+		  bool claimed;
 
 		  bool canceled;
 		  bool hasBonus;
@@ -1783,14 +1783,14 @@ public void OnSummaryPressed() {
 		  if (deviceType == "P" || deviceType == "MP")
 		  {
 			  tId = (int)ticketInfo[i]["ticketId"];
-			  claimedd = (bool)ticketInfo[i]["claimed"];
+			  claimed = (bool)ticketInfo[i]["claimed"];
 			  canceled = (bool)ticketInfo[i]["cancelled"];
 			  hasBonus = (bool)ticketInfo[i]["bonusSpin"];
 		  }
 		  else {
 			  tId = 0;
 			  hasBonus = true;
-			  claimedd = true;
+			  claimed = true;
 			  canceled = false;
 		  }
 		  // This value is stored on the history entry along with the others.
@@ -1805,7 +1805,7 @@ public void OnSummaryPressed() {
 		  List<Bets> bets = new List<Bets>();
 		  List<Bets> bets1 = new List<Bets>();
 		  List<Bets> bets2 = new List<Bets>();
-		  string winValS = gameIdd.ToString();
+		  string winValS = gameId.ToString();
 		  switch (UIManager.Instance.gameType) {
 			  default :
 					bets.Sort(delegate(Bets x, Bets y)
@@ -1841,7 +1841,7 @@ public void OnSummaryPressed() {
 			  }
 			  List<GroupBets> gbets = new List<GroupBets>();
 		  
-		  GameHistory gh = new GameHistory(winValS, pCs, wCs,claimedd,tId,bets, bets1, bets2, LN, PSV,drawTime,ticketTime,canceled,comm,gbets,hasBonus,sPoint,ePoint,deviceType,timerType,gameName);
+		  GameHistory gh = new GameHistory(winValS, pCs, wCs,claimed,tId,bets, bets1, bets2, LN, PSV,drawTime,ticketTime,canceled,comm,gbets,hasBonus,sPoint,ePoint,deviceType,timerType,gameName);
 		  GameController.Instance.gameHistory.Add(gh);
 	  }
 	  

@@ -321,44 +321,44 @@ public class InfoPanelNormal : MonoBehaviour {
             string LN = (string)ticketInfo[i]["luckyNo"];
 			int sPoint = (int)((double)ticketInfo[i]["startChips"]);
 			int ePoint = (int)((double)ticketInfo[i]["endChips"]);
-			List<Bets> bets = new List<Bets>();
-			List<Bets> bets1 = new List<Bets>();
-			List<Bets> bets2 = new List<Bets>();
+			List<Bets> betSingle = new List<Bets>();
+			List<Bets> betDouble = new List<Bets>();
+			List<Bets> betTriple = new List<Bets>();
             // The round id is split in half and the game code is put in the middle. With an odd
             // length the first half is the shorter one, e.g. 12345 for TC1 becomes "12TC345".
             // Types not listed keep the plain digits.
-            string winValS = gameId.ToString();
-            var sPlayed = winValS.Length / 2;
-            var res = winValS.Substring(0, sPlayed);
-			var res1 = winValS.Substring (sPlayed, winValS.Length - sPlayed);
+            string gameIdText = gameId.ToString();
+            var half = gameIdText.Length / 2;
+            var firstHalf = gameIdText.Substring(0, half);
+			var secondHalf = gameIdText.Substring (half, gameIdText.Length - half);
 			switch (UIManager.Instance.gameType) {
 				case GameType.TC1:
-					winValS = res + "TC" + res1;
+					gameIdText = firstHalf + "TC" + secondHalf;
 					break;
 				case GameType.DC1:
-					winValS = res + "DC" + res1;
+					gameIdText = firstHalf + "DC" + secondHalf;
 					break;
 				case GameType.STW1:
 				case GameType.STW2:
-					winValS = res + "SW" + res1;
+					gameIdText = firstHalf + "SW" + secondHalf;
 					break;
 				case GameType.JJ1:
-					winValS = res + "JJ" + res1;
+					gameIdText = firstHalf + "JJ" + secondHalf;
 					break;
 				case GameType.SC1 :
-					winValS = res + "SC" + res1;
+					gameIdText = firstHalf + "SC" + secondHalf;
 					break;
 				case GameType.FC1:
-					winValS = res + "FC" + res1;
+					gameIdText = firstHalf + "FC" + secondHalf;
 					break;
 				case GameType.RT1 :
-					winValS = res + "RT" + res1;
+					gameIdText = firstHalf + "RT" + secondHalf;
 					break;
 				case GameType.TFC1 :
-					winValS = res + "TFC" + res1;
+					gameIdText = firstHalf + "TFC" + secondHalf;
 					break;
 				case GameType.TWC1 :
-					winValS = res + "TWC" + res1;
+					gameIdText = firstHalf + "TWC" + secondHalf;
 					break;
 			}
 
@@ -371,39 +371,39 @@ public class InfoPanelNormal : MonoBehaviour {
 				double prize = (double)ticketInfo[i]["bets"][k]["prize"];
 				Bets bt = new Bets(seatNo,chips,prize);
 				if (seatNo.Length == 1)
-					bets.Add(bt);
+					betSingle.Add(bt);
 				else if (seatNo.Length == 2) {
-					bets1.Add(bt);
+					betDouble.Add(bt);
 				} else if (seatNo.Length == 3) {
-					bets2.Add(bt);
+					betTriple.Add(bt);
 				}
             }
 			// string.CompareTo compares text, not numbers, so "10" sorts before "9".
 			switch (UIManager.Instance.gameType) {
 				default :
-					bets.Sort(delegate(Bets x, Bets y)
+					betSingle.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.CompareTo(y.seatNo);
 					});
-					bets1.Sort(delegate(Bets x, Bets y)
+					betDouble.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.CompareTo(y.seatNo);
 					});
-					bets2.Sort(delegate(Bets x, Bets y)
+					betTriple.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.CompareTo(y.seatNo);
 					});
 					break;
 				case GameType.DC_AB1:
-					bets.Sort(delegate(Bets x, Bets y)
+					betSingle.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.Substring (1,1).CompareTo(y.seatNo.Substring (1,1));
 					});
-					bets1.Sort(delegate(Bets x, Bets y)
+					betDouble.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.CompareTo(y.seatNo);
 					});
-					bets2.Sort(delegate(Bets x, Bets y)
+					betTriple.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.CompareTo(y.seatNo);
 					});
@@ -423,7 +423,7 @@ public class InfoPanelNormal : MonoBehaviour {
                 gbets.Add(gb);
             }
 
-            GameHistory gh = new GameHistory(pCs, wCs, winValS, PSV, LN, bets,bets1,bets2, gbets,sPoint,ePoint);
+            GameHistory gh = new GameHistory(pCs, wCs, gameIdText, PSV, LN, betSingle,betDouble,betTriple, gbets,sPoint,ePoint);
             GameController.Instance.gameHistory.Add(gh);
         }
 
@@ -1802,36 +1802,36 @@ public void OnSummaryPressed() {
 
 		  int sPoint = (int)((double)ticketInfo[i]["startChips"]);
 		  int ePoint = (int)((double)ticketInfo[i]["endChips"]);
-		  List<Bets> bets = new List<Bets>();
-		  List<Bets> bets1 = new List<Bets>();
-		  List<Bets> bets2 = new List<Bets>();
-		  string winValS = gameId.ToString();
+		  List<Bets> betSingle = new List<Bets>();
+		  List<Bets> betDouble = new List<Bets>();
+		  List<Bets> betTriple = new List<Bets>();
+		  string gameIdText = gameId.ToString();
 		  switch (UIManager.Instance.gameType) {
 			  default :
-					bets.Sort(delegate(Bets x, Bets y)
+					betSingle.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.CompareTo(y.seatNo);
 					});
-					bets1.Sort(delegate(Bets x, Bets y)
+					betDouble.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.CompareTo(y.seatNo);
 					});
-					bets2.Sort(delegate(Bets x, Bets y)
+					betTriple.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.CompareTo(y.seatNo);
 					});
 				  break;
 			  case GameType.DC_AB1:
 									//data sorting
-					bets.Sort(delegate(Bets x, Bets y)
+					betSingle.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.Substring (1,1).CompareTo(y.seatNo.Substring (1,1));
 					});
-					bets1.Sort(delegate(Bets x, Bets y)
+					betDouble.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.CompareTo(y.seatNo);
 					});
-					bets2.Sort(delegate(Bets x, Bets y)
+					betTriple.Sort(delegate(Bets x, Bets y)
 					{
 						return x.seatNo.CompareTo(y.seatNo);
 					});
@@ -1841,7 +1841,7 @@ public void OnSummaryPressed() {
 			  }
 			  List<GroupBets> gbets = new List<GroupBets>();
 		  
-		  GameHistory gh = new GameHistory(winValS, pCs, wCs,claimed,tId,bets, bets1, bets2, LN, PSV,drawTime,ticketTime,canceled,comm,gbets,hasBonus,sPoint,ePoint,deviceType,timerType,gameName);
+		  GameHistory gh = new GameHistory(gameIdText, pCs, wCs,claimed,tId,betSingle, betDouble, betTriple, LN, PSV,drawTime,ticketTime,canceled,comm,gbets,hasBonus,sPoint,ePoint,deviceType,timerType,gameName);
 		  GameController.Instance.gameHistory.Add(gh);
 	  }
 	  

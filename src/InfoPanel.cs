@@ -1283,12 +1283,11 @@ public class InfoPanel : MonoBehaviour
                         // even when its result text is empty.
                         if (_gh.winChips > 0 && _gh.claimed == false && _gh.cancelled == false)
                         {
-                            string _l = _gh.ticketId.ToString();
                             SFSObject data = new SFSObject();
                             data.PutUtfString("cmd", "claim_ticket");
                             // The int ticket id goes to the server as a long through its decimal
                             // text; the value is unchanged.
-                            data.PutLong("ticket_id", Convert.ToInt64(_l));
+                            data.PutLong("ticket_id", Convert.ToInt64(_gh.ticketId.ToString()));
                             SFSConnect.Instance.SendExtensionRequest("PRINTER_CLAIM_TICKET", data);
                         }
                         else if (_gh.luckyNo == string.Empty)
@@ -1615,11 +1614,11 @@ public class InfoPanel : MonoBehaviour
                     // If no entry matches, _gh stays null. The first loop then throws, the catch
                     // logs it, and the list stays empty.
                     GameHistory _gh = null;
-                    foreach (GameHistory _GH in GameController.Instance.gameHistory)
+                    foreach (GameHistory entry in GameController.Instance.gameHistory)
                     {
-                        if (_GH.ticketId == int.Parse(selectedTicket))
+                        if (entry.ticketId == int.Parse(selectedTicket))
                         {
-                            _gh = _GH;
+                            _gh = entry;
                         }
                     }
 
@@ -1903,11 +1902,11 @@ public class InfoPanel : MonoBehaviour
                     betDetailsUNTab.SetActive(true);
                     ClearGameHistory(betDetailsUNConstant);
                     GameHistory _gh = null;
-                    foreach (GameHistory _GH in GameController.Instance.gameHistory)
+                    foreach (GameHistory entry in GameController.Instance.gameHistory)
                     {
-                        if (_GH.ticketId == int.Parse(selectedTicket))
+                        if (entry.ticketId == int.Parse(selectedTicket))
                         {
-                            _gh = _GH;
+                            _gh = entry;
                         }
                     }
 
@@ -2804,69 +2803,69 @@ public class InfoPanel : MonoBehaviour
     /// </summary>
     string RouletteGroupsName(string groupID, string seatNo)
     {
-        string _n = seatNo;
+        string betName = seatNo;
         switch (groupID)
         {
             default:
                 {
-                    string[] _o = seatNo.Split(new char[] {','});
-                    for (var i = 0; i < _o.Length; i++)
+                    string[] seats = seatNo.Split(new char[] {','});
+                    for (var i = 0; i < seats.Length; i++)
                     {
-                        if (_o[i] == "37")
+                        if (seats[i] == "37")
                         {
-                            _o[i] = "00";
+                            seats[i] = "00";
                         }
                     }
-                    _n = string.Join(",", _o);
+                    betName = string.Join(",", seats);
                     break;
                 }
             case "R_GRP1":
                 {
-                    _n = seatNo == "37" ? "00" : seatNo;
+                    betName = seatNo == "37" ? "00" : seatNo;
                     break;
                 }
             case "R_GRPC12":
                 {
-                    _n = seatNo;
+                    betName = seatNo;
                     break;
                 }
             case "R_GRPR12":
                 {
-                    _n = seatNo;
+                    betName = seatNo;
                     break;
                 }
             case "R_GRP1-18":
                 {
-                    _n = "1 - 18";
+                    betName = "1 - 18";
                     break;
                 }
             case "R_GRP19-36": 
                 {
-                    _n = "19 - 36";
+                    betName = "19 - 36";
                     break;
                 }
             case "R_GRPR":
                 {
-                    _n = "RED";
+                    betName = "RED";
                     break;
                 }
             case "R_GRPB":
                 {
-                    _n = "BLACK";
+                    betName = "BLACK";
                     break;
                 }
             case "R_GRPO":
                 {
-                    _n = "ODD";
+                    betName = "ODD";
                     break;
                 }
             case "R_GRPE":
                 {
-                    _n = "EVEN";
+                    betName = "EVEN";
                     break;
                 }
         }
-        return _n;
+        return betName;
     }
 
     /// <summary>
@@ -2901,31 +2900,31 @@ public class InfoPanel : MonoBehaviour
     /// </summary>
     string ABCResultProcessC(string data, string groupID)
     {
-        string _s = string.Empty;
+        string result = string.Empty;
         if (data != string.Empty)
         {
-            string[] _d = data.Split(new char[] {','});
-            ABC1.GroupButtonAB[] _b = FindObjectsOfType<ABC1.GroupButtonAB>();
+            string[] seatNos = data.Split(new char[] {','});
+            ABC1.GroupButtonAB[] buttons = FindObjectsOfType<ABC1.GroupButtonAB>();
 
-            foreach (ABC1.GroupButtonAB _B in _b)
+            foreach (ABC1.GroupButtonAB btn in buttons)
             {
                 // A button matches when it has the same count as the list and none of its entries
                 // is missing from it. Except compares distinct values. If several buttons match,
                 // the last one found wins.
-                if (_B.connectButtons.Length == _d.Length)
+                if (btn.connectButtons.Length == seatNos.Length)
                 {
-                    string[] _a = _B.connectButtons.Except(_d).ToArray();
-                    if (_a.Length == 0)
+                    string[] uncommonSeats = btn.connectButtons.Except(seatNos).ToArray();
+                    if (uncommonSeats.Length == 0)
                     {
-                        switch (_B._groupBetTypes)
+                        switch (btn._groupBetTypes)
                         {
                             case ABC1.GroupButtonAB.GroupBetType.SINGLE:
                                 {
-                                    switch (_B.name)
+                                    switch (btn.name)
                                     {
                                         default:
                                             {
-                                                _s = _B.name;
+                                                result = btn.name;
                                                 break;
                                             }
                                         // Single buttons named 1, 11, 12 and 13 show as A, J, Q
@@ -2933,7 +2932,7 @@ public class InfoPanel : MonoBehaviour
                                         // and other names show as they are.
                                         case "1":
                                             {
-                                                _s = "A";
+                                                result = "A";
                                                 break;
                                             }
 
@@ -2941,23 +2940,23 @@ public class InfoPanel : MonoBehaviour
                                             {
                                                 if (groupID == "AB_GRP4")
                                                 {
-                                                    _s = "7";
+                                                    result = "7";
                                                 }
                                                 break;
                                             }
                                         case "11":
                                             {
-                                                _s = "J";
+                                                result = "J";
                                                 break;
                                             }
                                         case "12":
                                             {
-                                                _s = "Q";
+                                                result = "Q";
                                                 break;
                                             }
                                         case "13":
                                             {
-                                                _s = "K";
+                                                result = "K";
                                                 break;
                                             }
                                     }
@@ -2965,7 +2964,7 @@ public class InfoPanel : MonoBehaviour
                                 }
                             case ABC1.GroupButtonAB.GroupBetType.SMALL:
                                 {
-                                    _s = "Small";
+                                    result = "Small";
                                     break;
                                 }
                             case ABC1.GroupButtonAB.GroupBetType.PERFECT:
@@ -2974,53 +2973,53 @@ public class InfoPanel : MonoBehaviour
                                     // text from any earlier match is kept.
                                     if (groupID == "AB_GRPP")
                                     {
-                                        _s = "Perfect";
+                                        result = "Perfect";
                                     }
                                     break;
                                 }
                             case ABC1.GroupButtonAB.GroupBetType.BIG:
                                 {
-                                    _s = "Big";
+                                    result = "Big";
                                     break;
                                 }
                             case ABC1.GroupButtonAB.GroupBetType.SPADE:
                                 {
-                                    _s = "Spade";
+                                    result = "Spade";
                                     break;
                                 }
                             case ABC1.GroupButtonAB.GroupBetType.HEART:
                                 {
-                                    _s = "Heart";
+                                    result = "Heart";
                                     break;
                                 }
                             case ABC1.GroupButtonAB.GroupBetType.CLUB:
                                 {
-                                    _s = "Club";
+                                    result = "Club";
                                     break;
                                 }
                             case ABC1.GroupButtonAB.GroupBetType.DIAMOND:
                                 {
-                                    _s = "Diamond";
+                                    result = "Diamond";
                                     break;
                                 }
                             case ABC1.GroupButtonAB.GroupBetType.RED:
                                 {
-                                    _s = "Red";
+                                    result = "Red";
                                     break;
                                 }
                             case ABC1.GroupButtonAB.GroupBetType.BLACK:
                                 {
-                                    _s = "Black";
+                                    result = "Black";
                                     break;
                                 }
                             case ABC1.GroupButtonAB.GroupBetType.ANDAR:
                                 {
-                                    _s = "Andar";
+                                    result = "Andar";
                                     break;
                                 }
                             case ABC1.GroupButtonAB.GroupBetType.BAHAR:
                                 {
-                                    _s = "Bahar";
+                                    result = "Bahar";
                                     break;
                                 }
                         }
@@ -3028,7 +3027,7 @@ public class InfoPanel : MonoBehaviour
                 }
             }
         }
-        return _s;
+        return result;
     }
 
     /// <summary>
@@ -3038,19 +3037,18 @@ public class InfoPanel : MonoBehaviour
     /// </summary>
     string ABCResultProcess(string data)
     {
-        string _s = string.Empty;
+        string result = string.Empty;
         if (data != string.Empty)
         {
-            string _a = (data.Substring(0, 1) == "0") ? "Andar" : "Bahar";
-            string _b = data.Substring(1, 2);
+            string andarBahar = (data.Substring(0, 1) == "0") ? "Andar" : "Bahar";
+            string card = data.Substring(1, 2);
             if (data.Length == 4)
             {
-                _b = data.Substring(1, 3);
+                card = data.Substring(1, 3);
             }
-            string _c = ResultProcess52CTxt(_b);
-            _s = _c + " " + _a;
+            result = ResultProcess52CTxt(card) + " " + andarBahar;
         }
-        return _s;
+        return result;
     }
 
     /// <summary>
@@ -3484,12 +3482,9 @@ public class InfoPanel : MonoBehaviour
     /// </summary>
     public string timeTxtDivider(string data)
     {
-        string _d = data;
-
-        string _t1 = _d.Substring(0, 9);
-        string _t2 = _d.Substring(10, 5);
-        _d = _t1 + "\n" + _t2;
-        return _d;
+        string firstLine = data.Substring(0, 9);
+        string secondLine = data.Substring(10, 5);
+        return firstLine + "\n" + secondLine;
     }
 
     /// <summary>

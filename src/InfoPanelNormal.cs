@@ -652,29 +652,29 @@ public class InfoPanelNormal : MonoBehaviour {
         List<GameObject> gObjects = new List<GameObject>();
 
 
-		int e = 0;
-		int.TryParse(selectedTicket,out e);
+		int index = 0;
+		int.TryParse(selectedTicket,out index);
 
-		Debug.Log(e + "selected bet");
+		Debug.Log(index + "selected bet");
 		// This scrolls the list back to the top before the rows are rebuilt.
 		betDetailsConstant.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0,0,0);
 		switch (UIManager.Instance.gameType) {
 				default :
-					foreach (Bets bet in GameController.Instance.gameHistory[e].BetS) {
+					foreach (Bets bet in GameController.Instance.gameHistory[index].BetS) {
 						GameObject detail = Instantiate (BetDetailsItem);
 						detail.transform.SetParent (betDetailsConstant.transform.GetChild (0).GetChild (0), false);
-						string topBottom = string.Empty;
+						string heading = string.Empty;
 					
 						if (bet.seatNo.Length == 1) {
-							topBottom = "Single : ";
+							heading = "Single : ";
 						} else if (bet.seatNo.Length == 2) {
-							topBottom = "Double : ";
+							heading = "Double : ";
 						} else if (bet.seatNo.Length == 3) {
-							topBottom = "Triple :";
+							heading = "Triple :";
 						}
 						switch (UIManager.Instance.gameType) {
 							default :
-								detail.transform.GetChild(0).GetComponent<Text> ().text = topBottom + bet.seatNo;
+								detail.transform.GetChild(0).GetComponent<Text> ().text = heading + bet.seatNo;
 								break;
 							case GameType.LC12_2 :
 								detail.transform.GetChild(0).GetComponent<Text> ().text = string.Empty;
@@ -703,29 +703,29 @@ public class InfoPanelNormal : MonoBehaviour {
 						j++;
 					}
 
-					foreach (Bets bet in GameController.Instance.gameHistory[e].BetD) {
+					foreach (Bets bet in GameController.Instance.gameHistory[index].BetD) {
 						GameObject detail = Instantiate (BetDetailsItem);
 						detail.transform.SetParent (betDetailsConstant.transform.GetChild (0).GetChild (0), false);
-						string topBottom = string.Empty;
+						string heading = string.Empty;
 
 						if (bet.seatNo.Length == 1) {
-							topBottom = "Single : ";
+							heading = "Single : ";
 						} else if (bet.seatNo.Length == 2) {
 							// Two-character seats starting with A or B are labelled Andar or
 							// Bahar; the rest are doubles.
 							if (bet.seatNo.Substring(0,1) == "A") {
-								topBottom = "Andar : ";
+								heading = "Andar : ";
 							} else if (bet.seatNo.Substring(0,1) == "B") {
-								topBottom = "Bahar : ";
+								heading = "Bahar : ";
 							} else {
-								topBottom = "Double : ";
+								heading = "Double : ";
 							}
 						} else if (bet.seatNo.Length == 3) {
-							topBottom = "Triple :";
+							heading = "Triple :";
 						}
 						switch (UIManager.Instance.gameType) {
 							default :
-								detail.transform.GetChild(0).GetComponent<Text> ().text = topBottom + bet.seatNo;
+								detail.transform.GetChild(0).GetComponent<Text> ().text = heading + bet.seatNo;
 								break;
 							case GameType.LC12_2 :
 								detail.transform.GetChild(0).GetComponent<Text> ().text = string.Empty;
@@ -743,19 +743,19 @@ public class InfoPanelNormal : MonoBehaviour {
 						j++;
 					}
 
-					foreach (Bets bet in GameController.Instance.gameHistory[e].BetT) {
+					foreach (Bets bet in GameController.Instance.gameHistory[index].BetT) {
 						GameObject detail = Instantiate (BetDetailsItem);
 						detail.transform.SetParent (betDetailsConstant.transform.GetChild (0).GetChild (0), false);
-						string topBottom = string.Empty;
+						string heading = string.Empty;
 					
 						if (bet.seatNo.Length == 1) {
-							topBottom = "Single : ";
+							heading = "Single : ";
 						} else if (bet.seatNo.Length == 2) {
-							topBottom = "Double : ";
+							heading = "Double : ";
 						} else if (bet.seatNo.Length == 3) {
-							topBottom = "Triple :";
+							heading = "Triple :";
 						}
-						detail.transform.GetChild(0).GetComponent<Text> ().text = topBottom + bet.seatNo;
+						detail.transform.GetChild(0).GetComponent<Text> ().text = heading + bet.seatNo;
 
 
 						detail.transform.GetChild (1).GetComponent<Text> ().text = bet.chips.ToString ();
@@ -775,29 +775,29 @@ public class InfoPanelNormal : MonoBehaviour {
 					GameType gType = UIManager.Instance.gameType;
 					switch (gType) {
 						case GameType.SC1:
-							GameController.Instance.gameHistory [e].GroupBs.Sort (delegate (GroupBets x, GroupBets y) {
+							GameController.Instance.gameHistory [index].GroupBs.Sort (delegate (GroupBets x, GroupBets y) {
 								// The first character must be a digit, or int.Parse throws
 								// FormatException.
 								return int.Parse (x.seatNo.Substring (0, 1)).CompareTo (int.Parse (y.seatNo.Substring (0, 1)));
 							});
 							break;
 						case GameType.JJ1:
-							GameController.Instance.gameHistory [e].GroupBs.Sort (delegate (GroupBets x, GroupBets y) {
+							GameController.Instance.gameHistory [index].GroupBs.Sort (delegate (GroupBets x, GroupBets y) {
 								return int.Parse (x.seatNo.Substring (0, 1)).CompareTo (int.Parse (y.seatNo.Substring (0, 1)));
 							});
 							break;
 						case GameType.TFC1 :
-							GameController.Instance.gameHistory [e].GroupBs.Sort (delegate (GroupBets x, GroupBets y) {
+							GameController.Instance.gameHistory [index].GroupBs.Sort (delegate (GroupBets x, GroupBets y) {
 								return (x.seatNo.Substring (1, 1)).CompareTo (y.seatNo.Substring (1, 1));
 							});
 							break;
 						case GameType.TWC1 :
-							GameController.Instance.gameHistory [e].GroupBs.Sort (delegate (GroupBets x, GroupBets y) {
+							GameController.Instance.gameHistory [index].GroupBs.Sort (delegate (GroupBets x, GroupBets y) {
 								return (x.seatNo.Substring (1, 1)).CompareTo (y.seatNo.Substring (1, 1));
 							});
 							break;
 						case GameType.FC1 :
-							GameController.Instance.gameHistory [e].GroupBs.Sort (
+							GameController.Instance.gameHistory [index].GroupBs.Sort (
 								delegate (GroupBets x, GroupBets y) {
 									// This orders by the numeric value of everything after the
 									// first character, so "012" sorts as 12, before "110" as 110.
@@ -806,7 +806,7 @@ public class InfoPanelNormal : MonoBehaviour {
 							break;
 					}
 				
-			    foreach (GroupBets gbet in GameController.Instance.gameHistory[e].GroupBs) {
+			    foreach (GroupBets gbet in GameController.Instance.gameHistory[index].GroupBs) {
 						GameObject detail = Instantiate (BetDetailsItem);
 						detail.transform.SetParent (betDetailsConstant.transform.GetChild (0).GetChild (0), false);
 						switch (UIManager.Instance.gameType) {
@@ -929,7 +929,7 @@ public class InfoPanelNormal : MonoBehaviour {
 	}
 
     /// <summary>
-    /// section must be 1, 2 or 3; any other value leaves queue null and the first Find throws.
+    /// section must be 1, 2 or 3; any other value leaves payslipItem null and the first Find throws.
     /// Slots are 89 wide and placed at x = 20 + j × (width + 10), so j = 3 with width 89 gives 317.
     /// </summary>
     public void PopulatePaySlip (List<PayslipSlot> payslipSlots,int section) {
@@ -951,27 +951,27 @@ public class InfoPanelNormal : MonoBehaviour {
 		
 		
 		foreach (PayslipSlot payslipSlot in payslipSlots) {
-			GameObject queue = null;
+			GameObject payslipItem = null;
 			switch (section) {
 				case 1 :
-					queue = Instantiate (paySlipSlotPrefab);
-					queue.transform.SetParent (singlePaySlipCont.transform.GetChild (0).GetChild (0), false);
+					payslipItem = Instantiate (paySlipSlotPrefab);
+					payslipItem.transform.SetParent (singlePaySlipCont.transform.GetChild (0).GetChild (0), false);
 					break;
 				case 2 :
-					queue = Instantiate (paySlipSlotPrefab);
-					queue.transform.SetParent (doublePaySlipCont.transform.GetChild (0).GetChild (0), false);
+					payslipItem = Instantiate (paySlipSlotPrefab);
+					payslipItem.transform.SetParent (doublePaySlipCont.transform.GetChild (0).GetChild (0), false);
 					break;
 				case 3 :
-					queue = Instantiate (paySlipSlotPrefab);
-					queue.transform.SetParent (triplePaySlipCont.transform.GetChild (0).GetChild (0), false);
+					payslipItem = Instantiate (paySlipSlotPrefab);
+					payslipItem.transform.SetParent (triplePaySlipCont.transform.GetChild (0).GetChild (0), false);
 					break;
 			}
 
-			queue.transform.Find ("NumberTxt").GetComponent<Text> ().text = payslipSlot.seat;
-			queue.transform.Find ("BetTxt").GetComponent<Text> ().text = payslipSlot.chip.ToString ();
-			queue.transform.Find ("PrizeTxt").GetComponent<Text> ().text = payslipSlot.winPrize.ToString ();
-			queue.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
-			queue.transform.localPosition = new Vector3 (20 + j * queue.GetComponent<RectTransform> ().sizeDelta.x + j * 10, -50, 0);
+			payslipItem.transform.Find ("NumberTxt").GetComponent<Text> ().text = payslipSlot.seat;
+			payslipItem.transform.Find ("BetTxt").GetComponent<Text> ().text = payslipSlot.chip.ToString ();
+			payslipItem.transform.Find ("PrizeTxt").GetComponent<Text> ().text = payslipSlot.winPrize.ToString ();
+			payslipItem.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
+			payslipItem.transform.localPosition = new Vector3 (20 + j * payslipItem.GetComponent<RectTransform> ().sizeDelta.x + j * 10, -50, 0);
 
 			j++;
 		}
@@ -988,9 +988,9 @@ public class InfoPanelNormal : MonoBehaviour {
         gameHistoryCont.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, size.y * gameHistoryList.Count + gameHistoryList.Count * 10);
 
         foreach (GameHistory gameHis in gameHistoryList) {
-            GameObject queue = Instantiate (gameHistoryPrefab);
-            queue.transform.SetParent (gameHistoryCont.transform.GetChild (0).GetChild (0), false);
-            HistoryItem historyItem = queue.GetComponent<HistoryItem> ();
+            GameObject row = Instantiate (gameHistoryPrefab);
+            row.transform.SetParent (gameHistoryCont.transform.GetChild (0).GetChild (0), false);
+            HistoryItem historyItem = row.GetComponent<HistoryItem> ();
             historyItem.UpdateHistory (j, gameHis);
 
             historyItem.resultTxt.transform.GetChild(2).gameObject.SetActive(false);
@@ -1066,17 +1066,17 @@ public class InfoPanelNormal : MonoBehaviour {
 			
 			// The net for a round is played minus won, e.g. 100 played and 30 won adds 70 to the
 			// end total.
-			int playedTotal = (gameHis.playedChips - gameHis.winChips);
+			int end = (gameHis.playedChips - gameHis.winChips);
 			playTotal += gameHis.playedChips;
 			wonTotal += gameHis.winChips;
-			endPTotal += playedTotal;
+			endPTotal += end;
 			// Each row is a new instance, so each one gets this handler exactly once.
 			historyItem.historyClicked += GHClicked;
 
 
-			queue.name = j + "H";
-			queue.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
-			queue.transform.localPosition = new Vector3 (50, -(j * queue.GetComponent<RectTransform> ().sizeDelta.y + j * 10), 0);
+			row.name = j + "H";
+			row.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
+			row.transform.localPosition = new Vector3 (50, -(j * row.GetComponent<RectTransform> ().sizeDelta.y + j * 10), 0);
 			j++;
 		}
 		playTotalT.text = playTotal.ToString ();
@@ -1091,95 +1091,95 @@ public class InfoPanelNormal : MonoBehaviour {
 		resultCont.transform.GetChild(0).GetChild (0).GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, size.y * resultHis.Count);
 		resultCont.transform.GetChild(0).GetChild (0).GetComponent<RectTransform>().localPosition = new Vector3(0,0,0);
         foreach (ResultHistory resultHistory in resultHis) {
-            GameObject queue = Instantiate(resultPrefab);
-            queue.transform.SetParent(resultCont.transform.GetChild(0).GetChild(0), false);
-            queue.transform.Find("Time").GetComponent<Text>().text = resultHistory.date.ToString();
+            GameObject row = Instantiate(resultPrefab);
+            row.transform.SetParent(resultCont.transform.GetChild(0).GetChild(0), false);
+            row.transform.Find("Time").GetComponent<Text>().text = resultHistory.date.ToString();
             int lVal = resultHistory.lucky;
 			// The bonus icon shows only when player bonus is on and the multiplier is above 1.
 			if (GameController.Instance.playerBonus) {
-            	queue.transform.Find("Bonus").gameObject.SetActive((lVal > 1));
+            	row.transform.Find("Bonus").gameObject.SetActive((lVal > 1));
 			} else {
-				queue.transform.Find("Bonus").gameObject.SetActive(false);
+				row.transform.Find("Bonus").gameObject.SetActive(false);
 			}
             // powerValSprites is indexed by multiplier minus one, so a multiplier of 1 selects
             // element 0 and a value below 1 is out of range. The sprite is set even when the icon
             // is hidden.
-            queue.transform.Find("Bonus").GetComponent<Image>().sprite = powerValSprites[lVal - 1];
-			queue.transform.Find("Result").GetChild(2).gameObject.SetActive(false);
+            row.transform.Find("Bonus").GetComponent<Image>().sprite = powerValSprites[lVal - 1];
+			row.transform.Find("Result").GetChild(2).gameObject.SetActive(false);
 			switch (UIManager.Instance.gameType) {
 				default :
-					queue.transform.Find("Result").GetComponent<Text>().text = resultHistory.result;
-					queue.transform.Find("Result").GetComponent<Text>().enabled = true;
-					queue.transform.Find("Result").GetChild(0).gameObject.SetActive(false);
-					queue.transform.Find("Result").GetChild(1).gameObject.SetActive(false);
+					row.transform.Find("Result").GetComponent<Text>().text = resultHistory.result;
+					row.transform.Find("Result").GetComponent<Text>().enabled = true;
+					row.transform.Find("Result").GetChild(0).gameObject.SetActive(false);
+					row.transform.Find("Result").GetChild(1).gameObject.SetActive(false);
 					break;
 				case GameType.HR1 :
 					// Parsing as an integer drops leading zeros, e.g. "07" shows as "7". A
 					// non-numeric result throws FormatException.
-					queue.transform.Find("Result").GetComponent<Text>().text = int.Parse(resultHistory.result).ToString();
-					queue.transform.Find("Result").GetComponent<Text>().enabled = true;
-					queue.transform.Find("Result").GetChild(0).gameObject.SetActive(false);
-					queue.transform.Find("Result").GetChild(1).gameObject.SetActive(false);
+					row.transform.Find("Result").GetComponent<Text>().text = int.Parse(resultHistory.result).ToString();
+					row.transform.Find("Result").GetComponent<Text>().enabled = true;
+					row.transform.Find("Result").GetChild(0).gameObject.SetActive(false);
+					row.transform.Find("Result").GetChild(1).gameObject.SetActive(false);
 					break;
 				case GameType.ABC1:
 				case GameType.ABC2:
-					queue.transform.Find("Result").GetChild(0).gameObject.SetActive(true);
-					queue.transform.Find("Result").GetChild(1).gameObject.SetActive(true);
-					queue.transform.Find ("Result").GetComponent<Text> ().enabled = false;
-					queue.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = ABC_CResultProcess (resultHistory.result);
-					queue.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
+					row.transform.Find("Result").GetChild(0).gameObject.SetActive(true);
+					row.transform.Find("Result").GetChild(1).gameObject.SetActive(true);
+					row.transform.Find ("Result").GetComponent<Text> ().enabled = false;
+					row.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = ABC_CResultProcess (resultHistory.result);
+					row.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
 					break;
 				case GameType.JJ1:
-					queue.transform.Find("Result").GetChild(0).gameObject.SetActive(true);
-					queue.transform.Find("Result").GetChild(1).gameObject.SetActive(true);
-					queue.transform.Find ("Result").GetComponent<Text> ().enabled = false;
-					queue.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = JJResultProcess (resultHistory.result,UIManager.Instance.gameType);
-					queue.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
+					row.transform.Find("Result").GetChild(0).gameObject.SetActive(true);
+					row.transform.Find("Result").GetChild(1).gameObject.SetActive(true);
+					row.transform.Find ("Result").GetComponent<Text> ().enabled = false;
+					row.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = JJResultProcess (resultHistory.result,UIManager.Instance.gameType);
+					row.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
 					break;
 				case GameType.SC1:
-					queue.transform.Find("Result").GetChild(0).gameObject.SetActive(true);
-					queue.transform.Find("Result").GetChild(1).gameObject.SetActive(true);
-					queue.transform.Find ("Result").GetComponent<Text> ().enabled = false;
-					queue.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = JJResultProcess (resultHistory.result,UIManager.Instance.gameType);
-					queue.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
+					row.transform.Find("Result").GetChild(0).gameObject.SetActive(true);
+					row.transform.Find("Result").GetChild(1).gameObject.SetActive(true);
+					row.transform.Find ("Result").GetComponent<Text> ().enabled = false;
+					row.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = JJResultProcess (resultHistory.result,UIManager.Instance.gameType);
+					row.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
 					break;
 				case GameType.TFC1:
 				case GameType.TWC1:
-					queue.transform.Find("Result").GetChild(0).gameObject.SetActive(true);
-					queue.transform.Find("Result").GetChild(1).gameObject.SetActive(true);
-					queue.transform.Find ("Result").GetComponent<Text> ().enabled = false;
-					queue.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = ResultProcess24C(resultHistory.result);
-					queue.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
+					row.transform.Find("Result").GetChild(0).gameObject.SetActive(true);
+					row.transform.Find("Result").GetChild(1).gameObject.SetActive(true);
+					row.transform.Find ("Result").GetComponent<Text> ().enabled = false;
+					row.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = ResultProcess24C(resultHistory.result);
+					row.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
 					break;
 				case GameType.FC1:
-					queue.transform.Find("Result").GetChild(0).gameObject.SetActive(true);
-					queue.transform.Find("Result").GetChild(1).gameObject.SetActive(true);
-					queue.transform.Find ("Result").GetComponent<Text> ().enabled = false;
-					queue.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = ResultProcess52C(resultHistory.result);
-					queue.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
+					row.transform.Find("Result").GetChild(0).gameObject.SetActive(true);
+					row.transform.Find("Result").GetChild(1).gameObject.SetActive(true);
+					row.transform.Find ("Result").GetComponent<Text> ().enabled = false;
+					row.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = ResultProcess52C(resultHistory.result);
+					row.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
 					break;
 				case GameType.LC12_2:
-					queue.transform.Find("Result").GetComponent<Text> ().text = string.Empty;
-					queue.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = resultImagesRashi[int.Parse(resultHistory.result)-1];
-					queue.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
+					row.transform.Find("Result").GetComponent<Text> ().text = string.Empty;
+					row.transform.Find("Result").GetChild(0).GetComponent<Image> ().sprite = resultImagesRashi[int.Parse(resultHistory.result)-1];
+					row.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
 					break;
 				case GameType.JM1:
-					queue.transform.Find("Result").GetComponent<Text> ().text = string.Empty;
-					queue.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
-					queue.transform.Find("Result").GetChild(2).gameObject.SetActive(true);
+					row.transform.Find("Result").GetComponent<Text> ().text = string.Empty;
+					row.transform.Find("Result").GetChild(1).GetComponent<Text> ().text = string.Empty;
+					row.transform.Find("Result").GetChild(2).gameObject.SetActive(true);
 					// Each digit is a one-based index into resultImagesJM placed in child i, so
 					// the third child needs one image per digit.
 					for (int i = 0 ; i < resultHistory.result.Length ; i++) {
 						int c = int.Parse(resultHistory.result.Substring(i,1)) -1;
-						queue.transform.Find("Result").GetChild(2).GetChild(i).GetComponent<Image>().sprite =resultImagesJM[c];
+						row.transform.Find("Result").GetChild(2).GetChild(i).GetComponent<Image>().sprite =resultImagesJM[c];
 					}
 					break;
 			}
            
 
-			queue.name = j + "R";
-			queue.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
-            queue.transform.localPosition = new Vector3(0, -(j * queue.GetComponent<RectTransform>().sizeDelta.y + j * 10), 0);
+			row.name = j + "R";
+			row.GetComponent<RectTransform> ().localScale = new Vector3 (1, 1, 1);
+            row.transform.localPosition = new Vector3(0, -(j * row.GetComponent<RectTransform>().sizeDelta.y + j * 10), 0);
             j++;
         }
         resultLoadingPanel.SetActive(false);
@@ -1215,12 +1215,11 @@ public class InfoPanelNormal : MonoBehaviour {
 		string result = string.Empty;
 		if (data != string.Empty) {
 			string andBahar = int.Parse(data.Substring(0,1)) == 0 ? "Andar" : "Bahar";
-			string randomS = data.Substring(1,2);
+			string card = data.Substring(1,2);
 			if (data.Length == 4) {
-				randomS = data.Substring(1,3);
+				card = data.Substring(1,3);
 			}
-			string testID = ResultProcess52CTxt(randomS);
-			result = testID + " " + andBahar;
+			result = ResultProcess52CTxt(card) + " " + andBahar;
 		}
 		return result;
 	}
@@ -1653,9 +1652,9 @@ public class InfoPanelNormal : MonoBehaviour {
     /// This stores the row id that DetailsPressed reads as an index into gameHistory, and enables
     /// the details button.
     /// </summary>
-    internal void GHClicked(string a)
+    internal void GHClicked(string ticket)
     {
-        selectedTicket = a;
+        selectedTicket = ticket;
 		detailsBtn.interactable = true;
     }
 
@@ -1889,7 +1888,7 @@ public void OnSummaryPressed() {
     /// </summary>
     void PopulateSummary(List<GameHistory> gameHistoryList)
     {
-        int j = 0, cTotal = 0;
+        int j = 0, end = 0;
         playTotal = 0;
         wonTotal = 0;
         endPTotal = 0;
@@ -1904,10 +1903,10 @@ public void OnSummaryPressed() {
             string resValue = string.Empty;
 			Sprite imageSp = null;
 			
-			GameObject queue;
+			GameObject row;
 
-			queue = Instantiate(summaryPrefab);
-			queue.transform.SetParent(summaryCont.transform.GetChild(0).GetChild(0), false);
+			row = Instantiate(summaryPrefab);
+			row.transform.SetParent(summaryCont.transform.GetChild(0).GetChild(0), false);
 
 			// This entry still gets a row, but with no result value or image and no effect on the
 			// totals.
@@ -1932,8 +1931,8 @@ public void OnSummaryPressed() {
 
 				if (!gameHis.cancelled)
 				{
-					cTotal = gameHis.playedChips - gameHis.winChips;
-					endPTotal = endPTotal + cTotal;
+					end = gameHis.playedChips - gameHis.winChips;
+					endPTotal = endPTotal + end;
 				}
 
 				switch (gameHis.gameName)
@@ -1987,17 +1986,17 @@ public void OnSummaryPressed() {
 			// these two exact strings.
 			switch (gameHis.gameName) {
 				default :
-					queue.GetComponent<GameSummaryItem> ().UpdateData (gameHis, resValue, imageSp, null);
+					row.GetComponent<GameSummaryItem> ().UpdateData (gameHis, resValue, imageSp, null);
 					break;
 				case "JHANDI MUNDA TIMER":
 				case "JHANDI MUNDA MOBILE TIMER" :
-					queue.GetComponent<GameSummaryItem> ().UpdateData (gameHis, resValue, imageSp, resultImagesJM);
+					row.GetComponent<GameSummaryItem> ().UpdateData (gameHis, resValue, imageSp, resultImagesJM);
 					break;
 			}
 			
-			queue.name = gameHis.ticketId + "GS";
-			queue.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-			queue.transform.localPosition = new Vector3(0, -(j * queue.GetComponent<RectTransform>().sizeDelta.y + j * 10), 0);
+			row.name = gameHis.ticketId + "GS";
+			row.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+			row.transform.localPosition = new Vector3(0, -(j * row.GetComponent<RectTransform>().sizeDelta.y + j * 10), 0);
 			j++;
         }
         summPlayTotalT.text = playTotal.ToString();

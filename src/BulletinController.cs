@@ -113,7 +113,6 @@ public class BulletinController : MonoBehaviour
         prefix += UnityEngine.Random.Range(1000000, 8000000).ToString();
         prefix += UnityEngine.Random.Range(1000000, 8000000).ToString();
 
-        string q = url + "?p=" + prefix;
-        return q;
+        return url + "?p=" + prefix;
     }
 }

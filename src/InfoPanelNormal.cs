@@ -198,8 +198,6 @@ public class InfoPanelNormal : MonoBehaviour {
 					currentpageNumber--;
 				}
 			}
-			string currTime = System.DateTime.UtcNow.ToString ("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
-
 			string date = resultCalendar.date;
 			// Paging reuses the calendar date for the from, to and time values. The first request
 			// from viewResultPressed sent the current UTC time instead.
@@ -543,11 +541,6 @@ public class InfoPanelNormal : MonoBehaviour {
             string drawTime = (string)ticketInfo[i]["spinTime"];
             string LN = ((string)ticketInfo[i]["luckyNo"]);
             int PSV = (int)ticketInfo[i]["bonusSpinVal"];
-            string pSV;
-            if (PSV == 1)
-                pSV = "N";
-            else
-                pSV = PSV + "X";
             ResultHistory rh = new ResultHistory(drawTime, LN, PSV);
             resulthistory.Add(rh);
         }
@@ -913,8 +906,7 @@ public class InfoPanelNormal : MonoBehaviour {
 	void PrepareGameHistory () {
 
 		ClearGameHistory (gameHistoryCont);
-		GameController gameC = GameController.Instance;
-		PopulateGameHistory (gameC.gameHistory);
+		PopulateGameHistory (GameController.Instance.gameHistory);
 	}
 
 	/// <summary>

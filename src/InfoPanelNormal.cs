@@ -765,8 +765,7 @@ public class InfoPanelNormal : MonoBehaviour {
 
 					// This sorts the stored GroupBs list in place, so the new order stays on the
 					// GameHistory entry for later openings.
-					GameType gType = UIManager.Instance.gameType;
-					switch (gType) {
+					switch (UIManager.Instance.gameType) {
 						case GameType.SC1:
 							GameController.Instance.gameHistory [index].GroupBs.Sort (delegate (GroupBets x, GroupBets y) {
 								// The first character must be a digit, or int.Parse throws
@@ -875,8 +874,7 @@ public class InfoPanelNormal : MonoBehaviour {
 	/// Every game type reaches the default case, so the pay slip rows of any game are removed.
 	/// </summary>
 	private void ClearPayslip (GameObject payslipContainer) {
-		GameType gType = UIManager.Instance.gameType;
-		switch (gType) {
+		switch (UIManager.Instance.gameType) {
 			default :
 
 				if (payslipContainer) {

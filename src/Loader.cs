@@ -109,9 +109,9 @@ public class Loader : MonoBehaviour
             www.Dispose();
             yield break;
         }
-        VersionObject jsonData1 = JsonMapper.ToObject<VersionObject>(data);
+        VersionObject version = JsonMapper.ToObject<VersionObject>(data);
         www.Dispose();
-        if (jsonData1.D != Application.version)
+        if (version.D != Application.version)
         {
             updatePanel.EnablePanel(true);
             updatePanel.Upgrade();

@@ -11,7 +11,7 @@ public class NumberUpdate : MonoBehaviour
     public String attachNumber;
     public String attachNumber2;
 	void Start () {
-        WithForLoop();
+        NumberChildren();
 
 	}
 	
@@ -19,7 +19,7 @@ public class NumberUpdate : MonoBehaviour
 	
 	}
 
-    void WithForLoop()
+    void NumberChildren()
     {
         int childs = transform.childCount;
 

@@ -77,14 +77,14 @@ namespace DC1
         /// </summary>
         public void OnError(System.Exception e)
         {
-            string ex = string.Empty;
+            string message = string.Empty;
             if (e is GameUtil.NotEnoughCoinsException)
             {
-                ex = "INSUFFICIENT BALANCE";
+                message = "INSUFFICIENT BALANCE";
             }
             else if (e is GameUtil.MaxLimitReachedException)
             {
-                ex = "LIMIT EXCEEDED";
+                message = "LIMIT EXCEEDED";
             }
             GameObject totalInfoUI = GameDC.totalPlayInfoRUI;
             GameObject insuffObj = gameS.insuffBalanceBox;
@@ -97,7 +97,7 @@ namespace DC1
             }
             insuffObj.transform.position = transform.position + offset;
             insuffObj.SetActive(true);
-            insuffObj.transform.GetChild(0).GetComponent<Text>().text = ex;
+            insuffObj.transform.GetChild(0).GetComponent<Text>().text = message;
             // The win-total popup and the error popup share the same spot, so the win total is
             // hidden.
             totalInfoUI.SetActive(false);
@@ -142,7 +142,7 @@ namespace DC1
             else if (eventData.button == PointerEventData.InputButton.Right)
             {
                 gameS.audioManager.PlayMusic(GameUtil.Music.UNDO);
-                ISFSArray source = new SFSArray();
+                ISFSArray undoBets = new SFSArray();
                 string seat = null;
 
                 // Seats are built as in GetTotalWinAmt: two digits in section 2, three in section 3.
@@ -190,11 +190,11 @@ namespace DC1
                         var SeatObj = new SFSObject();
                         SeatObj.PutText("seat", seat);
                         SeatObj.PutInt("bet", lastBet);
-                        source.AddSFSObject(SeatObj);
+                        undoBets.AddSFSObject(SeatObj);
                     }
                 }
                 // Sends all seats of the group as one request, even when the array is empty.
-                gameS.SendUndoGroupBetRequest(source);
+                gameS.SendUndoGroupBetRequest(undoBets);
             }
         }
 

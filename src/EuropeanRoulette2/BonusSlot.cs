@@ -22,7 +22,7 @@ namespace EuropeanRoulette2
         public float endPos;
         public float startPos;
         public float defaultpos;
-        int l;
+        int stopIndex;
 
 		void Start()
 		{
@@ -61,17 +61,17 @@ namespace EuropeanRoulette2
 			// stop is cleared as the tween starts, so one moveY runs for each stop.
 			if (stop)
 			{
-				l = luckyNum;
-				if (base.transform.localPosition.y > pos[l])
+				stopIndex = luckyNum;
+				if (base.transform.localPosition.y > pos[stopIndex])
 				{
-					l = luckyNum;
+					stopIndex = luckyNum;
 				}
 
                 spin = false;
                 stop = false;
                 // This tween is started on the RectTransform, while Reset cancels tweens on the
                 // GameObject.
-                LeanTween.moveY(transform.GetComponent<RectTransform>(), pos[l], 0.75f);
+                LeanTween.moveY(transform.GetComponent<RectTransform>(), pos[stopIndex], 0.75f);
             }
 		}
         /// <summary>

@@ -132,7 +132,7 @@ namespace TC1
             if (eventData.button == PointerEventData.InputButton.Right)
             {
                 gameS.PlayMusic(GameUtil.Music.UNDO);
-                ISFSArray array = new SFSArray();
+                ISFSArray undoBets = new SFSArray();
                 string beatNo = null;
                 tripleNumberPanelSwitch pSwitch = gameS.rightPanel;
                 // Collects one undo entry per staked seat in the line, then sends them together as
@@ -151,8 +151,8 @@ namespace TC1
                             case Section.TRIPLE:
                                 // Tab selects the hundreds digit: tab 3, name 4, i 7 gives "347";
                                 // tab 0 gives "047".
-                                int x = tab == 0 ? 0 : tab * 100;
-                                beatNo = (x + (i + Convert.ToInt32(gameObject.name) * 10)).ToString("D3");
+                                int startIndex = tab == 0 ? 0 : tab * 100;
+                                beatNo = (startIndex + (i + Convert.ToInt32(gameObject.name) * 10)).ToString("D3");
                                 break;
                         }
                     }
@@ -166,8 +166,8 @@ namespace TC1
                                 break;
 
                             case Section.TRIPLE:
-                                int y = tab == 0 ? 0 : tab * 100;
-                                beatNo = (y + (i * 10 + Convert.ToInt32(gameObject.name))).ToString("D3");
+                                int startIndex = tab == 0 ? 0 : tab * 100;
+                                beatNo = (startIndex + (i * 10 + Convert.ToInt32(gameObject.name))).ToString("D3");
                                 break;
                         }
                     }
@@ -187,8 +187,8 @@ namespace TC1
                         if (beatNo.Length == 3)
                         {
                             int tabIndex = Convert.ToInt32(beatNo.Substring(0, 1));
-                            GameObject temp = pSwitch.GetTabById(tabIndex);
-                            btc = temp.transform.Find("InnerFrame/" + beatNo).GetComponent<ButtonTC>();
+                            GameObject tabPanel = pSwitch.GetTabById(tabIndex);
+                            btc = tabPanel.transform.Find("InnerFrame/" + beatNo).GetComponent<ButtonTC>();
                         }
 
                         // Undoes only the last stake placed on the seat; an empty history gives 0.
@@ -197,10 +197,10 @@ namespace TC1
                         undoData.PutText("seat", beatNo);
                         undoData.PutInt("bet", undoAmt);
 
-                        array.AddSFSObject(undoData);
+                        undoBets.AddSFSObject(undoData);
                     }
                 }
-                gameS.SendUndoGroupBetRequest(array);
+                gameS.SendUndoGroupBetRequest(undoBets);
             }
             return;
         }
@@ -259,8 +259,8 @@ namespace TC1
                             break;
 
                         case Section.TRIPLE:
-                            int x = tab == 0 ? 0 : tab * 100;
-                            beatNo = (x + (i + Convert.ToInt32(gameObject.name) * 10)).ToString("D3");
+                            int startIndex = tab == 0 ? 0 : tab * 100;
+                            beatNo = (startIndex + (i + Convert.ToInt32(gameObject.name) * 10)).ToString("D3");
                             break;
                     }
                 }
@@ -273,8 +273,8 @@ namespace TC1
                             break;
 
                         case Section.TRIPLE:
-                            int y = tab == 0 ? 0 : tab * 100;
-                            beatNo = (y + (i * 10 + Convert.ToInt32(gameObject.name))).ToString("D3");
+                            int startIndex = tab == 0 ? 0 : tab * 100;
+                            beatNo = (startIndex + (i * 10 + Convert.ToInt32(gameObject.name))).ToString("D3");
                             break;
                     }
                 }

@@ -118,7 +118,7 @@ namespace TC1
             int start = panelIndex * 100;
             int end = start + 100;
 
-            bool flag = false;
+            bool betExists = false;
 
             GameController gameController = GameController.Instance;
             for (int i = start; i < end; i++)
@@ -129,12 +129,12 @@ namespace TC1
                     int val = gameS.seatBetDict[seat];
                     if (val > 0)
                     {
-                        flag = true;
+                        betExists = true;
                         break;
                     }
                 }
             }
-            return flag;
+            return betExists;
         }
 
         public void ChangeTabSprite(int tabIndex, TabState tabState)

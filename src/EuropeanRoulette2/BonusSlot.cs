@@ -62,7 +62,7 @@ namespace EuropeanRoulette2
 			if (stop)
 			{
 				stopIndex = luckyNum;
-				if (base.transform.localPosition.y > pos[stopIndex])
+				if (transform.localPosition.y > pos[stopIndex])
 				{
 					stopIndex = luckyNum;
 				}

@@ -81,7 +81,7 @@ namespace DC1
         }
 
         // The centre turns; its clip ends in InnerWheelDC.OnXAnimComplete, which shows the power spin badge.
-        protected override IEnumerator Spin(string tc, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos)
+        protected override IEnumerator Spin(string draw, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos)
         {
             spinning = true;
             winDialog.DisableDia();
@@ -95,9 +95,9 @@ namespace DC1
             audioManager.StopWheelSpin();
             audioManager.PlayMusic(Music.WHEEL_STOP);
             wheel.StopCenterWheelRotation(idleClip);
-            Result.text = tc;
+            Result.text = draw;
             wheel.ScalePowerModeOnSpin(powerSpinValue, powerSpinMode);
-            Highlight(tc);
+            Highlight(draw);
             ShowHistory(luckyNos);
             if (hasWin)
             {
@@ -105,16 +105,16 @@ namespace DC1
                 winDialog.EnableDialog(true);
                 wheel.ThrowCoins();
             }
-            yield return ShowResult(tc, hasWin, win);
+            yield return ShowResult(draw, hasWin, win);
         }
 
         // Outer ring: the draw; middle: its first digit; inner: its last digit.
-        void Highlight(string tc)
+        void Highlight(string draw)
         {
             highlight.gameObject.SetActive(true);
-            Ring(highlight.outerHighlight, tc);
-            Ring(highlight.midHighlight, tc.Substring(0, 1));
-            Ring(highlight.innerHighlight, tc.Substring(tc.Length - 1));
+            Ring(highlight.outerHighlight, draw);
+            Ring(highlight.midHighlight, draw.Substring(0, 1));
+            Ring(highlight.innerHighlight, draw.Substring(draw.Length - 1));
             highlight.frame.SetActive(true);
             highlight.HighLightBG.SetActive(true);
             highlight.sparkle.SetActive(true);

@@ -93,20 +93,20 @@ namespace STW1
         }
 
         // The wheel turns to the drawn number; the centre's clip ends in InnerWheelSTW.OnXAnimComplete.
-        protected override IEnumerator Spin(string tc, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos)
+        protected override IEnumerator Spin(string draw, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos)
         {
             spinning = true;
             winDialog.DisableDia();
             highlight.StopHighlightAnim();
             highlight.Reset();
             audioManager.PlayMusic(Music.WHEEL_SPIN);
-            spinWheel.temp = int.Parse(tc);
-            spinWheel.startRotation(tc, 0);
+            spinWheel.temp = int.Parse(draw);
+            spinWheel.startRotation(draw, 0);
             wheel.StartCenterWheelRotation(centerWheelClip);
             yield return new WaitForSeconds(spinWheel.swNum * spinWheel.randomTime);
 
             audioManager.PlayMusic(Music.WHEEL_STOP);
-            Result.text = tc;
+            Result.text = draw;
             wheel.ScalePowerModeOnSpin(powerSpinValue, powerSpinMode);
             highlight.HighLightBG.SetActive(true);
             highlight.PlayHighlightAnim();
@@ -118,7 +118,7 @@ namespace STW1
                 winDialog.EnableDialog(true);
                 wheel.ThrowCoins();
             }
-            yield return ShowResult(tc, hasWin, win);
+            yield return ShowResult(draw, hasWin, win);
         }
 
         // Newest first, as the server lists them.

@@ -95,7 +95,7 @@ namespace TC1
         }
 
         // The digit wheels turn to the drawn digits; the centre wheel's clip ends in InnerWheel.OnXAnimComplete.
-        protected override IEnumerator Spin(string tc, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos)
+        protected override IEnumerator Spin(string draw, bool hasWin, int win, TotalWinAmount winData, List<SpinHistory> luckyNos)
         {
             spinning = true;
             wheelsStopped = 0;
@@ -106,17 +106,17 @@ namespace TC1
             wheel.ShowPowerModeBeforeSpin(powerSpinValue, powerSpinMode);
             audioManager.StartWheelSpin();
             for (int i = 0; i < wheels.Length; i++)
-                wheels[i].StartRotation(tc.Substring(i, 1));
+                wheels[i].StartRotation(draw.Substring(i, 1));
             wheel.StartCenterWheelRotation(centerWheelClip);
             while (wheelsStopped < wheels.Length)
                 yield return null;
 
             audioManager.StopWheelSpin();
             PlayMusic(Music.WHEEL_STOP);
-            Result.text = tc;
+            Result.text = draw;
             wheel.ScalePowerModeOnSpin(powerSpinValue, powerSpinMode);
             wheel.ShowPowerModeAfterSpin(powerSpinValue, powerSpinMode);
-            ShowHighlight(tc);
+            ShowHighlight(draw);
             ShowHistory(luckyNos);
             if (hasWin)
             {
@@ -124,7 +124,7 @@ namespace TC1
                 winDialog.EnableDialog(true);
                 wheel.ThrowCoins();
             }
-            yield return ShowResult(tc, hasWin, win);
+            yield return ShowResult(draw, hasWin, win);
         }
 
         void OnWheelStopped(string digit)
@@ -133,12 +133,12 @@ namespace TC1
         }
 
         // The rings show the winning triple, double and single.
-        void ShowHighlight(string tc)
+        void ShowHighlight(string draw)
         {
             highlight.gameObject.SetActive(true);
-            ShowRing(highlight.outerHighlight, tc);
-            ShowRing(highlight.midHighlight, tc.Substring(1));
-            ShowRing(highlight.innerHighlight, tc.Substring(2));
+            ShowRing(highlight.outerHighlight, draw);
+            ShowRing(highlight.midHighlight, draw.Substring(1));
+            ShowRing(highlight.innerHighlight, draw.Substring(2));
             highlight.frame.SetActive(true);
             highlight.HighLightBG.SetActive(true);
             highlight.PlayHighlightAnim();

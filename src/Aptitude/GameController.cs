@@ -446,43 +446,43 @@ namespace Aptitude
                     case "bet_saved":
                         var betData = dt.GetSFSObject("bet_data");
                         int g_id = betData.GetInt("game_id");
-                        string gameID2 = g_id.ToString();
+                        string ticketGameID = g_id.ToString();
                         // The id is split in half to insert the game code. For example, 123456
                         // becomes "123" + "TC" + "456". With an odd length the second half gets
                         // the extra digit, so 12345 becomes "12" + "TC" + "345". Game types not
                         // listed keep the plain number.
-                        int len = gameID2.Length / 2;
-                        string gameID2_1 = gameID2.Substring(0, len);
-                        string gameID2_2 = gameID2.Substring(len, gameID2.Length - len);
+                        int len = ticketGameID.Length / 2;
+                        string firstHalf = ticketGameID.Substring(0, len);
+                        string secondHalf = ticketGameID.Substring(len, ticketGameID.Length - len);
 
                         switch (UIManager.Instance.gameType)
                         {
                             case GameType.TC1:
-                                gameID2 = gameID2_1 + "TC" + gameID2_2;
+                                ticketGameID = firstHalf + "TC" + secondHalf;
                                 break;
 
                             case GameType.DC1:
-                                gameID2 = gameID2_1 + "DC" + gameID2_2;
+                                ticketGameID = firstHalf + "DC" + secondHalf;
                                 break;
 
                             case GameType.STW1:
-                                gameID2 = gameID2_1 + "SW" + gameID2_2;
+                                ticketGameID = firstHalf + "SW" + secondHalf;
                                 break;
 
                             case GameType.JJ1:
-                                gameID2 = gameID2_1 + "JJ" + gameID2_2;
+                                ticketGameID = firstHalf + "JJ" + secondHalf;
                                 break;
 
                             case GameType.SC1:
-                                gameID2 = gameID2_1 + "SC" + gameID2_2;
+                                ticketGameID = firstHalf + "SC" + secondHalf;
                                 break;
 
                             case GameType.FC1:
-                                gameID2 = gameID2_1 + "FC" + gameID2_2;
+                                ticketGameID = firstHalf + "FC" + secondHalf;
                                 break;
 
                             case GameType.RT1:
-                                gameID2 = gameID2_1 + "RT" + gameID2_2;
+                                ticketGameID = firstHalf + "RT" + secondHalf;
                                 break;
                         }
                         long ticket_id = betData.GetLong("ticket_id");
@@ -546,7 +546,7 @@ namespace Aptitude
 
                         // The ticket id is narrowed from long to int for the history entry, so ids
                         // above int.MaxValue wrap.
-                        GameHistory g = new GameHistory(gameID2, totalBet, 0, false, (int)ticket_id, save_betsA, save_betsB, save_betsC, string.Empty, 0, NextSpin, ticketTime, false, 0f, group_bet, true, 0,0);
+                        GameHistory g = new GameHistory(ticketGameID, totalBet, 0, false, (int)ticket_id, save_betsA, save_betsB, save_betsC, string.Empty, 0, NextSpin, ticketTime, false, 0f, group_bet, true, 0,0);
                         // This ticket id is taken from the top-level payload, not from bet_data as
                         // above, so both must be present.
                         ticketID = dt.GetLong("ticket_id").ToString();

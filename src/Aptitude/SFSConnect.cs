@@ -228,7 +228,7 @@ namespace Aptitude {
         void OnUserVarUpdate(Sfs2X.Core.BaseEvent evt) {
             string username = string.Empty;
             string accBalance = string.Empty;
-            string departments_Ids = string.Empty;
+            string rooms = string.Empty;
             string devicetype = string.Empty;
             string spinType = string.Empty;
             DeviceConfig device = new DeviceConfig();
@@ -239,7 +239,7 @@ namespace Aptitude {
                     username = var.GetStringValue();
                 }
                 if (var.Name == "rooms") {
-                    departments_Ids = var.GetStringValue();
+                    rooms = var.GetStringValue();
                     
                 }
                 if (var.Name == "balance") {
@@ -260,7 +260,7 @@ namespace Aptitude {
             }
      
             if (onLobbyDataRecieved != null) {
-                onLobbyDataRecieved(username, accBalance,departments_Ids,device);
+                onLobbyDataRecieved(username, accBalance,rooms,device);
             }
         }
         void OnLoginError(Sfs2X.Core.BaseEvent evt) {

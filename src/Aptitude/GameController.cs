@@ -582,7 +582,7 @@ namespace Aptitude
                         break;
 
                     case "not_claimed":
-                        UIManager.Instance.UpdateNotClaimedResponse(cmd, (SFSObject)dt);
+                        UIManager.Instance.UpdateNotClaimedResponse(cmd, dt);
 
                         break;
 

@@ -43,14 +43,12 @@ public class AssetLoader : MonoBehaviour
             yield return StartCoroutine(request);
     }
 
-    public static bool isAssetBundleDownloaded(string bundleName)
+    public static bool isAssetBundleMissing(string bundleName)
     {
         var asset = AssetBundleManager.IsAssetBundleDownloaded(bundleName);
 
 
-        bool download = (asset) ? false : true;
-      
-        return download;
+        return !asset;
     }
     protected IEnumerator InstantiateGameObjectAsync(string assetBundleName, string assetName, bool dontCreate)
     {

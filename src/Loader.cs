@@ -40,35 +40,35 @@ public class Loader : MonoBehaviour
     {
         yield return new WaitForSeconds(1f);
         initialLoaderBg.SetActive(false);
-        Debug.Log("downloading asset 1 " + AssetLoader.isAssetBundleDownloaded("stw1"));
+        Debug.Log("downloading asset 1 " + AssetLoader.isAssetBundleMissing("stw1"));
         slider.value = 0.1f;
         yield return StartCoroutine(AssetLoader.Instance.DownloadAsset("stw1", "GameS2W", true));
-        Debug.Log("downloading asset 2 " + AssetLoader.isAssetBundleDownloaded("tc1"));
+        Debug.Log("downloading asset 2 " + AssetLoader.isAssetBundleMissing("tc1"));
         slider.value = 0.2f;
         yield return StartCoroutine(AssetLoader.Instance.DownloadAsset("tc1", "GameTC", true));
 
-        Debug.Log("downloading asset 3"  +AssetLoader.isAssetBundleDownloaded("tc1"));
+        Debug.Log("downloading asset 3"  +AssetLoader.isAssetBundleMissing("tc1"));
         slider.value = 0.3f;
         yield return StartCoroutine(AssetLoader.Instance.DownloadAsset("dc1", "GameDC", true));
 
-        Debug.Log("downloading asset 4" + AssetLoader.isAssetBundleDownloaded("dc1"));
+        Debug.Log("downloading asset 4" + AssetLoader.isAssetBundleMissing("dc1"));
         slider.value = 0.4f;
         yield return StartCoroutine(AssetLoader.Instance.DownloadAsset("jj1", "GameJJ", true));
 
-        Debug.Log("downloading asset 5" + AssetLoader.isAssetBundleDownloaded("jj1"));
+        Debug.Log("downloading asset 5" + AssetLoader.isAssetBundleMissing("jj1"));
         slider.value = 0.5f;
         yield return StartCoroutine(AssetLoader.Instance.DownloadAsset("sc1", "GameSC", true));
-        Debug.Log("downloading asset 6" + AssetLoader.isAssetBundleDownloaded("sc1"));
+        Debug.Log("downloading asset 6" + AssetLoader.isAssetBundleMissing("sc1"));
         slider.value = 0.6f;
         yield return StartCoroutine(AssetLoader.Instance.DownloadAsset("fc1", "GameFC", true));
 
-        Debug.Log("downloading asset 7" + AssetLoader.isAssetBundleDownloaded("fc1"));
+        Debug.Log("downloading asset 7" + AssetLoader.isAssetBundleMissing("fc1"));
         slider.value = 0.7f;
         yield return StartCoroutine(AssetLoader.Instance.DownloadAsset("rt1", "GameR1", true));
-        Debug.Log("downloading asset 8" + AssetLoader.isAssetBundleDownloaded("rt1"));
+        Debug.Log("downloading asset 8" + AssetLoader.isAssetBundleMissing("rt1"));
         slider.value = 0.8f;
         yield return StartCoroutine(AssetLoader.Instance.DownloadAsset("dc_ab1", "GameDC_AB", true));
-        Debug.Log("downloading complete" + AssetLoader.isAssetBundleDownloaded("dc_ab1"));
+        Debug.Log("downloading complete" + AssetLoader.isAssetBundleMissing("dc_ab1"));
     
         StartCoroutine(LoadALevel("Lobby"));
 

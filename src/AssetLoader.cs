@@ -45,10 +45,7 @@ public class AssetLoader : MonoBehaviour
 
     public static bool isAssetBundleMissing(string bundleName)
     {
-        var asset = AssetBundleManager.IsAssetBundleDownloaded(bundleName);
-
-
-        return !asset;
+        return !AssetBundleManager.IsAssetBundleDownloaded(bundleName);
     }
     protected IEnumerator InstantiateGameObjectAsync(string assetBundleName, string assetName, bool dontCreate)
     {

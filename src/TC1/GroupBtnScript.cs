@@ -177,9 +177,10 @@ namespace TC1
                         ButtonTC btc = null;
                         // GameObject.Find returns null when no active object has that name, so an
                         // inactive seat is left to the tab-panel lookup below.
-                        if (GameObject.Find(beatNo) != null && GameObject.Find(beatNo).GetComponent<ButtonTC>())
+                        GameObject seatObj = GameObject.Find(beatNo);
+                        if (seatObj != null && seatObj.GetComponent<ButtonTC>())
                         {
-                            btc = GameObject.Find(beatNo).GetComponent<ButtonTC>();
+                            btc = seatObj.GetComponent<ButtonTC>();
                         }
 
                         // Three-digit seats are found under their own tab panel by name, since
